@@ -1,4 +1,4 @@
-using lormero.Negocio;
+using egestao.Negocio;
 using System.Diagnostics.Contracts;
 using System.Linq;
 using System.Net;

@@ -82,7 +82,7 @@ namespace WebApi.Services.Endereco
                 if (cep?.Length != 8)
                     throw new ArgumentException("O CEP é inválido");
 
-                egestao.Negocio.clsRequestResponse<ViaCEPModel> responseViaCEP = Helpers.Methods.SendHttpRequest<ViaCEPModel>("https://viacep.com.br/ws/" + cep + "/json/", "GET");
+                egestao.Negocio.clsRequestResponse<ViaCEPModel> responseViaCEP = Helpers.Methods.SendHttpRequest<ViaCEPModel>(System.Configuration.ConfigurationManager.AppSettings["egestao.viacep.url"] + cep + "/json/", "GET");
 
                 ViaCEPModel viaCEPContent = responseViaCEP.DeserializedClass;
 

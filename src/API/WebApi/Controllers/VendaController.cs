@@ -1,4 +1,4 @@
-using lormero.Negocio;
+using egestao.Negocio;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
@@ -29,10 +29,10 @@ namespace WebApi.Controllers
     {
 
         //Classe de negócio de pedido de venda terceirista
-        private lormero.Negocio.Segmento.Terceirista.clsPedidoVenda objPedido = new lormero.Negocio.Segmento.Terceirista.clsPedidoVenda();
+        private egestao.Negocio.Segmento.Terceirista.clsPedidoVenda objPedido = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
 
         //Classe de Log de integração eGestão
-        private lormero.Paginas.Externo.lormeRoIntegracaoSystax objLog = new lormero.Paginas.Externo.lormeRoIntegracaoSystax();
+        private egestao.Paginas.Externo.eGestaoIntegracaoSystax objLog = new egestao.Paginas.Externo.eGestaoIntegracaoSystax();
 
         //Classe de negócio do contas a receber
         private clsContaReceber objContaReceber = new clsContaReceber();
@@ -64,7 +64,7 @@ namespace WebApi.Controllers
             var model = new PedidoVendaModel()
             {
                 Liberado = true,
-                IndStatus = (lormero.Negocio.clsPedidoVenda.eStatusPedidoVenda)16,
+                IndStatus = (egestao.Negocio.clsPedidoVenda.eStatusPedidoVenda)16,
                 CdPedidoVenda = cdPedidoVenda
             };
             var service = new PedidoVendaService();
@@ -253,7 +253,7 @@ namespace WebApi.Controllers
 
             try
             {
-                lormero.Negocio.clsECommerce objEcommerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce objEcommerce = new egestao.Negocio.clsECommerce();
                 DataTable tblCliente = objEcommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (tblCliente.Rows.Count == 0) throw new Exception("Não existe empresa para o código");
@@ -267,7 +267,7 @@ namespace WebApi.Controllers
                 response.ValorRetorno = string.Empty;
                 return response;
             }
-            lormero.Negocio.clsConfiguracaoSistema objConfigSistema = new lormero.Negocio.clsConfiguracaoSistema();
+            egestao.Negocio.clsConfiguracaoSistema objConfigSistema = new egestao.Negocio.clsConfiguracaoSistema();
             try
             {
                 objConfigSistema.Carregar();
@@ -283,11 +283,11 @@ namespace WebApi.Controllers
 
             try
             {
-                lormero.Negocio.Segmento.Terceirista.clsPedidoVenda objPedidoVenda = new lormero.Negocio.Segmento.Terceirista.clsPedidoVenda();
+                egestao.Negocio.Segmento.Terceirista.clsPedidoVenda objPedidoVenda = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
 
                 objPedidoVenda.Carregar(codigopedido);
 
-                lormero.Negocio.clsPessoa objPessoa = new lormero.Negocio.clsPessoa();
+                egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
 
                 if (objPedidoVenda.CodigoPessoa == int.MinValue)
                 {
@@ -308,7 +308,7 @@ namespace WebApi.Controllers
 
                 }
 
-                lormero.Negocio.clsUsuario objUsuario = new lormero.Negocio.clsUsuario();
+                egestao.Negocio.clsUsuario objUsuario = new egestao.Negocio.clsUsuario();
                 objUsuario.Pessoa.email = "usuario.integracao@empresa.example";
                 DataSet ds = objUsuario.Login();
 
@@ -322,7 +322,7 @@ namespace WebApi.Controllers
                 System.Web.HttpContext.Current.Session["v_sessao_usuario_logado_perfil_funcoes"] = tipos;
                 System.Web.HttpContext.Current.Session["v_admin_empresa_codigo"] = codigoEmpresa;
 
-                lormero.Paginas.Relatorios.relatorioPedidoVendaDetalhe objTratamentoDePedido = new lormero.Paginas.Relatorios.relatorioPedidoVendaDetalhe();
+                egestao.Paginas.Relatorios.relatorioPedidoVendaDetalhe objTratamentoDePedido = new egestao.Paginas.Relatorios.relatorioPedidoVendaDetalhe();
 
                 string CaminhoArquivo = string.Empty;
 
@@ -333,7 +333,7 @@ namespace WebApi.Controllers
 
                 string caminho = string.Empty; ;
 
-                lormero.Ipadraopagina objEmail = new lormero.Ipadraopagina();
+                egestao.Ipadraopagina objEmail = new egestao.Ipadraopagina();
 
                 #region "Compor mensagem"
 
@@ -413,7 +413,7 @@ namespace WebApi.Controllers
 
             try
             {
-                lormero.Negocio.clsECommerce objEcommerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce objEcommerce = new egestao.Negocio.clsECommerce();
                 DataTable tblCliente = objEcommerce.PesquisarStringConexao(codigoEmpresa);
 
 
@@ -429,7 +429,7 @@ namespace WebApi.Controllers
                 return response;
             }
 
-            lormero.Negocio.clsConfiguracaoSistema objConfigSistema = new lormero.Negocio.clsConfiguracaoSistema();
+            egestao.Negocio.clsConfiguracaoSistema objConfigSistema = new egestao.Negocio.clsConfiguracaoSistema();
 
             try
             {
@@ -446,11 +446,11 @@ namespace WebApi.Controllers
 
             try
             {
-                lormero.Negocio.Segmento.Terceirista.clsPedidoVenda objPedidoVenda = new lormero.Negocio.Segmento.Terceirista.clsPedidoVenda();
+                egestao.Negocio.Segmento.Terceirista.clsPedidoVenda objPedidoVenda = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
 
                 objPedidoVenda.Carregar(codigopedido);
 
-                lormero.Negocio.clsPessoa objPessoa = new lormero.Negocio.clsPessoa();
+                egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
 
                 if (objPedidoVenda.CodigoPessoa == int.MinValue)
                 {
@@ -474,7 +474,7 @@ namespace WebApi.Controllers
 
                 string caminho = string.Empty;
 
-                lormero.Ipadraopagina objEmail = new lormero.Ipadraopagina();
+                egestao.Ipadraopagina objEmail = new egestao.Ipadraopagina();
 
                 #region "Compor mensagem"
 
@@ -599,7 +599,7 @@ namespace WebApi.Controllers
 
             try
             {
-                lormero.Negocio.clsECommerce objEcommerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce objEcommerce = new egestao.Negocio.clsECommerce();
                 DataTable tblCliente = objEcommerce.PesquisarStringConexao(codigoEmpresa);
 
 
@@ -615,7 +615,7 @@ namespace WebApi.Controllers
                 return response;
             }
 
-            lormero.Negocio.clsConfiguracaoSistema objConfigSistema = new lormero.Negocio.clsConfiguracaoSistema();
+            egestao.Negocio.clsConfiguracaoSistema objConfigSistema = new egestao.Negocio.clsConfiguracaoSistema();
             
             try
             {
@@ -623,7 +623,7 @@ namespace WebApi.Controllers
                 CaminhoArquivo = string.Empty;
                 CaminhoArquivo = objWS.IntegracaoPDF("<TOKEN_INTEGRACAO_PDF>", codigopedido, codigoEmpresa, "usuario.integracao@empresa.example");
 
-                lormero.Negocio.clsUsuario objUsuario = new lormero.Negocio.clsUsuario();
+                egestao.Negocio.clsUsuario objUsuario = new egestao.Negocio.clsUsuario();
                 objUsuario.Pessoa.email = "usuario.integracao@empresa.example";
                 DataSet ds = objUsuario.Login();
 
@@ -637,7 +637,7 @@ namespace WebApi.Controllers
                 System.Web.HttpContext.Current.Session["v_sessao_usuario_logado_perfil_funcoes"] = tipos;
                 System.Web.HttpContext.Current.Session["v_admin_empresa_codigo"] = codigoEmpresa;
 
-                lormero.Paginas.Relatorios.relatorioPedidoVendaDetalhe objTratamentoDePedido = new lormero.Paginas.Relatorios.relatorioPedidoVendaDetalhe();
+                egestao.Paginas.Relatorios.relatorioPedidoVendaDetalhe objTratamentoDePedido = new egestao.Paginas.Relatorios.relatorioPedidoVendaDetalhe();
 
                 
 
@@ -699,7 +699,7 @@ namespace WebApi.Controllers
             //carregar codigo da empresa
             try
             {
-                lormero.Negocio.clsECommerce objEcommerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce objEcommerce = new egestao.Negocio.clsECommerce();
                 DataTable tblCliente = objEcommerce.PesquisarStringConexao(codigoEmpresa);
 
 
@@ -716,12 +716,12 @@ namespace WebApi.Controllers
             }
 
             //carregar token de B2B
-            lormero.Negocio.clsConfiguracaoSistema objConfigSistema = new lormero.Negocio.clsConfiguracaoSistema();
+            egestao.Negocio.clsConfiguracaoSistema objConfigSistema = new egestao.Negocio.clsConfiguracaoSistema();
             try
             {
                 objConfigSistema.Carregar();
 
-                if (objConfigSistema.TokenIntegracaoAPIlormeRo != token.Replace("\"", "") ||
+                if (objConfigSistema.TokenIntegracaoAPIeGestao != token.Replace("\"", "") ||
                 objConfigSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
                     objLog.RegistroLogServico("<TOKEN_LOG_INTEGRACAO>", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Cadastro de Pedido.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty);
@@ -781,7 +781,7 @@ namespace WebApi.Controllers
                 }
 
 
-                lormero.Negocio.clsCliente objCliente = new lormero.Negocio.clsCliente();
+                egestao.Negocio.clsCliente objCliente = new egestao.Negocio.clsCliente();
 
                 if (codigoClientExistente == int.MinValue)
                 {
@@ -891,7 +891,7 @@ namespace WebApi.Controllers
             //carregar codigo da empresa
             try
             {
-                lormero.Negocio.clsECommerce objEcommerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce objEcommerce = new egestao.Negocio.clsECommerce();
                 DataTable tblCliente = objEcommerce.PesquisarStringConexao(codigoEmpresa);
 
 
@@ -907,12 +907,12 @@ namespace WebApi.Controllers
             }
             
             //carregar token de B2B
-            lormero.Negocio.clsConfiguracaoSistema objConfigSistema = new lormero.Negocio.clsConfiguracaoSistema();
+            egestao.Negocio.clsConfiguracaoSistema objConfigSistema = new egestao.Negocio.clsConfiguracaoSistema();
             try
             {
                 objConfigSistema.Carregar();
 
-                if (objConfigSistema.TokenIntegracaoAPIlormeRo != token.Replace("\"", "") ||
+                if (objConfigSistema.TokenIntegracaoAPIeGestao != token.Replace("\"", "") ||
                 objConfigSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
                     objLog.RegistroLogServico("<TOKEN_LOG_INTEGRACAO>", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Cadastro de Pedido.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty);
@@ -933,7 +933,7 @@ namespace WebApi.Controllers
             try
             {
                 //carrega o pedido com o código informado               
-                lormero.Negocio.Segmento.Terceirista.clsPedidoVenda objPedidoVenda = new lormero.Negocio.Segmento.Terceirista.clsPedidoVenda();
+                egestao.Negocio.Segmento.Terceirista.clsPedidoVenda objPedidoVenda = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
 
                 objPedidoVenda.Carregar(codigoPedido);
 
@@ -968,7 +968,7 @@ namespace WebApi.Controllers
             ClasseRetorno response = new ClasseRetorno();
             response.ValorRetornoComplementar = string.Empty;
 
-            lormero.Negocio.clsNotaFiscalEletronica objNfeSaida = new lormero.Negocio.clsNotaFiscalEletronica();
+            egestao.Negocio.clsNotaFiscalEletronica objNfeSaida = new egestao.Negocio.clsNotaFiscalEletronica();
 
             string retornoPush = string.Empty;
 
@@ -1026,7 +1026,7 @@ namespace WebApi.Controllers
             //carregar codigo da empresa
             try
             {
-                lormero.Negocio.clsECommerce objEcommerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce objEcommerce = new egestao.Negocio.clsECommerce();
                 DataTable tblCliente = objEcommerce.PesquisarStringConexao(codigoEmpresa);
 
 
@@ -1115,44 +1115,44 @@ namespace WebApi.Controllers
 
         private void DescarregarParametros(VendaModel pedido)
         {
-            ((lormero.Negocio.clsPedidoVenda)objPedido).CodigoCondicaoFaturamento = pedido.CodigoCondicacaoFaturamento == int.MinValue ? 15 : pedido.CodigoCondicacaoFaturamento; // Padrão "a vista"
-            ((lormero.Negocio.clsBase)objPedido).CodigoUsuario = pedido.CodigoUsuario == int.MinValue ? 1 : pedido.CodigoUsuario; // Máster do sistema
-            ((lormero.Negocio.clsPedidoVenda)objPedido).DolarFaturamento = clsPedidoVenda.eDolar.naoConvertido;
-            ((lormero.Negocio.clsPedidoVenda)objPedido).CodigoCentroCustoPdv = pedido.CentroCusto == int.MinValue ? 41 : pedido.CentroCusto; // Ecommerce
+            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCondicaoFaturamento = pedido.CodigoCondicacaoFaturamento == int.MinValue ? 15 : pedido.CodigoCondicacaoFaturamento; // Padrão "a vista"
+            ((egestao.Negocio.clsBase)objPedido).CodigoUsuario = pedido.CodigoUsuario == int.MinValue ? 1 : pedido.CodigoUsuario; // Máster do sistema
+            ((egestao.Negocio.clsPedidoVenda)objPedido).DolarFaturamento = clsPedidoVenda.eDolar.naoConvertido;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCentroCustoPdv = pedido.CentroCusto == int.MinValue ? 41 : pedido.CentroCusto; // Ecommerce
             objPedido.CodigoTipoDocumento = pedido.CodigoFormaPagamento;
-            ((lormero.Negocio.clsPedidoVenda)objPedido).Ecommerce =  0;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).Ecommerce =  0;
             objPedido.LiberadoFinanceiro = false;
             objPedido.LiberadoComercial = false;
-            ((lormero.Negocio.clsPedidoVenda)objPedido).Liberado = false;
-            ((lormero.Negocio.clsPedidoVenda)objPedido).CodigoCliente = pedido.DadosCliente.CodigoCliente;
-            ((lormero.Negocio.clsPedidoVenda)objPedido).RazaoSocialCliente = pedido.DadosCliente.Nome;
-            ((lormero.Negocio.clsPedidoVenda)objPedido).NomeFantasiaCliente = pedido.DadosCliente.Nome;
-            ((lormero.Negocio.clsPedidoVenda)objPedido).CodigoExecutivoConta = pedido.CodigoExecutivoConta == int.MinValue ? 15 : pedido.CodigoExecutivoConta; // Vendas-Ecommerce
-            ((lormero.Negocio.clsPedidoVenda)objPedido).StatusPedidoVenda = clsPedidoVenda.eStatusPedidoVenda.inativo;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).Liberado = false;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCliente = pedido.DadosCliente.CodigoCliente;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).RazaoSocialCliente = pedido.DadosCliente.Nome;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).NomeFantasiaCliente = pedido.DadosCliente.Nome;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoExecutivoConta = pedido.CodigoExecutivoConta == int.MinValue ? 15 : pedido.CodigoExecutivoConta; // Vendas-Ecommerce
+            ((egestao.Negocio.clsPedidoVenda)objPedido).StatusPedidoVenda = clsPedidoVenda.eStatusPedidoVenda.inativo;
             
-            ((lormero.Negocio.clsPedidoVenda)objPedido).DataEntrega = pedido.DataPrevistaEntrega;
+            ((egestao.Negocio.clsPedidoVenda)objPedido).DataEntrega = pedido.DataPrevistaEntrega;
             objPedido.Feira = pedido.Feira;
 
 
             //Carregar endereço do cliente            
-            lormero.Negocio.clsEndereco objCliente = new lormero.Negocio.clsEndereco();
-            DataTable tblEnderecoDoCliente = objCliente.Pesquisar(((lormero.Negocio.clsPedidoVenda)objPedido).CodigoCliente);
+            egestao.Negocio.clsEndereco objCliente = new egestao.Negocio.clsEndereco();
+            DataTable tblEnderecoDoCliente = objCliente.Pesquisar(((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCliente);
 
             if(tblEnderecoDoCliente.Rows.Count > 0)
-                ((lormero.Negocio.clsPedidoVenda)objPedido).CodigoEnderecoCliente = System.Convert.ToInt32(tblEnderecoDoCliente.Rows[0]["cd_endereco"]);
+                ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoEnderecoCliente = System.Convert.ToInt32(tblEnderecoDoCliente.Rows[0]["cd_endereco"]);
             else
                 throw new Exception("Endereço do cliente não encontrado, por favor, verifique o cadastro, CPF: " + pedido.DadosCliente.Cpf); 
 
             //Carregar contato e telefone do cliente
-            lormero.Negocio.clsPessoa objPessoa = new lormero.Negocio.clsPessoa();
-            DataTable tblContatoDoCliente = objPessoa.PesquisarPorCargo(int.MinValue, ((lormero.Negocio.clsPedidoVenda)objPedido).CodigoCliente, int.MinValue);
+            egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
+            DataTable tblContatoDoCliente = objPessoa.PesquisarPorCargo(int.MinValue, ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCliente, int.MinValue);
 
             if(tblContatoDoCliente.Rows.Count > 0)
                 objPedido.CodigoPessoa = System.Convert.ToInt32(tblContatoDoCliente.Rows[0]["cd_pessoa"]);
             else
                 throw new Exception("Pessoa/contato do cliente não encontrado, por favor, verifique o cadastro, CPF: " + pedido.DadosCliente.Cpf);
 
-            lormero.Negocio.clsTelefone objTelefone = new lormero.Negocio.clsTelefone();
+            egestao.Negocio.clsTelefone objTelefone = new egestao.Negocio.clsTelefone();
             DataTable tblTelefoneDoCliente = objTelefone.Pesquisar(System.Convert.ToInt32(tblContatoDoCliente.Rows[0]["cd_pessoa"]));
 
             if(tblTelefoneDoCliente.Rows.Count > 0)
@@ -1161,14 +1161,14 @@ namespace WebApi.Controllers
                 throw new Exception("Telefone da pessoa/contato do cliente não encontrado, por favor, verifique o cadastro, CPF: " + pedido.DadosCliente.Cpf);
 
             //Inserir os produtos no pedido para gerar o total
-            ((lormero.Negocio.clsPedidoVenda)objPedido).PedidoVendaProduto = new ArrayList();
+            ((egestao.Negocio.clsPedidoVenda)objPedido).PedidoVendaProduto = new ArrayList();
 
             foreach (WebApi.Models.ProdutosModel li in pedido.DadosProduto)
             {
-                lormero.Negocio.Segmento.Terceirista.clsPedidoVendaProduto po = new lormero.Negocio.Segmento.Terceirista.clsPedidoVendaProduto();
-                po.CodigoPedidoVenda = ((lormero.Negocio.clsPedidoVenda)objPedido).CodigoPedidoVenda;
+                egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto po = new egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto();
+                po.CodigoPedidoVenda = ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoPedidoVenda;
 
-                lormero.Negocio.Segmento.Terceirista.clsProduto prod = new lormero.Negocio.Segmento.Terceirista.clsProduto();
+                egestao.Negocio.Segmento.Terceirista.clsProduto prod = new egestao.Negocio.Segmento.Terceirista.clsProduto();
                 DataTable tblProdutos = prod.Pesquisar(li.CodigoProduto.ToString(), null, null, decimal.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, true, 0, false, 10, 1, string.Empty, int.MinValue, string.Empty, false).Tables[0];
 
                 po.Produto.CodigoProduto = System.Convert.ToInt32(tblProdutos.Rows[0]["cd_produto"]);
@@ -1181,7 +1181,7 @@ namespace WebApi.Controllers
                 po.ValorUnitario = li.PrecoUnitario;
                 po.ValorProduto = (li.PrecoUnitario * li.Quantidade);
                 po.Brinde = li.ProdutoBonificado;
-                ((lormero.Negocio.clsPedidoVenda)objPedido).PedidoVendaProduto.Add(po);
+                ((egestao.Negocio.clsPedidoVenda)objPedido).PedidoVendaProduto.Add(po);
             }
 
             //Setar a forma de pagamento no pedido
@@ -1189,10 +1189,10 @@ namespace WebApi.Controllers
             {
                 foreach (WebApi.Models.PagamentoModel li in pedido.DadosPagamento)
                 {
-                    ((lormero.Negocio.clsPedidoVenda)objPedido).ValorTotal = li.ValorTotal; // Irá ratear o valor dos itens
+                    ((egestao.Negocio.clsPedidoVenda)objPedido).ValorTotal = li.ValorTotal; // Irá ratear o valor dos itens
                     
-                    if(((lormero.Negocio.clsPedidoVenda)objPedido).DataEntrega == DateTime.MinValue)
-                        ((lormero.Negocio.clsPedidoVenda)objPedido).DataEntrega = li.DataVencimento;
+                    if(((egestao.Negocio.clsPedidoVenda)objPedido).DataEntrega == DateTime.MinValue)
+                        ((egestao.Negocio.clsPedidoVenda)objPedido).DataEntrega = li.DataVencimento;
 
                     switch (li.TipoDeDocumento)
                     {
@@ -1237,7 +1237,7 @@ namespace WebApi.Controllers
             DataSet ds = new DataSet();
 
             
-            lormero.Negocio.Segmento.Terceirista.clsProduto objProd = new lormero.Negocio.Segmento.Terceirista.clsProduto();
+            egestao.Negocio.Segmento.Terceirista.clsProduto objProd = new egestao.Negocio.Segmento.Terceirista.clsProduto();
 
             string resultado = string.Empty;
             bool flag = false;
@@ -1332,7 +1332,7 @@ namespace WebApi.Controllers
                         break;
                 }
 
-                lormero.Negocio.clsContaReceberVencimento objVencimentos = new lormero.Negocio.clsContaReceberVencimento();
+                egestao.Negocio.clsContaReceberVencimento objVencimentos = new egestao.Negocio.clsContaReceberVencimento();
 
                 objVencimentos.DataParcela = li.DataVencimento;
                 objVencimentos.NumeroParcela = "1/1";
@@ -1341,7 +1341,7 @@ namespace WebApi.Controllers
                 objVencimentos.DocumentoRecebido = false;
                 objVencimentos.SequencialBaixaTitulo = 1;
 
-                lormero.Negocio.clsConfiguracaoSistema cfg = new lormero.Negocio.clsConfiguracaoSistema();
+                egestao.Negocio.clsConfiguracaoSistema cfg = new egestao.Negocio.clsConfiguracaoSistema();
                 cfg.Carregar();
 
                 int codigoBancoPadraoEmpresa = int.MinValue;
@@ -1357,7 +1357,7 @@ namespace WebApi.Controllers
         }
 
 
-        private void DescarregarCliente(lormero.Negocio.clsCliente objCliente, ClienteModel cliente)
+        private void DescarregarCliente(egestao.Negocio.clsCliente objCliente, ClienteModel cliente)
         {
             //realizar carga do executivo de conta
             //Carregar dataTable manualmente.
@@ -1395,7 +1395,7 @@ namespace WebApi.Controllers
             objCliente.CondicaoFaturamento = 15;
             objCliente.TipoCliente = 67; // tipo cliente = Cliente, conforme documentação, deixar tipo 67, caso api receba e mapper para tipo ecommerce alterar no método correto
             objCliente.DataEmpresa = DateTime.Now;
-            objCliente.ModeloApuracaoFiscal = lormero.Negocio.clsCliente.ApuracaoFiscal.SemAPuracao;
+            objCliente.ModeloApuracaoFiscal = egestao.Negocio.clsCliente.ApuracaoFiscal.SemAPuracao;
             objCliente.CodigoPais = 1058; // brasil
             objCliente.TipoAtividade = 1; // comercio
             objCliente.UtilizaEstoqueTerceirista = false;
@@ -1428,7 +1428,7 @@ namespace WebApi.Controllers
             objCliente.ApresentaImpostoRecolhidoSubstituicaoNFe = false;
             objCliente.CodigoRegiao = 1;
 
-            lormero.Negocio.clsEndereco objEndereco = new lormero.Negocio.clsEndereco();
+            egestao.Negocio.clsEndereco objEndereco = new egestao.Negocio.clsEndereco();
             objEndereco.Bairro = cliente.Bairro;
             objEndereco.CEP = cliente.Cep.Replace("-", "");
             objEndereco.Cidade = cliente.Cidade;
@@ -1437,8 +1437,8 @@ namespace WebApi.Controllers
             objEndereco.Numero = cliente.NumeroEndereco;
             objEndereco.UF = cliente.Uf;
             objEndereco.TipoEndereco = 2; //Entrega
-            lormero.Negocio.clsPessoa objPessoa = new lormero.Negocio.clsPessoa();
-            lormero.Negocio.clsTelefone objTelefone = new lormero.Negocio.clsTelefone();
+            egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
+            egestao.Negocio.clsTelefone objTelefone = new egestao.Negocio.clsTelefone();
             objEndereco.Pessoas = new ArrayList();
             objPessoa.Telefones = new ArrayList();
             foreach (ContatoModel contatoModel in cliente.DadosPessoa)
@@ -1463,7 +1463,7 @@ namespace WebApi.Controllers
                 // 2 - Entrega
                 // 3 - Despacho
                 // 4 - Todo
-                lormero.Negocio.clsEndereco objEnderecoEntrega = new lormero.Negocio.clsEndereco();
+                egestao.Negocio.clsEndereco objEnderecoEntrega = new egestao.Negocio.clsEndereco();
                 objEnderecoEntrega.Bairro = cliente.BairroEntrega;
                 objEnderecoEntrega.CEP = cliente.CepEntrega.Replace("-", "");
                 objEnderecoEntrega.Cidade = cliente.CidadeEntrega;
@@ -1728,7 +1728,7 @@ namespace WebApi.Controllers
 
             }
 
-            lormero.Negocio.clsCliente objCliente = new lormero.Negocio.clsCliente();
+            egestao.Negocio.clsCliente objCliente = new egestao.Negocio.clsCliente();
             DataSet ds = new DataSet();
 
             ds = objCliente.Pesquisar(int.MinValue, string.Empty, string.Empty, string.Empty, cliente.Cpf, cliente.CNPJ, int.MinValue, false, string.Empty);

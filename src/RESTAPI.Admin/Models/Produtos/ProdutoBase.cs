@@ -2,7 +2,6 @@ using egestao.Negocio;
 using System.Collections.Generic;
 using WebApi.Models.Cliente;
 using WebApi.Models.ExecutivoConta;
-using WebApi.Models.TabelaPrecoModel;
 using WebApi.Models.Tipos;
 
 namespace WebApi.Models.Produtos

@@ -1,4 +1,4 @@
-using lormero.Paginas.Externo;
+using egestao.Paginas.Externo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,10 +10,10 @@ using WebApi.Models.ResponseAPI;
 
 namespace WebApi.Services.DisponibilizacaoDados
 {
-    public class DisponibilizacaoDadosService : lormero.Ipadraopagina, IDisponibilizaDadosService
+    public class DisponibilizacaoDadosService : egestao.Ipadraopagina, IDisponibilizaDadosService
     {
         private const string SERVICO = "DisponibilizacaoDados";
-        private lormeRoIntegracaoSystax objLog = new lormeRoIntegracaoSystax();
+        private eGestaoIntegracaoSystax objLog = new eGestaoIntegracaoSystax();
 
         public object BuscarDadosVendas(int cdEmpresa, string CNPJ, string token, DisponibilizaDadosVendas dadosRelatorio)
         {
@@ -46,7 +46,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsECommerce clsEcomerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce clsEcomerce = new egestao.Negocio.clsECommerce();
                 System.Data.DataTable dataTable = clsEcomerce.PesquisarStringConexao(cdEmpresa);
                 if (dataTable.Rows.Count == 0) throw new Exception("Não existe empresa para o código");
                 HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dataTable.Rows[0]["ds_banco"]);
@@ -77,7 +77,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new lormero.Negocio.clsConfiguracaoSistema();
+                egestao.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new egestao.Negocio.clsConfiguracaoSistema();
                 clsConfiguracaoSistema.Carregar();
 
                 if (!Methods.ValidaTokenCNPJ(token, CNPJ, clsConfiguracaoSistema))
@@ -99,13 +99,13 @@ namespace WebApi.Services.DisponibilizacaoDados
                     return response;
                 }
 
-                lormero.Negocio.clsAlertaEmail clsAlertaEmail = new lormero.Negocio.clsAlertaEmail();
+                egestao.Negocio.clsAlertaEmail clsAlertaEmail = new egestao.Negocio.clsAlertaEmail();
                 System.Data.DataTable dtEmpresas = clsAlertaEmail.PesquisaTodasEmpresas();
                 System.Data.DataRow[] dataRowArray = dtEmpresas.Select("cd_empresa_admin = " + cdEmpresa);
 
                 if (dataRowArray.Length != 0)
                 {
-                    lormero.Negocio.clsRelatorios clsRelatorios = new lormero.Negocio.clsRelatorios();
+                    egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
                     string cnpj = dadosRelatorio?.Cnpj ?? string.Empty;
                     DateTime? nullable1 = dadosRelatorio?.DataPedidoVendaDe;
@@ -184,7 +184,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsECommerce clsEcomerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce clsEcomerce = new egestao.Negocio.clsECommerce();
                 System.Data.DataTable dataTable = clsEcomerce.PesquisarStringConexao(cdEmpresa);
                 if (dataTable.Rows.Count == 0) throw new Exception("Não existe empresa para o código");
                 HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dataTable.Rows[0]["ds_banco"]);
@@ -215,7 +215,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new lormero.Negocio.clsConfiguracaoSistema();
+                egestao.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new egestao.Negocio.clsConfiguracaoSistema();
                 clsConfiguracaoSistema.Carregar();
 
                 if (!Methods.ValidaTokenCNPJ(token, CNPJ, clsConfiguracaoSistema))
@@ -237,13 +237,13 @@ namespace WebApi.Services.DisponibilizacaoDados
                     return response;
                 }
 
-                lormero.Negocio.clsAlertaEmail clsAlertaEmail = new lormero.Negocio.clsAlertaEmail();
+                egestao.Negocio.clsAlertaEmail clsAlertaEmail = new egestao.Negocio.clsAlertaEmail();
                 System.Data.DataTable dtEmpresas = clsAlertaEmail.PesquisaTodasEmpresas();
                 System.Data.DataRow[] dataRowArray = dtEmpresas.Select("cd_empresa_admin = " + cdEmpresa);
 
                 if (dataRowArray.Length != 0)
                 {
-                    lormero.Negocio.clsRelatorios clsRelatorios = new lormero.Negocio.clsRelatorios();
+                    egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
                     string cnpj = dadosRelatorio?.Cnpj ?? string.Empty;
                     DateTime? nullable1 = dadosRelatorio?.DataEmissaoDe;
@@ -344,7 +344,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsECommerce clsEcomerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce clsEcomerce = new egestao.Negocio.clsECommerce();
                 System.Data.DataTable dataTable = clsEcomerce.PesquisarStringConexao(cdEmpresa);
                 if (dataTable.Rows.Count == 0) throw new Exception("Não existe empresa para o código");
                 HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dataTable.Rows[0]["ds_banco"]);
@@ -375,7 +375,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new lormero.Negocio.clsConfiguracaoSistema();
+                egestao.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new egestao.Negocio.clsConfiguracaoSistema();
                 clsConfiguracaoSistema.Carregar();
 
                 if (!Methods.ValidaTokenCNPJ(token, CNPJ, clsConfiguracaoSistema))
@@ -397,13 +397,13 @@ namespace WebApi.Services.DisponibilizacaoDados
                     return response;
                 }
 
-                lormero.Negocio.clsAlertaEmail clsAlertaEmail = new lormero.Negocio.clsAlertaEmail();
+                egestao.Negocio.clsAlertaEmail clsAlertaEmail = new egestao.Negocio.clsAlertaEmail();
                 System.Data.DataTable dtEmpresas = clsAlertaEmail.PesquisaTodasEmpresas();
                 System.Data.DataRow[] dataRowArray = dtEmpresas.Select("cd_empresa_admin = " + cdEmpresa);
 
                 if (dataRowArray.Length != 0)
                 {
-                    lormero.Negocio.clsRelatorios clsRelatorios = new lormero.Negocio.clsRelatorios();
+                    egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
                     string cnpj = dadosRelatorio?.Cnpj ?? string.Empty;
                     DateTime? nullable1 = dadosRelatorio?.DataEmissaoDe;
@@ -482,7 +482,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsECommerce clsEcomerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce clsEcomerce = new egestao.Negocio.clsECommerce();
                 System.Data.DataTable dataTable = clsEcomerce.PesquisarStringConexao(cdEmpresa);
                 if (dataTable.Rows.Count == 0) throw new Exception("Não existe empresa para o código");
                 HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dataTable.Rows[0]["ds_banco"]);
@@ -513,7 +513,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new lormero.Negocio.clsConfiguracaoSistema();
+                egestao.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new egestao.Negocio.clsConfiguracaoSistema();
                 clsConfiguracaoSistema.Carregar();
 
                 if (!Methods.ValidaTokenCNPJ(token, CNPJ, clsConfiguracaoSistema))
@@ -535,13 +535,13 @@ namespace WebApi.Services.DisponibilizacaoDados
                     return response;
                 }
 
-                lormero.Negocio.clsAlertaEmail clsAlertaEmail = new lormero.Negocio.clsAlertaEmail();
+                egestao.Negocio.clsAlertaEmail clsAlertaEmail = new egestao.Negocio.clsAlertaEmail();
                 System.Data.DataTable dtEmpresas = clsAlertaEmail.PesquisaTodasEmpresas();
                 System.Data.DataRow[] dataRowArray = dtEmpresas.Select("cd_empresa_admin = " + cdEmpresa);
 
                 if (dataRowArray.Length != 0)
                 {
-                    lormero.Negocio.clsRelatorios clsRelatorios = new lormero.Negocio.clsRelatorios();
+                    egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string nmRazaoSocial = dadosRelatorio?.RazaoSocial ?? string.Empty;
                     string apelidoNome = dadosRelatorio?.NomeFantasia ?? string.Empty;
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
@@ -670,7 +670,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsECommerce clsEcomerce = new lormero.Negocio.clsECommerce();
+                egestao.Negocio.clsECommerce clsEcomerce = new egestao.Negocio.clsECommerce();
                 System.Data.DataTable dataTable = clsEcomerce.PesquisarStringConexao(cdEmpresa);
                 if (dataTable.Rows.Count == 0) throw new Exception("Não existe empresa para o código");
                 HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dataTable.Rows[0]["ds_banco"]);
@@ -701,7 +701,7 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                lormero.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new lormero.Negocio.clsConfiguracaoSistema();
+                egestao.Negocio.clsConfiguracaoSistema clsConfiguracaoSistema = new egestao.Negocio.clsConfiguracaoSistema();
                 clsConfiguracaoSistema.Carregar();
 
                 if (!Methods.ValidaTokenCNPJ(token, CNPJ, clsConfiguracaoSistema))
@@ -723,13 +723,13 @@ namespace WebApi.Services.DisponibilizacaoDados
                     return response;
                 }
 
-                lormero.Negocio.clsAlertaEmail clsAlertaEmail = new lormero.Negocio.clsAlertaEmail();
+                egestao.Negocio.clsAlertaEmail clsAlertaEmail = new egestao.Negocio.clsAlertaEmail();
                 System.Data.DataTable dtEmpresas = clsAlertaEmail.PesquisaTodasEmpresas();
                 System.Data.DataRow[] dataRowArray = dtEmpresas.Select("cd_empresa_admin = " + cdEmpresa);
 
                 if (dataRowArray.Length != 0)
                 {
-                    lormero.Negocio.clsRelatorios clsRelatorios = new lormero.Negocio.clsRelatorios();
+                    egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string codigoProduto = dadosRelatorio?.CodigoProduto ?? string.Empty;
                     string tipoProduto = dadosRelatorio?.TipoProduto ?? string.Empty;
                     string marcaProduto = dadosRelatorio?.MarcaProduto ?? string.Empty;

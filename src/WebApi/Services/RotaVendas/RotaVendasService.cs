@@ -6,18 +6,10 @@ using System.Linq;
 using WebApi.Helpers;
 using WebApi.Models;
 using WebApi.Models.Endereco;
-using WebApi.Models.Requests;
 using WebApi.Models.ResponseAPI;
 using System.Reflection;
 using System.Web;
-using WebApi.Models.User.UserPermissions.RecursosAcesso;
 using egestao.Paginas.Externo;
-using WebApi.Services.Geral;
-using NReco.PdfGenerator;
-using Microsoft.AspNet.Identity;
-using WebApi.Models.Integracao;
-using System.Web.Mvc;
-using WebApi.Models.Comercial.Conta;
 using WebApi.Models.Cliente;
 
 namespace WebApi.Services.RotaVendas
@@ -60,7 +52,7 @@ namespace WebApi.Services.RotaVendas
             catch (Exception ex)
             {
                 var msg = "Um erro ocorreu durante a consulta das Rotas de Vendas";
-                Methods.RegistraExecption(SERVICO, msg, MethodBase.GetCurrentMethod().Name, ex, CDEmpresa: cdEmpresa);
+                Methods.RegistraExecption(SERVICO, msg, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
                 resposta.Message = $"{msg} - {ex.Message}";
             }
             return resposta;

@@ -19,14 +19,13 @@ using WebApi.Models.ResponseAPI;
 using WebApi.Models;
 using System.IO;
 using System.Net.Http;
-using lormero.Negocio;
-using WebApi.Models.ECommerce;
+using egestao.Negocio;
 
 namespace WebApi.Helpers
 {
     public static class Methods
     {
-        static lormero.Paginas.Externo.lormeRoIntegracaoSystax objLog = new lormero.Paginas.Externo.lormeRoIntegracaoSystax();
+        static egestao.Paginas.Externo.eGestaoIntegracaoSystax objLog = new egestao.Paginas.Externo.eGestaoIntegracaoSystax();
         public static Response LogServico(Log l)
         {
             Response ret = new Response();
@@ -53,8 +52,8 @@ namespace WebApi.Helpers
             {
                 try
                 {
-                    lormero.Negocio.clsSystax objCompraEstoqueLoteRotina = new lormero.Negocio.clsSystax();
-                    lormero.Negocio.clsECommerce objECommerce = new lormero.Negocio.clsECommerce();
+                    egestao.Negocio.clsSystax objCompraEstoqueLoteRotina = new egestao.Negocio.clsSystax();
+                    egestao.Negocio.clsECommerce objECommerce = new egestao.Negocio.clsECommerce();
 
                     var dtString = objECommerce.PesquisarStringConexao(CodigoEmpresaAdmin);
 
@@ -104,7 +103,7 @@ namespace WebApi.Helpers
         
         public static string GetConnectionStringEmpresa(int cdEmpresa)
         {
-            lormero.Negocio.clsECommerce objECommerce = new lormero.Negocio.clsECommerce();
+            egestao.Negocio.clsECommerce objECommerce = new egestao.Negocio.clsECommerce();
             var dtString = objECommerce.PesquisarStringConexao(cdEmpresa);
 
             if (dtString.Rows.Count == 0)
@@ -119,7 +118,7 @@ namespace WebApi.Helpers
         {
             token = HttpUtility.UrlDecode(token);
 
-            if (objConfig.TokenIntegracaoAPIlormeRo.Replace("+", " ") != token.Replace("\"", "") ||
+            if (objConfig.TokenIntegracaoAPIeGestao.Replace("+", " ") != token.Replace("\"", "") ||
                   objConfig.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
             {
                 return false;
@@ -140,7 +139,7 @@ namespace WebApi.Helpers
         /// <item><term>Sub campos possuem uma class própria para determinado campo caso exista, não checando recorisamente</term></item>
         ///  </list>
         /// </remarks>
-        public static List<T> DataTableToList<T>(DataTable dt, bool checkSubField = false) where T : new()
+        public static List<T> DataTableToList<T>(this DataTable dt, bool checkSubField = false) where T : new()
         {
             List<T> ret = new List<T>();
             List<string> columns = dt.Columns.Cast<DataColumn>().ToList()
@@ -198,7 +197,7 @@ namespace WebApi.Helpers
         /// <item><term>Sub campos possuem uma class própria para determinado campo caso exista, não checando recorisamente</term></item>
         ///  </list>
         /// </remarks>
-        public static T DataTableToSingleObject<T>(DataTable dt, bool checkSubField = false) where T : new()
+        public static T DataTableToSingleObject<T>(this DataTable dt, bool checkSubField = false) where T : new()
         {
             T obj = new T();
             List<string> columns = dt.Columns.Cast<DataColumn>().ToList()
@@ -390,7 +389,7 @@ namespace WebApi.Helpers
         /// <param name="method">O método HTTP a ser usado na requisição (ex.: GET, POST).</param>
         /// <param name="body">O corpo da requisição a ser enviado.</param>
         /// <returns>Um objeto do tipo clsRequestResponse<T> contendo os dados da resposta.</returns>
-        public static clsRequestResponse<T> SendHttpRequest<T>(string url, string method, object body)
+        public static clsRequestResponse<T> SendHttpRequest<T>(string url, string method, object body = null)
         {
             HttpWebResponse httpResponse = null;
 

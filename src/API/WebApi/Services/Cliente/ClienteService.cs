@@ -9,7 +9,6 @@ using System.Xml;
 using WebApi.Helpers;
 using WebApi.Models.Cliente;
 using WebApi.Models.Endereco;
-using WebApi.Models.Estado;
 using WebApi.Models.ResponseAPI;
 using WebApi.Models.Tipos;
 

@@ -1,5 +1,5 @@
-using lormero.Negocio;
-using lormero.Negocio.Segmento.Terceirista;
+using egestao.Negocio;
+using egestao.Negocio.Segmento.Terceirista;
 using WebApi.Models.Produtos;
 using WebApi.Models.ResponseAPI;
 using System;
@@ -8,8 +8,8 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Web;
-using System.Web.UI.WebControls;
-using clsProduto = lormero.Negocio.Segmento.Terceirista.clsProduto;
+using WebApi.Helpers;
+using clsProduto = egestao.Negocio.Segmento.Terceirista.clsProduto;
 
 namespace WebApi.Services.Produto
 {

@@ -16,7 +16,7 @@ namespace WebApi.Services.Tools
 
             try
             {
-                var encryptedValues = values.Select(value => { return lormero.Negocio.clsBase.Encrypt(value, "ENCRYPTION_KEY_PLACEHOLDER", true); }).ToList();
+                var encryptedValues = values.Select(value => { return egestao.Negocio.clsBase.Encrypt(value, "ENCRYPTION_KEY_PLACEHOLDER", true); }).ToList();
                 response.Status = true;
                 response.Message = "Valores criptografados";
                 return new { response.Status, response.Message, EncryptedValues = encryptedValues };

@@ -11,7 +11,7 @@ using static WebApi.Helpers.Methods;
 
 namespace WebApi.Services.Transportadora
 {
-    public class TransportadoraService : lormero.Ipadraopagina, ITransportadoraService
+    public class TransportadoraService : egestao.Ipadraopagina, ITransportadoraService
     {
         private const string SERVICO = "Transportadora";
         public object ConsultarTransportadoras(int cdEmpresa, int pageCount, int pageNumber, TransportadoraModel transportadora)
@@ -21,7 +21,7 @@ namespace WebApi.Services.Transportadora
             {
                 HttpContext.Current.Session["v_connectionstring"] = GetConnectionStringEmpresa(cdEmpresa);
 
-                var objTransportadora = new lormero.Negocio.clsTransportadora();
+                var objTransportadora = new egestao.Negocio.clsTransportadora();
                 var dsTransportadora = objTransportadora.Pesquisar(transportadora?.RazaoSocial ?? string.Empty, transportadora?.NomeFantasia ?? string.Empty, transportadora?.CNPJ ?? string.Empty, transportadora?.CPF ?? string.Empty, pageCount, pageNumber, string.Empty, transportadora?.CodigoTransportadora.ToString() ?? string.Empty);
 
                 if (dsTransportadora.Tables.Count == 0)
@@ -49,7 +49,7 @@ namespace WebApi.Services.Transportadora
 
         public static TransportadoraModel BindTransportadora(int? codigoTransportadora)
         {
-            var objTransportadora = new lormero.Negocio.clsTransportadora();
+            var objTransportadora = new egestao.Negocio.clsTransportadora();
             objTransportadora.Carregar(codigoTransportadora ?? int.MinValue);
 
             var transportadora = new TransportadoraModel()
@@ -86,6 +86,6 @@ namespace WebApi.Services.Transportadora
             return transportadora;
         }
 
-        lormero.Paginas.Externo.lormeRoIntegracaoSystax objLog = new lormero.Paginas.Externo.lormeRoIntegracaoSystax();
+        egestao.Paginas.Externo.eGestaoIntegracaoSystax objLog = new egestao.Paginas.Externo.eGestaoIntegracaoSystax();
     }
 }

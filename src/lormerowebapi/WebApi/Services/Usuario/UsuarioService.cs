@@ -23,7 +23,7 @@ namespace WebApi.Services.Usuario
             var adminInfo = new LoginAdminInfo();
             try
             {
-                var user = new lormero.Negocio.clsUsuario();
+                var user = new egestao.Negocio.clsUsuario();
 
                 user.Pessoa.email = email;
                 user.Senha = senha;
@@ -147,7 +147,7 @@ namespace WebApi.Services.Usuario
                         else
                             adminInfo.Troca_senha = true;
 
-                        var loginToken = lormero.Negocio.clsBase.GenerateLoginToken(adminInfo.Admin_usuario_codigo, lormero.Negocio.clsBase.GetIp());
+                        var loginToken = egestao.Negocio.clsBase.GenerateLoginToken(adminInfo.Admin_usuario_codigo, egestao.Negocio.clsBase.GetIp());
                         if (loginToken.DeserializedClass.ResponseStatus && loginToken.ResponseCode == HttpStatusCode.OK)
                             adminInfo.Admin_usuario_token = loginToken.DeserializedClass.UserToken;
                         else
@@ -183,9 +183,9 @@ namespace WebApi.Services.Usuario
                 if (HttpContext.Current.Session["v_connectionstring"] == null)
                     throw new ArgumentNullException("Empresa não encontrada");
 
-                var configuracaoSistema = new lormero.Negocio.clsConfiguracaoSistema();
+                var configuracaoSistema = new egestao.Negocio.clsConfiguracaoSistema();
                 configuracaoSistema.Carregar();
-                var user = new lormero.Negocio.clsUsuario();
+                var user = new egestao.Negocio.clsUsuario();
 
                 user.Pessoa.email = email;
 
@@ -229,7 +229,7 @@ namespace WebApi.Services.Usuario
             var response = new Models.ResponseAPI.Response();
             try
             {
-                var objUsuario = new lormero.Negocio.clsUsuario();
+                var objUsuario = new egestao.Negocio.clsUsuario();
 
                 if (!model.SenhaTemporaria)
                 {
@@ -245,7 +245,7 @@ namespace WebApi.Services.Usuario
                 {
                     var mensagemEmail = string.Empty;
 
-                    var email = new lormero.Ipadraopagina();
+                    var email = new egestao.Ipadraopagina();
                     HttpContext.Current.Session["v_admin_empresa_codigo"] = model.CdEmpresa ?? 1;
                     mensagemEmail = "Olá ";
                     if (DateTime.Now.Hour > 18 && DateTime.Now.Hour <= 23)
@@ -295,7 +295,7 @@ namespace WebApi.Services.Usuario
             var response = new Models.ResponseAPI.Response();
             try
             {
-                var objUsuario = new lormero.Negocio.clsUsuario();
+                var objUsuario = new egestao.Negocio.clsUsuario();
 
                 objUsuario.Pessoa.email = model.Email;
 

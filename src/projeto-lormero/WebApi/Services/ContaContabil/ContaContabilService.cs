@@ -1,4 +1,4 @@
-using lormero.Negocio;
+using egestao.Negocio;
 using System;
 using System.Reflection;
 using System.Web;

@@ -1,5 +1,5 @@
-using lormero;
-using lormero.Negocio;
+using egestao;
+using egestao.Negocio;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using egestao.Negocio.eGestaoLog;
+using egestao.Paginas.Externo;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Web;

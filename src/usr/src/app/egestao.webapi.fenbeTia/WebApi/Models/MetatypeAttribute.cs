@@ -1,4 +1,3 @@
-using Microsoft.AspNet.Identity.EntityFramework;
 using System;
 
 namespace WebApi.Models

@@ -1,0 +1,62 @@
+-- Dados mínimos para iniciar o programa: uma empresa (ds_banco criptografado apontando para este banco),
+-- a sua configuração, um usuário admin (admin@empresa.example / admin123) e alguns registros de cada cadastro.
+INSERT INTO empresa_admin (cd_empresa_admin, ds_nome_empresa, ds_pasta, ds_pasta_empresa_matriz, ds_segmento_pasta, ind_atividade, ind_tipo_faturamento, ds_banco, fg_utiliza_nfe)
+VALUES (1, 'Empresa Exemplo Ltda', 'EXEMPLO', '', 'terceirista', 1, '1',
+        'loyJ6xpS8ULGhWQMvR2g4kxiJp1JARQJREThQxwIU2ogdl00PXIPYTmqAfds+yFi9GEBhZLQpB5Ib3Xl7JJ/zbXUb2/tFUCYHSc0tP8EMWQ=', true);
+SELECT setval('empresa_admin_cd_empresa_admin_seq', 1);
+
+INSERT INTO usuario_admin (cd_usuario_admin, ds_email, ds_senha, ds_lembrete_senha)
+VALUES (1, 'admin@empresa.example', encode(sha256(convert_to('admin123', 'UTF8')), 'hex'), 'a senha padrão');
+SELECT setval('usuario_admin_cd_usuario_admin_seq', 1);
+INSERT INTO usuario_admin_empresa VALUES (1, 1);
+INSERT INTO controle_versao_app VALUES (10, 3, 7, 2);
+
+INSERT INTO configuracao_sistema (nr_cnpj, ds_razao_social, ds_token_integracao_api, ds_pasta_empresa, ds_versao_nfe)
+VALUES ('11.222.333/0001-81', 'Empresa Exemplo Ltda', 'token-integracao-exemplo', 'EXEMPLO', '4.00');
+
+INSERT INTO usuario (ds_usuario, ds_email, cd_perfil, cd_executivo_conta, vlr_comissao) VALUES ('Administrador', 'admin@empresa.example', 1, 1, 2.5);
+INSERT INTO perfil_funcao VALUES (1, 1, 1), (1, 2, 1), (1, 3, 0);
+
+INSERT INTO tipo_cliente (ds_tipo_cliente) VALUES ('Varejo'), ('Atacado');
+INSERT INTO regiao (ds_regiao) VALUES ('Sudeste'), ('Sul');
+INSERT INTO unidade_medida (ds_unidade_medida) VALUES ('UN'), ('KG'), ('CX');
+INSERT INTO tipo_endereco (ds_tipo_endereco) VALUES ('Comercial'), ('Entrega'), ('Cobrança');
+INSERT INTO tipo_telefone (ds_tipo_telefone) VALUES ('Fixo'), ('Celular');
+INSERT INTO tipo_documento (ds_tipo_documento) VALUES ('Boleto'), ('Nota fiscal'), ('Duplicata');
+INSERT INTO condicao_faturamento (ds_condicao_faturamento) VALUES ('Sem debito'), ('30 dias');
+INSERT INTO tipo_produto (ds_tipo_produto, fg_tipo_servico) VALUES ('Revenda', false), ('Serviço', true);
+INSERT INTO cargo (ds_cargo) VALUES ('Comprador'), ('Financeiro');
+INSERT INTO pais (ds_pais) VALUES ('Brasil'), ('Argentina');
+INSERT INTO inventario (ds_inventario, ind_tipo_inventario) VALUES ('Estoque principal', 1), ('Avarias', 2);
+INSERT INTO icms_origem_mercadoria VALUES (0, 'Nacional'), (1, 'Estrangeira - importação direta');
+INSERT INTO marca (ds_marca) VALUES ('Marca Própria'), ('Genérica');
+INSERT INTO municipio VALUES (3550308, 'São Paulo', 35), (3509502, 'Campinas', 35), (3304557, 'Rio de Janeiro', 33);
+
+INSERT INTO executivo_conta (ds_nome, ds_email) VALUES ('Executivo Exemplo', 'executivo@empresa.example');
+INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_regiao, ind_tipo, cd_condicao_faturamento)
+VALUES ('Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', '45.723.174/0001-10', '110042490114', 2, 1, 1, 1);
+INSERT INTO cliente_executivo_conta VALUES (1, 1, 3);
+INSERT INTO endereco (cd_cliente, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, nr_cep, ds_uf, ds_cidade)
+VALUES (1, 1, 'Avenida Paulista', '1000', 'Bela Vista', '01310100', 'SP', 'São Paulo');
+INSERT INTO pessoa (cd_endereco, cd_cargo, ds_nome, ds_cpf, ds_email) VALUES (1, 1, 'Maria Compradora', '52998224725', 'maria@cliente.example');
+INSERT INTO telefone (cd_pessoa, cd_tipo_telefone, nr_ddd, nr_ddi, nr_telefone) VALUES (1, 2, 11, 55, '912345678');
+INSERT INTO rota_vendas (cd_executivo_conta, dt_rota) VALUES (1, '2026-12-01');
+INSERT INTO rota_vendas_cliente VALUES (1, 1, 1);
+
+INSERT INTO transportadora (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_telefone_1, ds_contato, vlr_cubagem_altura, vlr_cubagem_largura, vlr_cubagem_comprimento, vlr_carga_maxima, fg_caminhao)
+VALUES ('Transportes Exemplo Ltda', 'Transexemplo', '12.345.678/0001-95', '1133334444', 'João', 2.5, 2.4, 8, 12000, true);
+INSERT INTO transportadora_placa VALUES (1, 'ABC1D23', 'SP', '12345678');
+INSERT INTO transportadora_motorista VALUES (1, 'José Motorista', 'jose@transexemplo.example', '11', '933334444', NULL, NULL);
+
+INSERT INTO centro_custo (ds_centro_custo, cd_centro_custo_pai) VALUES ('Administrativo', NULL), ('Comercial', NULL), ('Vendas internas', 2);
+INSERT INTO tipo_conta_contabil (ds_tipo_conta_contabil) VALUES ('Ativo'), ('Passivo'), ('Resultado');
+INSERT INTO conta_contabil (nr_conta_contabil, ds_conta_contabil, cd_tipo_conta_contabil, nr_conta_reduzida, cd_conta_contabil_pai)
+VALUES ('1', 'Ativo', 1, 1, NULL), ('1.1', 'Ativo circulante', 1, 2, 1), ('3', 'Despesas', 3, 3, NULL), ('3.1', 'Despesas administrativas', 3, 4, 3);
+
+INSERT INTO categoria_produto (ds_categoria_produto, vlr_markup_inicial, vlr_markup_minimo, nr_ordem) VALUES ('Alimentos', 1.8, 1.3, 1), ('Limpeza', 1.6, 1.2, 2);
+INSERT INTO benchmark (ds_benchmark) VALUES ('Grãos'), ('Detergentes');
+INSERT INTO produto (nr_codigo_produto, ds_produto, ds_codigo_barra, ind_tipo, vlr_preco_venda, vlr_custo_total, cd_unidade_medida, vlr_peso_liquido, vlr_peso_bruto,
+                     cd_categoria_produto, cd_benchmark, cd_tipo_produto, cd_marca, cd_ncm, fg_aplicativo)
+VALUES ('ARROZ5', 'Arroz tipo 1 5kg', '7890000000017', 1, 25.90, 18.00, 2, 5, 5.1, 1, 1, 1, 1, 10063021, true),
+       ('DET500', 'Detergente 500ml', '7890000000024', 1, 3.49, 2.10, 1, 0.5, 0.52, 2, 2, 1, 2, 34022000, false);
+INSERT INTO produto_imagem (nr_codigo_produto, fg_aplicativo, ds_imagem_1, ds_imagem_2) VALUES ('ARROZ5', true, 'arroz5_frente.jpg', 'arroz5_verso.jpg');

@@ -1,0 +1,143 @@
+-- Esquema do eGestão em PostgreSQL, na forma mais simples.
+-- Tabelas centrais (empresas, usuários admin) e tabelas da empresa; para testes e uso local, o ds_banco da empresa aponta para este mesmo banco.
+DROP SCHEMA IF EXISTS public CASCADE;
+CREATE SCHEMA public;
+
+-- ===== Central =====
+CREATE TABLE empresa_admin (
+    cd_empresa_admin serial PRIMARY KEY,
+    ds_nome_empresa text, ds_pasta text, ds_pasta_empresa_matriz text, ds_segmento_pasta text,
+    ds_caminho_logotipo text, ds_caminho_logotipo_etiqueta text,
+    ind_atividade integer NOT NULL DEFAULT 1, ind_tipo_faturamento text,
+    ds_banco text NOT NULL,
+    fg_bloqueada boolean NOT NULL DEFAULT false,
+    fg_utiliza_nfe boolean NOT NULL DEFAULT false, fg_utiliza_indexacao_cambial boolean NOT NULL DEFAULT false,
+    fg_gnre_producao boolean NOT NULL DEFAULT false, fg_utiliza_gnre boolean NOT NULL DEFAULT false,
+    fg_utiliza_procob boolean NOT NULL DEFAULT false, fg_utiliza_sintegra_procob boolean NOT NULL DEFAULT false,
+    fg_utiliza_remessa_pagamento boolean NOT NULL DEFAULT false, fg_utiliza_aplicativo boolean NOT NULL DEFAULT false,
+    fg_utiliza_bi boolean NOT NULL DEFAULT false, fg_utiliza_systax boolean NOT NULL DEFAULT false,
+    fg_ambiente_nfe boolean NOT NULL DEFAULT false,
+    fg_beneficiadora integer NOT NULL DEFAULT 0, fg_beneficiada integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE usuario_admin (
+    cd_usuario_admin serial PRIMARY KEY,
+    ds_email text NOT NULL UNIQUE,
+    ds_senha text NOT NULL,
+    ds_lembrete_senha text,
+    ind_bloqueado integer NOT NULL DEFAULT 0,
+    ind_troca_senha integer NOT NULL DEFAULT 0,
+    nr_tentativas integer NOT NULL DEFAULT 0,
+    ds_sessao text, ds_ip text, ds_host text, dt_ultimo_acesso timestamp
+);
+CREATE TABLE usuario_admin_empresa (cd_usuario_admin integer NOT NULL, cd_empresa_admin integer NOT NULL, PRIMARY KEY (cd_usuario_admin, cd_empresa_admin));
+CREATE TABLE usuario_admin_filtro_ip (cd_usuario_admin integer NOT NULL, nr_filtro_ip text NOT NULL);
+CREATE TABLE usuario_admin_mac (cd_usuario_admin integer NOT NULL, nr_mac_address text NOT NULL);
+CREATE TABLE controle_versao_app (nr_forca_venda integer, nr_fair integer, nr_dashboard integer, nr_wms integer);
+
+CREATE TABLE log_erro (
+    cd_log_erro serial PRIMARY KEY, dt_registro timestamp NOT NULL DEFAULT now(),
+    ds_data_hora text, ds_titulo text, ds_mensagem text, cd_codigo integer, ds_usuario text, ds_ip text, ds_excecao text, ds_query_string text
+);
+
+-- ===== Empresa =====
+CREATE TABLE configuracao_sistema (
+    nr_cnpj text NOT NULL, ds_razao_social text, ds_token_integracao_api text, ds_pasta_empresa text,
+    fg_liberacao_automatica_pedido_venda boolean NOT NULL DEFAULT false,
+    ds_versao_nfe text, ds_versao_310 text
+);
+
+CREATE TABLE usuario (
+    cd_usuario serial PRIMARY KEY, ds_usuario text NOT NULL, ds_email text NOT NULL UNIQUE, cd_perfil integer NOT NULL,
+    cd_executivo_conta integer, cd_usuario_chefe integer, vlr_comissao numeric
+);
+CREATE TABLE perfil_funcao (cd_perfil integer NOT NULL, cd_funcao integer NOT NULL, ind_permissao integer NOT NULL, PRIMARY KEY (cd_perfil, cd_funcao));
+
+CREATE TABLE log_servico (
+    cd_log_servico serial PRIMARY KEY, ds_nome_servico text, ind_tipo integer, dt_registro timestamp, ds_titulo text,
+    ds_codigo_retorno text, ds_retorno text, ds_detalhada text, ds_codigo_item text
+);
+
+-- Domínios
+CREATE TABLE tipo_cliente (cd_tipo_cliente serial PRIMARY KEY, ds_tipo_cliente text NOT NULL);
+CREATE TABLE regiao (cd_regiao serial PRIMARY KEY, ds_regiao text NOT NULL);
+CREATE TABLE unidade_medida (cd_unidade_medida serial PRIMARY KEY, ds_unidade_medida text NOT NULL);
+CREATE TABLE tipo_endereco (cd_tipo_endereco serial PRIMARY KEY, ds_tipo_endereco text NOT NULL);
+CREATE TABLE tipo_telefone (cd_tipo_telefone serial PRIMARY KEY, ds_tipo_telefone text NOT NULL);
+CREATE TABLE tipo_documento (cd_tipo_documento serial PRIMARY KEY, ds_tipo_documento text NOT NULL);
+CREATE TABLE condicao_faturamento (cd_condicao_faturamento serial PRIMARY KEY, ds_condicao_faturamento text NOT NULL);
+CREATE TABLE tipo_produto (cd_tipo_produto serial PRIMARY KEY, ds_tipo_produto text NOT NULL, fg_nao_calcula_comissao_desconto boolean NOT NULL DEFAULT false, fg_tipo_servico boolean NOT NULL DEFAULT false);
+CREATE TABLE cargo (cd_cargo serial PRIMARY KEY, ds_cargo text NOT NULL);
+CREATE TABLE pais (cd_pais serial PRIMARY KEY, ds_pais text NOT NULL);
+CREATE TABLE inventario (cd_inventario serial PRIMARY KEY, ds_inventario text NOT NULL, ind_tipo_inventario integer NOT NULL DEFAULT 1);
+CREATE TABLE icms_origem_mercadoria (cd_icms_origem_mercadoria integer PRIMARY KEY, ds_icms_origem_mercadoria text NOT NULL);
+CREATE TABLE marca (cd_marca serial PRIMARY KEY, ds_marca text NOT NULL);
+CREATE TABLE municipio (cd_municipio integer PRIMARY KEY, ds_municipio text NOT NULL, cd_uf integer NOT NULL);
+
+-- Clientes, endereços e contatos
+CREATE TABLE executivo_conta (cd_executivo_conta serial PRIMARY KEY, ds_nome text NOT NULL, ds_email text);
+CREATE TABLE cliente (
+    cd_cliente serial PRIMARY KEY, ds_razao_social text, ds_nome_fantasia text, nr_cnpj text, nr_cpf text, nr_inscricao_estadual text,
+    nr_perc_desconto numeric, ind_tipo_dolar smallint, ds_observacoes text, cd_usuario integer,
+    fg_venda_consumo boolean NOT NULL DEFAULT false, fg_nao_contribuinte_icms boolean NOT NULL DEFAULT false, ind_apuracao_fiscal integer NOT NULL DEFAULT 0,
+    fg_frete boolean, fg_restricao_caminhao boolean, fg_bloqueado boolean NOT NULL DEFAULT false,
+    cd_tipo_cliente integer, cd_regiao integer, ind_tipo integer, cd_conta_contabil integer, cd_centro_custo integer,
+    cd_condicao_faturamento integer, cd_transportadora integer
+);
+CREATE TABLE cliente_executivo_conta (cd_cliente integer NOT NULL, cd_executivo_conta integer NOT NULL, nr_perc_comissao numeric, PRIMARY KEY (cd_cliente, cd_executivo_conta));
+CREATE TABLE endereco (
+    cd_endereco serial PRIMARY KEY, cd_cliente integer, cd_tipo_endereco integer, ds_endereco text, nr_numero text, ds_bairro text,
+    ds_complemento text, nr_cep text, ds_uf text, ds_cidade text
+);
+CREATE TABLE pessoa (cd_pessoa serial PRIMARY KEY, cd_endereco integer, cd_cargo integer, ds_nome text, ds_cpf text, ds_rg text, ds_email text);
+CREATE TABLE telefone (cd_telefone serial PRIMARY KEY, cd_pessoa integer NOT NULL, cd_tipo_telefone integer, nr_ddd integer, nr_ddi integer, nr_telefone text);
+
+CREATE TABLE rota_vendas (cd_rota_vendas serial PRIMARY KEY, cd_executivo_conta integer NOT NULL, dt_rota timestamp NOT NULL);
+CREATE TABLE rota_vendas_cliente (cd_rota_vendas integer NOT NULL, cd_cliente integer NOT NULL, nr_ordem integer NOT NULL DEFAULT 0, PRIMARY KEY (cd_rota_vendas, cd_cliente));
+
+CREATE TABLE transportadora (
+    cd_transportadora serial PRIMARY KEY, ds_razao_social text, ds_nome_fantasia text, nr_cnpj text, nr_cpf text, nr_telefone_1 text, ds_contato text,
+    vlr_cubagem_altura numeric, vlr_cubagem_largura numeric, vlr_cubagem_comprimento numeric, vlr_carga_maxima numeric,
+    fg_caminhao boolean NOT NULL DEFAULT false
+);
+CREATE TABLE transportadora_placa (cd_transportadora integer NOT NULL, ds_placa text NOT NULL, ds_uf text, nr_rntc text);
+CREATE TABLE transportadora_motorista (
+    cd_transportadora integer NOT NULL, ds_nome_motorista text NOT NULL, ds_email text,
+    nr_ddd_1 text, nr_telefone_1 text, nr_ddd_2 text, nr_telefone_2 text
+);
+
+-- Financeiro
+CREATE TABLE centro_custo (cd_centro_custo serial PRIMARY KEY, ds_centro_custo text NOT NULL, cd_centro_custo_pai integer);
+CREATE TABLE tipo_conta_contabil (cd_tipo_conta_contabil serial PRIMARY KEY, ds_tipo_conta_contabil text NOT NULL);
+CREATE TABLE conta_contabil (
+    cd_conta_contabil serial PRIMARY KEY, nr_conta_contabil text NOT NULL, ds_conta_contabil text NOT NULL,
+    cd_tipo_conta_contabil integer, nr_conta_reduzida integer, cd_conta_contabil_pai integer
+);
+
+-- Produtos
+CREATE TABLE categoria_produto (
+    cd_categoria_produto serial PRIMARY KEY, ds_categoria_produto text NOT NULL, vlr_markup_inicial numeric, vlr_markup_minimo numeric,
+    nr_ordem integer, cd_categoria_mercado_livre integer
+);
+CREATE TABLE benchmark (cd_benchmark serial PRIMARY KEY, ds_benchmark text NOT NULL);
+CREATE TABLE produto (
+    cd_produto serial PRIMARY KEY, nr_codigo_produto text NOT NULL UNIQUE, ds_produto text NOT NULL, ds_codigo_barra text,
+    ind_tipo integer, vlr_preco_venda numeric, vlr_custo_total numeric, vlr_custo_materia_prima numeric, nr_perc_markup numeric,
+    nr_ipi numeric, nr_icms numeric, nr_excecao_aliquota_ipi_saida numeric, cd_unidade_medida integer,
+    vlr_peso_liquido numeric, vlr_peso_bruto numeric, vlr_densidade numeric, nr_estoque_minimo numeric NOT NULL DEFAULT 0, vlr_indice_perda numeric,
+    cd_icms_origem_mercadoria integer, cd_ncm integer, fg_excecao_ipi boolean NOT NULL DEFAULT false, fg_produto_kit boolean NOT NULL DEFAULT false,
+    cd_usuario integer, vlr_preco_individual numeric, fg_aplicativo boolean NOT NULL DEFAULT false, fg_ativo boolean NOT NULL DEFAULT true,
+    vlr_markup_minimo numeric, cd_categoria_produto integer, cd_benchmark integer, cd_tipo_produto integer, cd_marca integer,
+    vlr_cubagem_altura numeric, vlr_cubagem_largura numeric, vlr_cubagem_comprimento numeric
+);
+CREATE TABLE produto_imagem (
+    nr_codigo_produto text PRIMARY KEY, fg_aplicativo boolean NOT NULL DEFAULT false,
+    ds_imagem_1 text, ds_imagem_2 text, ds_imagem_3 text, ds_imagem_4 text, ds_imagem_5 text
+);
+
+-- Notas fiscais
+CREATE TABLE nota_fiscal_eletronica (
+    cd_nota_fiscal_eletronica serial PRIMARY KEY, cd_empresa_admin integer, ds_chave_acesso text, ds_xml text, fg_xml_assinado boolean NOT NULL DEFAULT false,
+    ind_tipo_emissao integer, ind_situacao integer, ind_tipo integer, fg_entrada boolean NOT NULL DEFAULT false
+);
+CREATE TABLE faturamento_xml (cd_faturamento_xml serial PRIMARY KEY, ds_xml text NOT NULL, fg_entrada boolean NOT NULL);

@@ -1,0 +1,6 @@
+namespace egestao.Paginas.Externo
+{
+    public class eGestaoIntegracaoSystax
+    {
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections;
+using System.Data;
+
+namespace egestao.Negocio
+{
+    public class clsEndereco : clsBase
+    {
+        public int Codigo { get; set; } = int.MinValue;
+        public int TipoEndereco { get; set; }
+        public string Endereco { get; set; }
+        public string Numero { get; set; }
+        public string Bairro { get; set; }
+        public string Complemento { get; set; }
+        public string CEP { get; set; }
+        public string UF { get; set; }
+        public string Cidade { get; set; }
+        public ArrayList Pessoas { get; set; } = new ArrayList();
+
+        /// <summary>[0] o endereço; [1] as pessoas de contato do endereço.</summary>
+        public DataSet Selecionar()
+        {
+            return Consultar(@"SELECT cd_endereco, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, ds_complemento, nr_cep, ds_uf, ds_cidade,
+                    ds_endereco || ', ' || coalesce(nr_numero, '') || coalesce(' - ' || ds_complemento, '') || ' - ' || coalesce(ds_bairro, '') || ' - ' || coalesce(ds_cidade, '') || '/' || coalesce(ds_uf, '') AS ds_endereco_completo
+                FROM endereco WHERE cd_endereco = @p0;
+                SELECT cd_pessoa FROM pessoa WHERE cd_endereco = @p0 ORDER BY cd_pessoa", Codigo);
+        }
+
+        /// <summary>Municípios de uma UF (código IBGE da UF).</summary>
+        public DataTable PesquisarMunicipios(int codigoUf)
+        {
+            return Consultar("SELECT cd_municipio, ds_municipio FROM municipio WHERE cd_uf = @p0 ORDER BY ds_municipio", codigoUf).Tables[0];
+        }
+    }
+
+    public class clsPessoa : clsBase
+    {
+        public int CodigoPessoa { get; set; } = int.MinValue;
+        public int Cargo { get; set; }
+        public string DescricaoCargo { get; set; }
+        public string CPF { get; set; }
+        public string RG { get; set; }
+        public string email { get; set; }
+        public string Nome { get; set; }
+        public ArrayList Telefones { get; set; } = new ArrayList();
+
+        /// <summary>Carrega a pessoa e os seus telefones.</summary>
+        public void Carregar(int cdPessoa)
+        {
+            DataSet ds = Consultar(@"SELECT p.*, c.ds_cargo FROM pessoa p LEFT JOIN cargo c ON c.cd_cargo = p.cd_cargo WHERE p.cd_pessoa = @p0;
+                SELECT t.*, tt.ds_tipo_telefone FROM telefone t LEFT JOIN tipo_telefone tt ON tt.cd_tipo_telefone = t.cd_tipo_telefone WHERE t.cd_pessoa = @p0 ORDER BY t.cd_telefone", cdPessoa);
+            if (ds.Tables[0].Rows.Count == 0)
+                return;
+
+            DataRow dr = ds.Tables[0].Rows[0];
+            CodigoPessoa = cdPessoa;
+            Cargo = dr.Field<int?>("cd_cargo") ?? 0;
+            DescricaoCargo = Convert.ToString(dr["ds_cargo"]);
+            CPF = Convert.ToString(dr["ds_cpf"]);
+            RG = Convert.ToString(dr["ds_rg"]);
+            email = Convert.ToString(dr["ds_email"]);
+            Nome = Convert.ToString(dr["ds_nome"]);
+            Telefones = new ArrayList();
+            foreach (DataRow t in ds.Tables[1].Rows)
+                Telefones.Add(new clsTelefone
+                {
+                    CodigoTelefone = t.Field<int>("cd_telefone"),
+                    TipoTelefone = t.Field<int?>("cd_tipo_telefone") ?? 0,
+                    DescricaoTipoTelefone = Convert.ToString(t["ds_tipo_telefone"]),
+                    DDD = t.Field<int?>("nr_ddd") ?? 0,
+                    DDI = t.Field<int?>("nr_ddi") ?? 0,
+                    Telefone = Convert.ToString(t["nr_telefone"])
+                });
+        }
+    }
+
+    public class clsTelefone
+    {
+        public int CodigoTelefone { get; set; } = int.MinValue;
+        public int TipoTelefone { get; set; }
+        public string DescricaoTipoTelefone { get; set; }
+        public int DDD { get; set; }
+        public int DDI { get; set; }
+        public string Telefone { get; set; }
+    }
+}

@@ -1,0 +1,106 @@
+// Stand-in dos serviços de fora que o eGestão chama pela rede, num só processo HttpListener (127.0.0.1:8090).
+// Responde apenas às chamadas que o código faz, a partir do pedido e dos arquivos em dados/:
+//   /token/   serviço de token de login (gera e valida tokens de usuário admin; sign-in simples)
+//   /viacep/  consulta de CEP no formato do ViaCEP (dados/ceps.json)
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace Servicos
+{
+    public static class Program
+    {
+        static readonly string Dados = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dados");
+        static readonly ConcurrentDictionary<string, DateTime> Tokens = new ConcurrentDictionary<string, DateTime>();
+        static readonly TimeSpan ValidadeToken = TimeSpan.FromHours(12);
+
+        public static void Main(string[] args)
+        {
+            string prefixo = args.Length > 0 ? args[0] : "http://127.0.0.1:8090/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefixo);
+            listener.Start();
+            Console.WriteLine("Stand-ins ouvindo em " + prefixo);
+            while (true)
+            {
+                var contexto = listener.GetContext();
+                Task.Run(() => Atender(contexto));
+            }
+        }
+
+        static void Atender(HttpListenerContext contexto)
+        {
+            var req = contexto.Request;
+            string corpo;
+            using (var reader = new StreamReader(req.InputStream, Encoding.UTF8))
+                corpo = reader.ReadToEnd();
+
+            var caminho = req.Url.AbsolutePath.Trim('/').Split('/');
+            (int status, string tipo, string conteudo) resposta;
+            try
+            {
+                switch (caminho[0])
+                {
+                    case "token": resposta = Token(caminho, corpo); break;
+                    case "viacep": resposta = ViaCep(caminho); break;
+                    default: resposta = Json(404, new { erro = "rota desconhecida" }); break;
+                }
+            }
+            catch (Exception ex)
+            {
+                resposta = Json(500, new { erro = ex.Message });
+            }
+            Console.WriteLine($"{req.HttpMethod} {req.Url.PathAndQuery} -> {resposta.status}");
+
+            var bytes = Encoding.UTF8.GetBytes(resposta.conteudo);
+            contexto.Response.StatusCode = resposta.status;
+            contexto.Response.ContentType = resposta.tipo;
+            contexto.Response.ContentLength64 = bytes.Length;
+            contexto.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            contexto.Response.Close();
+        }
+
+        static (int, string, string) Json(int status, object corpo) => (status, "application/json; charset=utf-8", JsonConvert.SerializeObject(corpo));
+
+        static (int, string, string) Token(string[] caminho, string corpo)
+        {
+            var json = JObject.Parse(string.IsNullOrEmpty(corpo) ? "{}" : corpo);
+            switch (caminho.ElementAtOrDefault(1))
+            {
+                case "gerar":
+                    int usuario = json.Value<int?>("cdUsuarioAdmin") ?? 0;
+                    if (usuario <= 0)
+                        return Json(400, new { ResponseStatus = false, ResponseMessage = "Usuário não informado" });
+                    string token = Convert.ToBase64String(Guid.NewGuid().ToByteArray()).TrimEnd('=').Replace('+', '-').Replace('/', '_') + "." + usuario;
+                    Tokens[token] = DateTime.UtcNow.Add(ValidadeToken);
+                    return Json(200, new { ResponseStatus = true, ResponseMessage = "Token gerado", UserToken = token });
+                case "validar":
+                    string recebido = json.Value<string>("token") ?? string.Empty;
+                    if (Tokens.TryGetValue(recebido, out DateTime validade) && validade > DateTime.UtcNow)
+                        return Json(200, new { ResponseStatus = true, ResponseMessage = "Token válido", UserToken = recebido });
+                    return Json(401, new { ResponseStatus = false, ResponseMessage = "Token inválido ou expirado" });
+                default:
+                    return Json(404, new { ResponseStatus = false, ResponseMessage = "Ação desconhecida" });
+            }
+        }
+
+        // GET /viacep/ws/{cep}/json/
+        static (int, string, string) ViaCep(string[] caminho)
+        {
+            string cep = caminho.ElementAtOrDefault(2) ?? string.Empty;
+            if (cep.Length != 8 || !cep.All(char.IsDigit))
+                return (400, "text/html", "<h1>Http 400</h1><p>Verifique a sua URL (Bad Request)</p>");
+
+            var encontrado = JArray.Parse(File.ReadAllText(Path.Combine(Dados, "ceps.json"))).Children<JObject>()
+                .FirstOrDefault(c => c.Value<string>("cep").Replace("-", "") == cep);
+            return encontrado == null ? Json(200, new { erro = true }) : (200, "application/json; charset=utf-8", encontrado.ToString());
+        }
+    }
+}

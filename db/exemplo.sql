@@ -34,7 +34,7 @@ INSERT INTO municipio VALUES (3550308, 'São Paulo', 35), (3509502, 'Campinas', 
 
 INSERT INTO executivo_conta (ds_nome, ds_email) VALUES ('Executivo Exemplo', 'executivo@empresa.example');
 INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_regiao, ind_tipo, cd_condicao_faturamento)
-VALUES ('Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', '45.723.174/0001-10', '110042490114', 2, 1, 1, 1);
+VALUES ('Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', '45723174000110', '110042490114', 2, 1, 1, 1);
 INSERT INTO cliente_executivo_conta VALUES (1, 1, 3);
 INSERT INTO endereco (cd_cliente, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, nr_cep, ds_uf, ds_cidade)
 VALUES (1, 1, 'Avenida Paulista', '1000', 'Bela Vista', '01310100', 'SP', 'São Paulo');

@@ -26,6 +26,27 @@ namespace egestao.Negocio
                 SELECT cd_pessoa FROM pessoa WHERE cd_endereco = @p0 ORDER BY cd_pessoa", Codigo);
         }
 
+        /// <summary>Endereços do cliente (cd_endereco).</summary>
+        public DataTable Pesquisar(int cdCliente)
+        {
+            return Consultar("SELECT cd_endereco FROM endereco WHERE cd_cliente = @p0 ORDER BY cd_endereco", cdCliente).Tables[0];
+        }
+
+        /// <summary>Insere (sem código) ou altera o endereço do cliente, com as suas pessoas e telefones.</summary>
+        internal void Gravar(int cdCliente)
+        {
+            var valores = new object[] { Codigo, cdCliente, TipoEndereco, Endereco, Numero, Bairro, Complemento, CEP, UF, Cidade };
+            if (Codigo == int.MinValue)
+                Codigo = Convert.ToInt32(Escalar(@"INSERT INTO endereco (cd_cliente, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, ds_complemento, nr_cep, ds_uf, ds_cidade)
+                    VALUES (@p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9) RETURNING cd_endereco", valores));
+            else
+                Executar(@"UPDATE endereco SET cd_cliente = @p1, cd_tipo_endereco = @p2, ds_endereco = @p3, nr_numero = @p4, ds_bairro = @p5, ds_complemento = @p6,
+                    nr_cep = @p7, ds_uf = @p8, ds_cidade = @p9 WHERE cd_endereco = @p0", valores);
+
+            foreach (clsPessoa pessoa in Pessoas)
+                pessoa.Gravar(Codigo);
+        }
+
         /// <summary>Municípios de uma UF (código IBGE da UF).</summary>
         public DataTable PesquisarMunicipios(int codigoUf)
         {
@@ -43,6 +64,26 @@ namespace egestao.Negocio
         public string email { get; set; }
         public string Nome { get; set; }
         public ArrayList Telefones { get; set; } = new ArrayList();
+
+        internal void Gravar(int cdEndereco)
+        {
+            var valores = new object[] { CodigoPessoa, cdEndereco, Cargo, Nome, CPF, RG, email };
+            if (CodigoPessoa == int.MinValue)
+                CodigoPessoa = Convert.ToInt32(Escalar(@"INSERT INTO pessoa (cd_endereco, cd_cargo, ds_nome, ds_cpf, ds_rg, ds_email)
+                    VALUES (@p1, @p2, @p3, @p4, @p5, @p6) RETURNING cd_pessoa", valores));
+            else
+                Executar("UPDATE pessoa SET cd_endereco = @p1, cd_cargo = @p2, ds_nome = @p3, ds_cpf = @p4, ds_rg = @p5, ds_email = @p6 WHERE cd_pessoa = @p0", valores);
+
+            foreach (clsTelefone telefone in Telefones)
+            {
+                var tel = new object[] { telefone.CodigoTelefone, CodigoPessoa, telefone.TipoTelefone, telefone.DDD, telefone.DDI, telefone.Telefone };
+                if (telefone.CodigoTelefone == int.MinValue)
+                    telefone.CodigoTelefone = Convert.ToInt32(Escalar(@"INSERT INTO telefone (cd_pessoa, cd_tipo_telefone, nr_ddd, nr_ddi, nr_telefone)
+                        VALUES (@p1, @p2, @p3, @p4, @p5) RETURNING cd_telefone", tel));
+                else
+                    Executar("UPDATE telefone SET cd_pessoa = @p1, cd_tipo_telefone = @p2, nr_ddd = @p3, nr_ddi = @p4, nr_telefone = @p5 WHERE cd_telefone = @p0", tel);
+            }
+        }
 
         /// <summary>Carrega a pessoa e os seus telefones.</summary>
         public void Carregar(int cdPessoa)
@@ -74,7 +115,7 @@ namespace egestao.Negocio
         }
     }
 
-    public class clsTelefone
+    public class clsTelefone : clsBase
     {
         public int CodigoTelefone { get; set; } = int.MinValue;
         public int TipoTelefone { get; set; }

@@ -1,4 +1,9 @@
 using System;
+using System.Configuration;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Xml;
 
 namespace egestao.Negocio
 {
@@ -16,6 +21,37 @@ namespace egestao.Negocio
         public string ChaveAcesso { get; set; }
         public int CodigoEmpresaAdmin { get; set; }
         public string Xml { get; set; }
+
+        /// <summary>
+        /// Consulta cadastro de contribuinte na SEFAZ (CadConsultaCadastro4; appSetting egestao.sefaz.url).
+        /// Devolve o XML retConsCad. tipo: 1 = por CNPJ, 2 = por CPF, 3 = por IE.
+        /// </summary>
+        public string ConsultaContribuinte(int cdEmpresa, string ie, string cnpj, string cpf, int tipo, string uf)
+        {
+            const string nfe = "http://www.portalfiscal.inf.br/nfe";
+            string filtro = tipo == 2 ? "<CPF>" + cpf + "</CPF>" : tipo == 3 ? "<IE>" + ie + "</IE>" : "<CNPJ>" + cnpj + "</CNPJ>";
+            string envelope = "<soap12:Envelope xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body>" +
+                "<nfeDadosMsg xmlns=\"http://www.portalfiscal.inf.br/nfe/wsdl/CadConsultaCadastro4\">" +
+                "<ConsCad versao=\"2.00\" xmlns=\"" + nfe + "\"><infCons><xServ>CONS-CAD</xServ><UF>" + uf + "</UF>" + filtro + "</infCons></ConsCad>" +
+                "</nfeDadosMsg></soap12:Body></soap12:Envelope>";
+
+            var request = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["egestao.sefaz.url"]);
+            request.Method = "POST";
+            request.ContentType = "application/soap+xml; charset=utf-8";
+            byte[] bytes = Encoding.UTF8.GetBytes(envelope);
+            using (var stream = request.GetRequestStream())
+                stream.Write(bytes, 0, bytes.Length);
+
+            var resposta = new XmlDocument { XmlResolver = null };
+            using (var response = request.GetResponse())
+            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                resposta.LoadXml(reader.ReadToEnd());
+
+            XmlNode ret = resposta.GetElementsByTagName("retConsCad", nfe).Item(0);
+            if (ret == null)
+                throw new Exception("Resposta da SEFAZ sem retConsCad");
+            return ret.OuterXml;
+        }
 
         /// <summary>Grava a nota e devolve o seu código.</summary>
         public int Inserir()

@@ -2,6 +2,7 @@
 // Responde apenas às chamadas que o código faz, a partir do pedido e dos arquivos em dados/:
 //   /token/   serviço de token de login (gera e valida tokens de usuário admin; sign-in simples)
 //   /viacep/  consulta de CEP no formato do ViaCEP (dados/ceps.json)
+//   /sefaz/   consulta cadastro de contribuinte da SEFAZ, CadConsultaCadastro4 em SOAP 1.2 (dados/contribuintes.json)
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -12,6 +13,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 
 namespace Servicos
 {
@@ -50,6 +52,7 @@ namespace Servicos
                 {
                     case "token": resposta = Token(caminho, corpo); break;
                     case "viacep": resposta = ViaCep(caminho); break;
+                    case "sefaz": resposta = Sefaz(corpo); break;
                     default: resposta = Json(404, new { erro = "rota desconhecida" }); break;
                 }
             }
@@ -91,6 +94,50 @@ namespace Servicos
             }
         }
 
+        static JArray LerDados(string arquivo) => JArray.Parse(File.ReadAllText(Path.Combine(Dados, arquivo)));
+
+        static readonly XNamespace Nfe = "http://www.portalfiscal.inf.br/nfe";
+        static readonly Dictionary<string, string> CodigoUf = new Dictionary<string, string> { { "SP", "35" }, { "RJ", "33" }, { "MG", "31" }, { "PR", "41" }, { "SC", "42" }, { "RS", "43" } };
+
+        // POST /sefaz/CadConsultaCadastro4: ConsCad (UF e CNPJ, CPF ou IE) dentro do envelope SOAP; responde retConsCad
+        static (int, string, string) Sefaz(string corpo)
+        {
+            XNamespace soap = "http://www.w3.org/2003/05/soap-envelope";
+            var infCons = XDocument.Parse(corpo).Descendants(Nfe + "infCons").Single();
+            string uf = (string)infCons.Element(Nfe + "UF");
+            var filtro = new[] { "CNPJ", "CPF", "IE" }.Select(n => infCons.Element(Nfe + n)).First(e => e != null);
+
+            var contribuinte = LerDados("contribuintes.json").Children<JObject>()
+                .FirstOrDefault(c => (string)c[filtro.Name.LocalName] == filtro.Value && (string)c["UF"] == uf);
+
+            var ret = new XElement(Nfe + "infCons",
+                new XElement(Nfe + "verAplic", "STANDIN-1.0"),
+                new XElement(Nfe + "cStat", contribuinte == null ? "259" : "111"),
+                new XElement(Nfe + "xMotivo", contribuinte == null ? "Rejeição: " + filtro.Name.LocalName + " da consulta não cadastrado como contribuinte na UF" : "Consulta cadastro com uma ocorrência"),
+                new XElement(Nfe + "UF", uf),
+                new XElement(Nfe + filtro.Name.LocalName, filtro.Value),
+                new XElement(Nfe + "dhCons", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz")),
+                new XElement(Nfe + "cUF", CodigoUf.TryGetValue(uf ?? "", out string cUf) ? cUf : "99"));
+            if (contribuinte != null)
+            {
+                var ender = (JObject)contribuinte["ender"];
+                ret.Add(new XElement(Nfe + "infCad",
+                    new XElement(Nfe + "IE", (string)contribuinte["IE"]),
+                    new XElement(Nfe + "CNPJ", (string)contribuinte["CNPJ"]),
+                    new XElement(Nfe + "UF", uf),
+                    new XElement(Nfe + "cSit", "1"),
+                    new XElement(Nfe + "xNome", (string)contribuinte["xNome"]),
+                    contribuinte["dIniAtiv"] == null ? null : new XElement(Nfe + "dIniAtiv", (string)contribuinte["dIniAtiv"]),
+                    new XElement(Nfe + "xRegApur", (string)contribuinte["xRegApur"]),
+                    new XElement(Nfe + "ender", ender.Properties().Select(p => new XElement(Nfe + p.Name, (string)p.Value)))));
+            }
+
+            var envelope = new XElement(soap + "Envelope", new XElement(soap + "Body",
+                new XElement((XNamespace)"http://www.portalfiscal.inf.br/nfe/wsdl/CadConsultaCadastro4" + "nfeResultMsg",
+                    new XElement(Nfe + "retConsCad", new XAttribute("versao", "2.00"), ret))));
+            return (200, "application/soap+xml; charset=utf-8", envelope.ToString(SaveOptions.DisableFormatting));
+        }
+
         // GET /viacep/ws/{cep}/json/
         static (int, string, string) ViaCep(string[] caminho)
         {
@@ -98,7 +145,7 @@ namespace Servicos
             if (cep.Length != 8 || !cep.All(char.IsDigit))
                 return (400, "text/html", "<h1>Http 400</h1><p>Verifique a sua URL (Bad Request)</p>");
 
-            var encontrado = JArray.Parse(File.ReadAllText(Path.Combine(Dados, "ceps.json"))).Children<JObject>()
+            var encontrado = LerDados("ceps.json").Children<JObject>()
                 .FirstOrDefault(c => c.Value<string>("cep").Replace("-", "") == cep);
             return encontrado == null ? Json(200, new { erro = true }) : (200, "application/json; charset=utf-8", encontrado.ToString());
         }

@@ -13,6 +13,9 @@ using System.Web;
 using System.Web.Http;
 using System.Web.SessionState;
 
+// Todas as classes usam o mesmo banco egestao_teste: uma de cada vez.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WebApi.Tests
 {
     /// <summary>

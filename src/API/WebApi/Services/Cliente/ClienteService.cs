@@ -241,8 +241,8 @@ namespace WebApi.Services.Cliente
 
 				if (documento != null)
 				{
-					if (documento?.Trim().Length == 14) cpf = documento;
-					else if (documento?.Trim().Length == 11) cnpj = documento;
+					if (documento?.Trim().Length == 14) cnpj = documento;
+					else if (documento?.Trim().Length == 11) cpf = documento;
 					else throw new ArgumentException("CPF ou CNPJ informados não contém 11 ou 14 dígitos.");
 				}
 

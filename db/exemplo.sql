@@ -11,11 +11,12 @@ SELECT setval('usuario_admin_cd_usuario_admin_seq', 1);
 INSERT INTO usuario_admin_empresa VALUES (1, 1);
 INSERT INTO controle_versao_app VALUES (10, 3, 7, 2);
 
-INSERT INTO configuracao_sistema (nr_cnpj, ds_razao_social, ds_token_integracao_api, ds_pasta_empresa, ds_versao_nfe)
-VALUES ('11.222.333/0001-81', 'Empresa Exemplo Ltda', 'token-integracao-exemplo', 'EXEMPLO', '4.00');
+INSERT INTO configuracao_sistema (nr_cnpj, ds_razao_social, ds_token_integracao_api, ds_pasta_empresa, ds_versao_nfe, cd_banco)
+VALUES ('11.222.333/0001-81', 'Empresa Exemplo Ltda', 'token-integracao-exemplo', 'EXEMPLO', '4.00', 1);
 
-INSERT INTO usuario (ds_usuario, ds_email, cd_perfil, cd_executivo_conta, vlr_comissao) VALUES ('Administrador', 'admin@empresa.example', 1, 1, 2.5);
-INSERT INTO perfil_funcao VALUES (1, 1, 1), (1, 2, 1), (1, 3, 0);
+INSERT INTO usuario (ds_usuario, ds_email, cd_perfil, cd_executivo_conta, vlr_comissao) VALUES ('Administrador', 'admin@empresa.example', 1, 1, 2.5),
+    ('Integração', 'usuario.integracao@empresa.example', 2, NULL, NULL);
+INSERT INTO perfil_funcao VALUES (1, 1, 1), (1, 2, 1), (1, 3, 0), (2, 1, 1);
 
 INSERT INTO tipo_cliente (ds_tipo_cliente) VALUES ('Varejo'), ('Atacado');
 INSERT INTO regiao (ds_regiao) VALUES ('Sudeste'), ('Sul');
@@ -32,7 +33,7 @@ INSERT INTO icms_origem_mercadoria VALUES (0, 'Nacional'), (1, 'Estrangeira - im
 INSERT INTO marca (ds_marca) VALUES ('Marca Própria'), ('Genérica');
 INSERT INTO municipio VALUES (3550308, 'São Paulo', 35), (3509502, 'Campinas', 35), (3304557, 'Rio de Janeiro', 33);
 
-INSERT INTO executivo_conta (ds_nome, ds_email) VALUES ('Executivo Exemplo', 'executivo@empresa.example');
+INSERT INTO executivo_conta (ds_nome, ds_email, nr_perc_comissao) VALUES ('Executivo Exemplo', 'executivo@empresa.example', 3);
 INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_regiao, ind_tipo, cd_condicao_faturamento)
 VALUES ('Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', '45723174000110', '110042490114', 2, 1, 1, 1);
 INSERT INTO cliente_executivo_conta VALUES (1, 1, 3);
@@ -60,3 +61,11 @@ INSERT INTO produto (nr_codigo_produto, ds_produto, ds_codigo_barra, ind_tipo, v
 VALUES ('ARROZ5', 'Arroz tipo 1 5kg', '7890000000017', 1, 25.90, 18.00, 2, 5, 5.1, 1, 1, 1, 1, 10063021, true),
        ('DET500', 'Detergente 500ml', '7890000000024', 1, 3.49, 2.10, 1, 0.5, 0.52, 2, 2, 1, 2, 34022000, false);
 INSERT INTO produto_imagem (nr_codigo_produto, fg_aplicativo, ds_imagem_1, ds_imagem_2) VALUES ('ARROZ5', true, 'arroz5_frente.jpg', 'arroz5_verso.jpg');
+INSERT INTO produto_embalagem (cd_produto, ds_embalagem, nr_capacidade, ds_codigo_barra_caixa) VALUES (1, 'Fardo com 6', 6, '17890000000014');
+INSERT INTO tabela_preco (cd_produto, cd_tipo_cliente, vlr_preco, vlr_preco_anterior, ds_observacao) VALUES (1, 2, 24.50, 23.90, 'Atacado'), (2, 2, 3.20, NULL, NULL), (1, 1, 25.90, NULL, NULL);
+
+INSERT INTO pedido_venda (cd_cliente, ds_razao_social_cliente, ds_nome_fantasia_cliente, cd_executivo_conta, cd_condicao_faturamento, cd_tipo_documento,
+    cd_endereco_cliente, cd_pessoa, cd_telefone, ind_status_pedido_venda, dt_entrega, valor_total, nr_ordem_compra, cd_usuario)
+VALUES (1, 'Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', 1, 2, 1, 1, 1, 1, 1, '2026-12-20', 147.00, 'OC-1001', 1);
+INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, cd_produto_kit, nr_quantidade, vlr_unitario, vlr_produto)
+VALUES (1, 1, 1, 6, 24.50, 147.00);

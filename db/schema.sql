@@ -44,7 +44,7 @@ CREATE TABLE log_erro (
 CREATE TABLE configuracao_sistema (
     nr_cnpj text NOT NULL, ds_razao_social text, ds_token_integracao_api text, ds_pasta_empresa text,
     fg_liberacao_automatica_pedido_venda boolean NOT NULL DEFAULT false,
-    ds_versao_nfe text, ds_versao_310 text
+    ds_versao_nfe text, ds_versao_310 text, cd_banco integer
 );
 
 CREATE TABLE usuario (
@@ -75,14 +75,15 @@ CREATE TABLE marca (cd_marca serial PRIMARY KEY, ds_marca text NOT NULL);
 CREATE TABLE municipio (cd_municipio integer PRIMARY KEY, ds_municipio text NOT NULL, cd_uf integer NOT NULL);
 
 -- Clientes, endereços e contatos
-CREATE TABLE executivo_conta (cd_executivo_conta serial PRIMARY KEY, ds_nome text NOT NULL, ds_email text);
+CREATE TABLE executivo_conta (cd_executivo_conta serial PRIMARY KEY, ds_nome text NOT NULL, ds_email text, nr_perc_comissao numeric, cd_executivo_conta_chefe integer);
 CREATE TABLE cliente (
     cd_cliente serial PRIMARY KEY, ds_razao_social text, ds_nome_fantasia text, nr_cnpj text, nr_cpf text, nr_inscricao_estadual text,
     nr_perc_desconto numeric, ind_tipo_dolar smallint, ds_observacoes text, cd_usuario integer,
     fg_venda_consumo boolean NOT NULL DEFAULT false, fg_nao_contribuinte_icms boolean NOT NULL DEFAULT false, ind_apuracao_fiscal integer NOT NULL DEFAULT 0,
     fg_frete boolean, fg_restricao_caminhao boolean, fg_bloqueado boolean NOT NULL DEFAULT false,
     cd_tipo_cliente integer, cd_regiao integer, ind_tipo integer, cd_conta_contabil integer, cd_centro_custo integer,
-    cd_condicao_faturamento integer, cd_transportadora integer
+    cd_condicao_faturamento integer, cd_transportadora integer, nr_inscricao_municipal text, cd_pais integer,
+    dt_inclusao timestamp NOT NULL DEFAULT now()
 );
 CREATE TABLE cliente_executivo_conta (cd_cliente integer NOT NULL, cd_executivo_conta integer NOT NULL, nr_perc_comissao numeric, PRIMARY KEY (cd_cliente, cd_executivo_conta));
 CREATE TABLE endereco (
@@ -135,9 +136,62 @@ CREATE TABLE produto_imagem (
     ds_imagem_1 text, ds_imagem_2 text, ds_imagem_3 text, ds_imagem_4 text, ds_imagem_5 text
 );
 
+CREATE TABLE produto_kit (cd_produto_kit integer NOT NULL, cd_produto integer NOT NULL, nr_quantidade numeric NOT NULL, PRIMARY KEY (cd_produto_kit, cd_produto));
+CREATE TABLE produto_embalagem (cd_embalagem serial PRIMARY KEY, cd_produto integer NOT NULL, ds_embalagem text, nr_capacidade numeric, ds_codigo_barra_caixa text);
+CREATE TABLE tabela_preco (
+    cd_tabela_preco serial PRIMARY KEY, cd_produto integer NOT NULL, cd_tipo_cliente integer NOT NULL, vlr_preco numeric NOT NULL,
+    vlr_preco_anterior numeric, ds_observacao text, dt_alteracao timestamp NOT NULL DEFAULT now()
+);
+
+-- Pedidos de venda
+CREATE TABLE pedido_venda (
+    cd_pedido_venda serial PRIMARY KEY, cd_cliente integer NOT NULL, ds_razao_social_cliente text, ds_nome_fantasia_cliente text,
+    cd_executivo_conta integer, cd_condicao_faturamento integer, cd_tipo_documento integer, cd_endereco_cliente integer, cd_pessoa integer, cd_telefone integer,
+    cd_centro_custo integer, ind_status_pedido_venda integer NOT NULL, ind_dolar integer NOT NULL DEFAULT 0, ind_ecommerce integer NOT NULL DEFAULT 0,
+    fg_liberado boolean NOT NULL DEFAULT false, fg_liberado_comercial boolean NOT NULL DEFAULT false, fg_liberado_financeiro boolean NOT NULL DEFAULT false,
+    fg_impresso boolean NOT NULL DEFAULT false, fg_etiqueta_impressa boolean NOT NULL DEFAULT false, feira boolean NOT NULL DEFAULT false,
+    dt_inclusao timestamp NOT NULL DEFAULT now(), dt_entrega timestamp, dt_emissao_faturamento timestamp, valor_total numeric NOT NULL DEFAULT 0,
+    ds_observacao text, nr_ordem_compra text, nr_codigo_proposta text, nr_pedido_ecommerce text, cd_banco integer NOT NULL DEFAULT 0,
+    cd_usuario integer, cd_empresa_admin integer, ind_status_picking_wms integer NOT NULL DEFAULT 0
+);
+CREATE TABLE pedido_venda_produto (
+    cd_pedido_venda_produto serial PRIMARY KEY, cd_pedido_venda integer NOT NULL, cd_produto integer NOT NULL, cd_produto_kit integer,
+    nr_quantidade numeric NOT NULL, nr_quantidade_pre_picking numeric, vlr_unitario numeric NOT NULL, vlr_produto numeric NOT NULL,
+    vlr_adicional numeric NOT NULL DEFAULT 0, nr_aliquota_icms numeric, nr_perc_desconto numeric, nr_perc_desconto_cliente numeric,
+    nr_perc_desconto_pedido numeric, nr_perc_comissao numeric, fg_brinde boolean NOT NULL DEFAULT false,
+    ind_picking_wms integer NOT NULL DEFAULT 0, nr_quantidade_reserva_wms numeric NOT NULL DEFAULT 0
+);
+
+-- Relatório de expedição do pedido: uma linha por item e, para os kits, uma por componente (cd_produto_kit = o kit).
+CREATE FUNCTION pr_segmento_terceirista_relatorio_expedicao(cd_pedido integer, ind_tipo integer, cd_inventario integer, ind_agrupa integer)
+RETURNS TABLE (cd_produto_kit integer, cd_produto integer, nr_codigo_produto text, nr_quantidade numeric, vlr_unitario numeric, ds_codigo_barra text,
+               ds_produto text, ind_picking_wms integer, nr_quantidade_reserva_wms numeric, lotes_sugeridos text)
+LANGUAGE sql AS $$
+    SELECT i.cd_produto, i.cd_produto, p.nr_codigo_produto, i.nr_quantidade, i.vlr_unitario, p.ds_codigo_barra, p.ds_produto, i.ind_picking_wms,
+           i.nr_quantidade_reserva_wms, NULL::text
+    FROM pedido_venda_produto i JOIN produto p ON p.cd_produto = i.cd_produto WHERE i.cd_pedido_venda = cd_pedido
+    UNION ALL
+    SELECT k.cd_produto_kit, k.cd_produto, p.nr_codigo_produto, i.nr_quantidade * k.nr_quantidade, p.vlr_preco_venda, p.ds_codigo_barra, p.ds_produto,
+           i.ind_picking_wms, 0::numeric, NULL::text
+    FROM pedido_venda_produto i JOIN produto_kit k ON k.cd_produto_kit = i.cd_produto JOIN produto p ON p.cd_produto = k.cd_produto
+    WHERE i.cd_pedido_venda = cd_pedido
+$$;
+
+-- Contas a receber
+CREATE TABLE conta_receber (
+    cd_conta_receber serial PRIMARY KEY, cd_cliente integer NOT NULL, cd_pedido_venda integer, cd_conta_contabil integer, cd_centro_custo integer,
+    nr_documento text, dt_emissao timestamp, dt_despesa timestamp, vlr_total numeric NOT NULL, ds_observacao text,
+    ds_codigo_autorizacao text, ds_tid text, ds_nsu text, cd_usuario integer
+);
+CREATE TABLE conta_receber_vencimento (
+    cd_conta_receber_vencimento serial PRIMARY KEY, cd_conta_receber integer NOT NULL, nr_parcela text, dt_parcela timestamp NOT NULL,
+    vlr_parcela numeric NOT NULL, fg_recebido boolean NOT NULL DEFAULT false, fg_documento_recebido boolean NOT NULL DEFAULT false,
+    nr_sequencial_baixa_titulo integer, cd_banco integer, cd_tipo_documento integer
+);
+
 -- Notas fiscais
 CREATE TABLE nota_fiscal_eletronica (
     cd_nota_fiscal_eletronica serial PRIMARY KEY, cd_empresa_admin integer, ds_chave_acesso text, ds_xml text, fg_xml_assinado boolean NOT NULL DEFAULT false,
-    ind_tipo_emissao integer, ind_situacao integer, ind_tipo integer, fg_entrada boolean NOT NULL DEFAULT false
+    ind_tipo_emissao integer, ind_situacao integer, ind_tipo integer, fg_entrada boolean NOT NULL DEFAULT false, ds_xml_resposta text
 );
 CREATE TABLE faturamento_xml (cd_faturamento_xml serial PRIMARY KEY, ds_xml text NOT NULL, fg_entrada boolean NOT NULL);

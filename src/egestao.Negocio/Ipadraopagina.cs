@@ -14,6 +14,18 @@ namespace egestao
                 Enviar(mensagem);
         }
 
+        /// <summary>Envia com um anexo; o destinatário pode ser uma lista separada por ';'.</summary>
+        public void EnvioEmail(string remetente, string assunto, string corpo, string destinatario, Attachment anexo)
+        {
+            using (var mensagem = new MailMessage { From = new MailAddress(remetente), Subject = assunto, Body = corpo })
+            {
+                foreach (string para in destinatario.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries))
+                    mensagem.To.Add(para.Trim());
+                mensagem.Attachments.Add(anexo);
+                Enviar(mensagem);
+            }
+        }
+
         /// <summary>Envia pela configuração system.net/mailSettings/smtp (o Mono não a aplica sozinho ao SmtpClient).</summary>
         protected static void Enviar(MailMessage mensagem)
         {

@@ -18,6 +18,10 @@ namespace egestao.Negocio
     {
         public const string CHAVE_CONEXAO = "ENCRYPTION_KEY_PLACEHOLDER";
 
+        /// <summary>Usuário que faz a operação.</summary>
+        [JsonIgnore]
+        public int CodigoUsuario { get; set; } = int.MinValue;
+
         /// <summary>String de conexão do banco central (empresas e usuários admin).</summary>
         public static string ConexaoCentral => ConfigurationManager.ConnectionStrings["egestao.central"].ConnectionString;
 

@@ -18,7 +18,6 @@ namespace egestao.Negocio
         public int CodigoRegiao { get; set; } = int.MinValue;
         public int TipoCliente { get; set; } = int.MinValue;
         public int IndTipo { get; set; }
-        public int CodigoUsuario { get; set; } = int.MinValue;
         public string Observacoes { get; set; }
         public int CodigoContaContabil { get; set; } = int.MinValue;
         public int CentroCusto { get; set; } = int.MinValue;
@@ -31,6 +30,33 @@ namespace egestao.Negocio
         public ApuracaoFiscal ModeloApuracaoFiscal { get; set; }
         public int CodigoTransportadora { get; set; } = int.MinValue;
         public bool TipoFrete { get; set; }
+        public string InscricaoMunicipal { get; set; }
+        public DateTime DataEmpresa { get; set; }
+        public int CodigoPais { get; set; } = int.MinValue;
+        public int TipoAtividade { get; set; }
+        public int Indexado { get; set; }
+        public bool Bloqueado { get; set; }
+        public bool Ativo { get; set; } = true;
+        public bool UtilizaEstoqueTerceirista { get; set; }
+        public bool GeraBoletoBancario { get; set; }
+        public bool PreFaturamento { get; set; }
+        public bool UtilizaControleB2B { get; set; }
+        public bool TomadorServico { get; set; }
+        public bool RetemISS { get; set; }
+        public bool NaoContribuinteICMSST { get; set; }
+        public bool Terceirista { get; set; }
+        public bool IsentoIPI { get; set; }
+        public bool IsentoICMS { get; set; }
+        public bool IsentoPisCofins { get; set; }
+        public bool CreditoVerificado { get; set; }
+        public bool CreditoAprovado { get; set; }
+        public bool Laudo { get; set; }
+        public bool Retencao { get; set; }
+        public bool Puxada { get; set; }
+        public bool FaturamentoMesSubsequente { get; set; }
+        public bool EfetuaDescontoSTeIPI { get; set; }
+        public bool EnviaProtesto { get; set; }
+        public bool ApresentaImpostoRecolhidoSubstituicaoNFe { get; set; }
         /// <summary>clsEndereco, cada um com as suas pessoas e telefones.</summary>
         public ArrayList Endereco { get; set; } = new ArrayList();
 
@@ -38,7 +64,7 @@ namespace egestao.Negocio
         {
             return new object[] { Codigo, RazaoSocial, NomeFantasia, Documento(CNPJ), Documento(CPF), InscricaoEstadual, CodigoRegiao, TipoCliente, IndTipo, CodigoUsuario,
                 Observacoes, CodigoContaContabil, CentroCusto, CondicaoFaturamento, TipoDolar, VendaConsumo, NaoContribuinteICMS, (int)ModeloApuracaoFiscal,
-                CodigoTransportadora, TipoFrete };
+                CodigoTransportadora, TipoFrete, Bloqueado || !Ativo, InscricaoMunicipal, CodigoPais };
         }
 
         /// <summary>CPF e CNPJ guardados só com os dígitos.</summary>
@@ -52,11 +78,14 @@ namespace egestao.Negocio
         {
             Codigo = Convert.ToInt32(Escalar(@"INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_cpf, nr_inscricao_estadual, cd_regiao, cd_tipo_cliente, ind_tipo,
                     cd_usuario, ds_observacoes, cd_conta_contabil, cd_centro_custo, cd_condicao_faturamento, ind_tipo_dolar, fg_venda_consumo, fg_nao_contribuinte_icms,
-                    ind_apuracao_fiscal, cd_transportadora, fg_frete)
-                VALUES (@p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19) RETURNING cd_cliente", Valores()));
+                    ind_apuracao_fiscal, cd_transportadora, fg_frete, fg_bloqueado, nr_inscricao_municipal, cd_pais)
+                VALUES (@p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20, @p21, @p22) RETURNING cd_cliente", Valores()));
             GravarDependentes();
             return Codigo;
         }
+
+        /// <summary>Insere o cliente com endereços, pessoas, telefones e executivos de conta; devolve o código.</summary>
+        public int Inserir() => InserirBack();
 
         public void Alterar()
         {
@@ -79,6 +108,13 @@ namespace egestao.Negocio
             }
             foreach (clsEndereco endereco in Endereco)
                 endereco.Gravar(Codigo);
+        }
+
+        /// <summary>Um cliente pelo CPF ou CNPJ (os mesmos quatro resultados da busca por código).</summary>
+        public DataSet Pesquisar(int cdCliente, string razaoSocial, string nomeFantasia, string inscricaoEstadual, string cpf, string cnpj, int cdExecutivoConta,
+            bool somenteBloqueados, string sortExpression)
+        {
+            return Pesquisar(cdCliente, razaoSocial, nomeFantasia, inscricaoEstadual, cnpj, cpf, cdExecutivoConta, somenteBloqueados);
         }
 
         /// <summary>Clientes paginados: a coluna doc traz o CPF ou o CNPJ.</summary>

@@ -9,7 +9,9 @@ namespace egestao.Negocio
         public string NumeroCnpj { get; set; }
         public string RazaoSocialEmpresa { get; set; }
         public string TokenIntegracaoAPIeGestao { get; set; }
-        public string PastaEmpresa { get; set; }
+        public string PastaEmpresa { get; set; } = string.Empty;
+        /// <summary>Banco padrão das contas a receber.</summary>
+        public int Banco { get; set; } = int.MinValue;
         public bool UtilizaLiberacaoAutomaticaPedidoVenda { get; set; }
         public string VersaoNFe { get; set; }
         public string Versao310 { get; set; }
@@ -22,6 +24,7 @@ namespace egestao.Negocio
             TokenIntegracaoAPIeGestao = Convert.ToString(dr["ds_token_integracao_api"]);
             PastaEmpresa = Convert.ToString(dr["ds_pasta_empresa"]);
             UtilizaLiberacaoAutomaticaPedidoVenda = dr.Field<bool>("fg_liberacao_automatica_pedido_venda");
+            Banco = dr.Field<int?>("cd_banco") ?? int.MinValue;
         }
 
         public void CarregarParametrosNFe(int codigoEmpresa)

@@ -65,6 +65,14 @@ namespace egestao.Negocio
         public string Nome { get; set; }
         public ArrayList Telefones { get; set; } = new ArrayList();
 
+        /// <summary>Pessoas dos endereços do cliente (cd_pessoa), do cargo quando informado.</summary>
+        public DataTable PesquisarPorCargo(int cargo, int cdCliente, int cdEndereco)
+        {
+            return Consultar(@"SELECT p.cd_pessoa, p.ds_nome, p.ds_email FROM pessoa p JOIN endereco e ON e.cd_endereco = p.cd_endereco
+                WHERE e.cd_cliente = @p1 AND (@p0::int IS NULL OR p.cd_cargo = @p0) AND (@p2::int IS NULL OR e.cd_endereco = @p2) ORDER BY p.cd_pessoa",
+                cargo, cdCliente, cdEndereco).Tables[0];
+        }
+
         internal void Gravar(int cdEndereco)
         {
             var valores = new object[] { CodigoPessoa, cdEndereco, Cargo, Nome, CPF, RG, email };
@@ -123,5 +131,11 @@ namespace egestao.Negocio
         public int DDD { get; set; }
         public int DDI { get; set; }
         public string Telefone { get; set; }
+
+        /// <summary>Telefones da pessoa (cd_telefone).</summary>
+        public DataTable Pesquisar(int cdPessoa)
+        {
+            return Consultar("SELECT cd_telefone, nr_ddd, nr_telefone FROM telefone WHERE cd_pessoa = @p0 ORDER BY cd_telefone", cdPessoa).Tables[0];
+        }
     }
 }

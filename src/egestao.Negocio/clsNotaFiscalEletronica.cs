@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Configuration;
 using System.IO;
 using System.Net;
@@ -21,6 +22,22 @@ namespace egestao.Negocio
         public string ChaveAcesso { get; set; }
         public int CodigoEmpresaAdmin { get; set; }
         public string Xml { get; set; }
+        /// <summary>Protocolo de autorização da SEFAZ (conteúdo de protNFe: infProt).</summary>
+        public string XmlResposta { get; set; }
+        public int Codigo { get; set; } = int.MinValue;
+
+        public void Carregar(int codigoEmpresa, int codigoNotaFiscal)
+        {
+            DataRow dr = Consultar("SELECT * FROM nota_fiscal_eletronica WHERE cd_nota_fiscal_eletronica = @p0", codigoNotaFiscal).Tables[0].Rows[0];
+            Codigo = codigoNotaFiscal;
+            CodigoEmpresaAdmin = dr.Field<int?>("cd_empresa_admin") ?? codigoEmpresa;
+            ChaveAcesso = dr.Field<string>("ds_chave_acesso");
+            Xml = dr.Field<string>("ds_xml");
+            XmlResposta = dr.Field<string>("ds_xml_resposta");
+            XmlAssinado = dr.Field<bool>("fg_xml_assinado");
+            NFEntrada = dr.Field<bool>("fg_entrada");
+            CodigoNotaFiscalEletronicaSituacao = (Situacao)(dr.Field<int?>("ind_situacao") ?? 1);
+        }
 
         /// <summary>
         /// Consulta cadastro de contribuinte na SEFAZ (CadConsultaCadastro4; appSetting egestao.sefaz.url).

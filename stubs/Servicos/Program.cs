@@ -3,6 +3,8 @@
 //   /token/   serviço de token de login (gera e valida tokens de usuário admin; sign-in simples)
 //   /viacep/  consulta de CEP no formato do ViaCEP (dados/ceps.json)
 //   /sefaz/   consulta cadastro de contribuinte da SEFAZ, CadConsultaCadastro4 em SOAP 1.2 (dados/contribuintes.json)
+//   /integracao/   serviço SOAP lormeRoIntegracaoEcommerce: IntegracaoPDF escreve o PDF do pedido e devolve o caminho
+//   /mercadolivre/ API do Mercado Livre (dados/mercadolivre.json): nota fiscal do envio (shipments/{id}/invoice_data)
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -22,10 +24,14 @@ namespace Servicos
         static readonly string Dados = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dados");
         static readonly ConcurrentDictionary<string, DateTime> Tokens = new ConcurrentDictionary<string, DateTime>();
         static readonly TimeSpan ValidadeToken = TimeSpan.FromHours(12);
+        static string PastaArquivos = "/var/tmp/egestao/sistema/";
+        static readonly ConcurrentDictionary<string, string> NotasDosEnvios = new ConcurrentDictionary<string, string>();
 
         public static void Main(string[] args)
         {
             string prefixo = args.Length > 0 ? args[0] : "http://127.0.0.1:8090/";
+            if (args.Length > 1)
+                PastaArquivos = args[1];
             var listener = new HttpListener();
             listener.Prefixes.Add(prefixo);
             listener.Start();
@@ -53,6 +59,8 @@ namespace Servicos
                     case "token": resposta = Token(caminho, corpo); break;
                     case "viacep": resposta = ViaCep(caminho); break;
                     case "sefaz": resposta = Sefaz(corpo); break;
+                    case "integracao": resposta = Integracao(corpo); break;
+                    case "mercadolivre": resposta = MercadoLivre(req, caminho, corpo); break;
                     default: resposta = Json(404, new { erro = "rota desconhecida" }); break;
                 }
             }
@@ -138,7 +146,7 @@ namespace Servicos
             return (200, "application/soap+xml; charset=utf-8", envelope.ToString(SaveOptions.DisableFormatting));
         }
 
-        // GET /viacep/ws/{cep}/json/
+        // GET /viacep/ws/{cep}/json/ e /viacep/ws/{cep}/xml/
         static (int, string, string) ViaCep(string[] caminho)
         {
             string cep = caminho.ElementAtOrDefault(2) ?? string.Empty;
@@ -147,7 +155,96 @@ namespace Servicos
 
             var encontrado = LerDados("ceps.json").Children<JObject>()
                 .FirstOrDefault(c => c.Value<string>("cep").Replace("-", "") == cep);
+            if (caminho.ElementAtOrDefault(3) == "xml")
+            {
+                var xml = new XElement("xmlcep", encontrado == null
+                    ? new object[] { new XElement("erro", "true") }
+                    : encontrado.Properties().Select(p => new XElement(p.Name, (string)p.Value)).ToArray<object>());
+                return (200, "application/xml; charset=utf-8", "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" + xml.ToString(SaveOptions.DisableFormatting));
+            }
             return encontrado == null ? Json(200, new { erro = true }) : (200, "application/json; charset=utf-8", encontrado.ToString());
+        }
+
+        // POST /integracao/lormeRoIntegracaoEcommerce.asmx (SOAP 1.1): IntegracaoPDF(token, codigopedido, codigoEmpresa, Usuario)
+        static (int, string, string) Integracao(string corpo)
+        {
+            XNamespace soap = "http://schemas.xmlsoap.org/soap/envelope/";
+            XNamespace ws = "http://localhost/lormero.paginas/Externo/";
+            var operacao = XDocument.Parse(corpo).Descendants(soap + "Body").Elements().First();
+            Func<string, string> campo = nome => (string)operacao.Element(ws + nome);
+
+            object resultado;
+            if (operacao.Name != ws + "IntegracaoPDF")
+                return (500, "text/xml; charset=utf-8", new XElement(soap + "Envelope", new XElement(soap + "Body", new XElement(soap + "Fault",
+                    new XElement("faultcode", "soap:Client"), new XElement("faultstring", "Operação não disponível: " + operacao.Name.LocalName)))).ToString());
+            if (string.IsNullOrEmpty(campo("token")))
+                return (500, "text/xml; charset=utf-8", new XElement(soap + "Envelope", new XElement(soap + "Body", new XElement(soap + "Fault",
+                    new XElement("faultcode", "soap:Client"), new XElement("faultstring", "Token não informado")))).ToString());
+
+            string pasta = Path.Combine(PastaArquivos, "EMPRESAS", campo("codigoEmpresa"), "PEDIDOS");
+            Directory.CreateDirectory(pasta);
+            string usuario = new string((campo("Usuario") ?? "").Select(c => char.IsLetterOrDigit(c) ? c : '_').ToArray());
+            string arquivo = Path.Combine(pasta, "PedidoVenda_" + campo("codigopedido") + "_" + usuario + ".pdf");
+            File.WriteAllBytes(arquivo, Pdf("Pedido de venda " + campo("codigopedido"), "Empresa: " + campo("codigoEmpresa"), "Usuario: " + campo("Usuario"),
+                "Gerado em " + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss")));
+            resultado = arquivo;
+
+            var envelope = new XElement(soap + "Envelope", new XElement(soap + "Body",
+                new XElement(ws + "IntegracaoPDFResponse", new XElement(ws + "IntegracaoPDFResult", resultado))));
+            return (200, "text/xml; charset=utf-8", envelope.ToString(SaveOptions.DisableFormatting));
+        }
+
+        /// <summary>Um PDF de uma página com as linhas de texto dadas.</summary>
+        static byte[] Pdf(params string[] linhas)
+        {
+            string texto = "BT /F1 14 Tf 50 780 Td 18 TL " + string.Concat(linhas.Select(l => "(" + l.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") ' ")) + "ET";
+            var objetos = new[]
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
+                "<< /Length " + texto.Length + " >>\nstream\n" + texto + "\nendstream"
+            };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var posicoes = new List<int>();
+            for (int i = 0; i < objetos.Length; i++)
+            {
+                posicoes.Add(pdf.Length);
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objetos[i]).Append("\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objetos.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int p in posicoes)
+                pdf.Append(p.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objetos.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return Encoding.GetEncoding("ISO-8859-1").GetBytes(pdf.ToString());
+        }
+
+        // API do Mercado Livre
+        static (int, string, string) MercadoLivre(HttpListenerRequest req, string[] caminho, string corpo)
+        {
+            var dados = JObject.Parse(File.ReadAllText(Path.Combine(Dados, "mercadolivre.json")));
+            string token = (req.Headers["Authorization"] ?? "").Replace("Bearer ", "");
+            var vendedor = dados["vendedores"].FirstOrDefault(v => (string)v["token"] == token);
+            if (vendedor == null)
+                return Json(401, new { message = "invalid access token", error = "unauthorized", status = 401 });
+
+            // POST shipments/{id}/invoice_data: o nfeProc do envio
+            if (caminho.ElementAtOrDefault(1) == "shipments" && caminho.ElementAtOrDefault(3) == "invoice_data" && req.HttpMethod == "POST")
+            {
+                var envio = dados["shipments"].FirstOrDefault(s => (string)s["id"] == caminho[2] && (long)s["user_id"] == (long)vendedor["user_id"]);
+                if (envio == null)
+                    return Json(404, new { message = "Shipment not found", error = "not_found", status = 404 });
+                XDocument nfe;
+                try { nfe = XDocument.Parse(corpo); }
+                catch (Exception ex) { return Json(400, new { message = "Invalid XML: " + ex.Message, error = "bad_request", status = 400 }); }
+                if (nfe.Root.Name != Nfe + "nfeProc" || nfe.Root.Element(Nfe + "NFe") == null || nfe.Root.Element(Nfe + "protNFe") == null)
+                    return Json(400, new { message = "Invoice must be an nfeProc with NFe and protNFe", error = "bad_request", status = 400 });
+                NotasDosEnvios[caminho[2]] = corpo;
+                return Json(200, new { shipment_id = (long)envio["id"], fiscal_document = "saved", status = "invoiced" });
+            }
+            return Json(404, new { message = "resource not found", error = "not_found", status = 404 });
         }
     }
 }

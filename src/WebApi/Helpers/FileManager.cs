@@ -21,7 +21,7 @@ namespace WebApi.Helpers
             try
             {
                 string fileName = $"{m.CdPedidoVenda}_{Regex.Replace(System.DateTime.Now.ToString(), "[^0-9a-zA-Z ]", "-").Replace(" ", "_H")}.{m.ExtensaoArquivo.ToString()}";
-                string path = ConfigurationManager.AppSettings["lormero.sistema.caminho.fisico"] + "EMPRESAS" + "\\" + pastaEmpresa.ToUpper() + "\\" + "ETIQUETAS";
+                string path = Path.Combine(ConfigurationManager.AppSettings["lormero.sistema.caminho.fisico"], "EMPRESAS", pastaEmpresa.ToUpper(), "ETIQUETAS");
                 Response dirTest = CheckDirectory(path, true);
                 if (dirTest.Status)
                 {
@@ -52,7 +52,7 @@ namespace WebApi.Helpers
             Response r = new Response();
             try
             {
-                File.WriteAllBytes(path + "\\" + fileName, System.Convert.FromBase64String(base64File));
+                File.WriteAllBytes(Path.Combine(path, fileName), System.Convert.FromBase64String(base64File));
                 r.Status = true;
                 r.Message = "Arquivo salvo";
             }
@@ -69,7 +69,7 @@ namespace WebApi.Helpers
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    webClient.DownloadFile(downloadURL, path + "\\" + fileName);
+                    webClient.DownloadFile(downloadURL, Path.Combine(path, fileName));
                 }
                 r.Status = true;
                 r.Message = "Arquivo baixado";

@@ -1073,7 +1073,7 @@ namespace WebApi.Controllers
                                     "</protNFe>" +
                               "</nfeProc>";
 
-                var client = new RestClient("https://api.mercadolibre.com/shipments/" + ShippmentID + "/invoice_data/?siteId=MLB");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["egestao.mercadolivre.url"] + "shipments/" + ShippmentID + "/invoice_data/?siteId=MLB");
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Authorization", "Bearer " + tokenMLB);
@@ -1782,7 +1782,7 @@ namespace WebApi.Controllers
 
                 try
                 {
-                    HttpWebRequest hwr = (HttpWebRequest)WebRequest.Create("http://viacep.com.br/ws/" + cliente.Cep.Replace("-", "").Trim() + "/xml/");
+                    HttpWebRequest hwr = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["egestao.viacep.url"] + cliente.Cep.Replace("-", "").Trim() + "/xml/");
                     hwr.Timeout = 4000;
 
                     using (Stream objStream = hwr.GetResponse().GetResponseStream())
@@ -1793,7 +1793,7 @@ namespace WebApi.Controllers
                         }
                     }
 
-                    dsCep.ReadXml("http://viacep.com.br/ws/" + cliente.Cep.Replace("-", "").Trim() + "/xml/");
+                    dsCep.ReadXml(System.Configuration.ConfigurationManager.AppSettings["egestao.viacep.url"] + cliente.Cep.Replace("-", "").Trim() + "/xml/");
 
                     if (dsCep != null)
                     {
@@ -1861,7 +1861,7 @@ namespace WebApi.Controllers
 
                     try
                     {
-                        HttpWebRequest hwr = (HttpWebRequest)WebRequest.Create("http://viacep.com.br/ws/" + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
+                        HttpWebRequest hwr = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["egestao.viacep.url"] + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
                         hwr.Timeout = 4000;
 
                         using (Stream objStream = hwr.GetResponse().GetResponseStream())
@@ -1872,7 +1872,7 @@ namespace WebApi.Controllers
                             }
                         }
 
-                        dsCep.ReadXml("http://viacep.com.br/ws/" + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
+                        dsCep.ReadXml(System.Configuration.ConfigurationManager.AppSettings["egestao.viacep.url"] + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
 
                         if (dsCep != null)
                         {

@@ -33,6 +33,15 @@ namespace egestao.Negocio.Segmento.Terceirista
         public decimal PordentagemMarkup { get; set; } = 1;
         public int Ind_Tipo { get; set; } = 1;
         public decimal EstoqueMinimo { get; set; }
+        public bool Ativo { get; set; } = true;
+        public bool ProdutoKit { get; set; }
+        public int CodigoTipoProduto { get; set; } = int.MinValue;
+        public string DescricaoTipoProduto { get; set; }
+        public bool FgTipoServico { get; set; }
+        public int CodigoCategoriaProduto { get; set; } = int.MinValue;
+        public string DescricaoCategoriaProduto { get; set; }
+        public int CodigoSubCategoria { get; set; } = int.MinValue;
+        public string DescricaoSubCategoria { get; set; }
 
         private const string SELECT_PRODUTO = @"SELECT p.*, u.ds_unidade_medida, c.ds_categoria_produto, c.vlr_markup_inicial, c.vlr_markup_minimo, c.nr_ordem, c.cd_categoria_mercado_livre,
                 b.ds_benchmark, t.ds_tipo_produto, t.fg_nao_calcula_comissao_desconto, t.fg_tipo_servico, m.ds_marca
@@ -42,6 +51,26 @@ namespace egestao.Negocio.Segmento.Terceirista
 
         public DataSet Pesquisar(string nrCdProduto, bool buscaApp, string nmProduto, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark, int cdTipoProduto,
             int cdCliente, bool bitAtivo, int nrDiasAntecedenciaEntrega, bool bitMapaNutricional, int cdMarca, int nrQuantidade, int intPage, int cdProduto)
+        {
+            return Pesquisar(nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, nrQuantidade, intPage, cdProduto);
+        }
+
+        public DataSet Pesquisar(string nrCdProduto, string nmProduto, string dsCodigoBarra, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark,
+            int cdTipoProduto, int cdCliente, bool bitAtivo, int nrDiasAntecedenciaEntrega, bool bitMapaNutricional, int nrQuantidade, int intPage,
+            string sortExpression, int cdProduto, string nrCodigoFornecedor, bool buscaApp)
+        {
+            return Pesquisar(nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, int.MinValue, nrQuantidade, intPage, cdProduto);
+        }
+
+        public DataSet Pesquisar(string nrCdProduto, string nmProduto, string dsCodigoBarra, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark,
+            int cdTipoProduto, int cdCliente, bool bitAtivo, int nrDiasAntecedenciaEntrega, bool bitMapaNutricional, int nrQuantidade, int intPage,
+            string sortExpression, int cdProduto, int cdMarca)
+        {
+            return Pesquisar(nrCdProduto, false, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, nrQuantidade, intPage, cdProduto);
+        }
+
+        private DataSet Pesquisar(string nrCdProduto, bool buscaApp, string nmProduto, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark, int cdTipoProduto,
+            bool bitAtivo, int cdMarca, int nrQuantidade, int intPage, int cdProduto)
         {
             return Consultar(SELECT_PRODUTO + @"WHERE (coalesce(@p0, '') = '' OR p.nr_codigo_produto = @p0) AND (NOT @p1 OR p.fg_aplicativo)
                   AND (coalesce(@p2, '') = '' OR p.ds_produto ILIKE '%' || @p2 || '%') AND (@p3 < 0 OR p.vlr_preco_venda = @p3)
@@ -78,6 +107,21 @@ namespace egestao.Negocio.Segmento.Terceirista
             CodigoNcm = dr.Field<int?>("cd_ncm") ?? int.MinValue;
             Ind_Tipo = dr.Field<int?>("ind_tipo") ?? 1;
             PordentagemMarkup = dr.Field<decimal?>("nr_perc_markup") ?? 1;
+            CodigoIcmsOrigemMercadoria = dr.Field<int?>("cd_icms_origem_mercadoria") ?? 0;
+            Ativo = dr.Field<bool>("fg_ativo");
+            ProdutoKit = dr.Field<bool>("fg_produto_kit");
+            CodigoTipoProduto = dr.Field<int?>("cd_tipo_produto") ?? int.MinValue;
+            DescricaoTipoProduto = dr.Field<string>("ds_tipo_produto");
+            FgTipoServico = dr.Field<bool?>("fg_tipo_servico") ?? false;
+            CodigoCategoriaProduto = dr.Field<int?>("cd_categoria_produto") ?? int.MinValue;
+            DescricaoCategoriaProduto = dr.Field<string>("ds_categoria_produto");
+            CodigoSubCategoria = dr.Field<int?>("cd_benchmark") ?? int.MinValue;
+            DescricaoSubCategoria = dr.Field<string>("ds_benchmark");
+            NumeroCubagemAltura = dr.Field<decimal?>("vlr_cubagem_altura") ?? -1;
+            NumeroCubagemLargura = dr.Field<decimal?>("vlr_cubagem_largura") ?? -1;
+            NumeroCubagemComprimento = dr.Field<decimal?>("vlr_cubagem_comprimento") ?? -1;
+            PesoEmbalagem = dr.Field<decimal?>("vlr_peso_bruto") ?? -1;
+            PesoLiquido = dr.Field<decimal?>("vlr_peso_liquido") ?? -1;
         }
 
         private object[] Valores(int cdUsuario)

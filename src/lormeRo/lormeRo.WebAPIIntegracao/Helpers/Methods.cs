@@ -582,7 +582,7 @@ namespace WebApi.Helpers
                 objConfiguracaoSistema.VersaoNFe : objConfiguracaoSistema.Versao310;
             string nomeArquivoXsd = "nfe_v" + versaoNfe + ".xsd";
 
-            string fullPath = System.Configuration.ConfigurationManager.AppSettings["lormero.xsd.caminho.fisico"].ToString() + "\\xsd\\" + (versaoNfe == "1.10" ? "" : versaoNfe + "\\") + nomeArquivoXsd;
+            string fullPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, System.Configuration.ConfigurationManager.AppSettings["lormero.xsd.caminho.fisico"], "xsd", versaoNfe == "1.10" ? "" : versaoNfe, nomeArquivoXsd);
 
             objXmlDocument.Schemas.Add("http://www.portalfiscal.inf.br/nfe", fullPath);
 

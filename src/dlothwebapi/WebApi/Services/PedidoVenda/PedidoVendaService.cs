@@ -16,7 +16,6 @@ using WebApi.Models.Produtos;
 using WebApi.Models.ResponseAPI;
 using WebApi.Models.TabelaPreco;
 using WebApi.Models.Tipos;
-using WebApi.Services.PedidoVenda.Interfaces;
 
 namespace WebApi.Services.PedidoVenda
 {

@@ -69,3 +69,17 @@ INSERT INTO pedido_venda (cd_cliente, ds_razao_social_cliente, ds_nome_fantasia_
 VALUES (1, 'Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', 1, 2, 1, 1, 1, 1, 1, '2026-12-20', 147.00, 'OC-1001', 1);
 INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, cd_produto_kit, nr_quantidade, vlr_unitario, vlr_produto)
 VALUES (1, 1, 1, 6, 24.50, 147.00);
+
+INSERT INTO estoque_lote (cd_produto, cd_inventario, nr_lote, nr_quantidade, nr_quantidade_liberada_qualidade, nr_quantidade_retido_qualidade, dt_entrada)
+VALUES (1, 1, 'L2026-01', 100, 90, 10, '2026-11-20'), (1, 2, 'L2026-01', 5, 0, 5, '2026-11-20'), (2, 1, 'L2026-07', 48, 48, 0, '2026-12-01');
+INSERT INTO pedido_compra (cd_pedido_compra) VALUES (1);
+INSERT INTO pedido_compra_produto (cd_pedido_compra, cd_produto, nr_quantidade, nr_quantidade_recebida) VALUES (1, 1, 60, 20);
+INSERT INTO banco (ds_banco, nr_banco, nr_agencia, nr_conta) VALUES ('Banco Exemplo', '001', '1234', '56789-0');
+INSERT INTO plataforma_ecommerce VALUES (1, 'Mercado Livre', NULL, NULL), (2, 'Shopee', '2001234', 'chave-parceiro-shopee');
+INSERT INTO dados_integracao_ecommerce (cd_plataforma_ecommerce, ds_url_webservice, ds_login_webservice, ds_chave_webservice, ds_indentificador_webservice)
+VALUES (1, 'http://127.0.0.1:8090/mercadolivre/', 'APP_USR-exemplo-vendedor', NULL, '123456789');
+INSERT INTO produto_publicacao (cd_produto, cd_plataforma_ecommerce, ds_codigo_plataforma) VALUES (1, 1, 'MLB1234567890');
+INSERT INTO conta_receber (cd_cliente, cd_pedido_venda, cd_conta_contabil, cd_centro_custo, nr_documento, dt_emissao, dt_despesa, vlr_total, ds_observacao)
+VALUES (1, 1, 2, 2, 'PV1', '2026-12-01', '2026-12-01', 147.00, 'Pedido 1');
+INSERT INTO conta_receber_vencimento (cd_conta_receber, nr_parcela, dt_parcela, vlr_parcela, fg_recebido, vlr_recebido, dt_recebimento, cd_banco, cd_tipo_documento)
+VALUES (1, '1/2', '2026-11-25', 73.50, true, 73.50, '2026-11-25', 1, 1), (1, '2/2', '2027-01-10', 73.50, false, NULL, NULL, 1, 1);

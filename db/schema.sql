@@ -177,6 +177,46 @@ LANGUAGE sql AS $$
     WHERE i.cd_pedido_venda = cd_pedido
 $$;
 
+-- Estoque por produto, inventário e lote
+CREATE TABLE estoque_lote (
+    cd_estoque_lote serial PRIMARY KEY, cd_produto integer NOT NULL, cd_inventario integer NOT NULL, nr_lote text NOT NULL,
+    nr_quantidade numeric NOT NULL DEFAULT 0, nr_quantidade_liberada_qualidade numeric NOT NULL DEFAULT 0,
+    nr_quantidade_retido_qualidade numeric NOT NULL DEFAULT 0, dt_entrada timestamp NOT NULL DEFAULT now()
+);
+
+-- Pedidos de compra
+CREATE TABLE pedido_compra (cd_pedido_compra serial PRIMARY KEY, dt_inclusao timestamp NOT NULL DEFAULT now());
+CREATE TABLE pedido_compra_produto (
+    cd_pedido_compra_produto serial PRIMARY KEY, cd_pedido_compra integer NOT NULL, cd_produto integer NOT NULL,
+    nr_quantidade numeric NOT NULL, nr_quantidade_recebida numeric NOT NULL DEFAULT 0
+);
+
+-- E-commerce
+CREATE TABLE plataforma_ecommerce (cd_plataforma_ecommerce integer PRIMARY KEY, ds_plataforma_ecommerce text NOT NULL, ds_parceiro_id text, ds_parceiro_code text);
+CREATE TABLE dados_integracao_ecommerce (
+    cd_dados_integracao_ecommerce serial PRIMARY KEY, cd_plataforma_ecommerce integer NOT NULL, ds_url_webservice text, ds_login_webservice text,
+    ds_chave_webservice text, ds_indentificador_webservice text, ds_refresh_token text, cd_centro_custo integer NOT NULL DEFAULT 1
+);
+CREATE TABLE produto_publicacao (
+    cd_produto_publicacao serial PRIMARY KEY, cd_produto integer NOT NULL, cd_plataforma_ecommerce integer NOT NULL, ds_codigo_plataforma text NOT NULL
+);
+
+-- Bancos
+CREATE TABLE banco (cd_banco serial PRIMARY KEY, ds_banco text NOT NULL, nr_banco text, nr_agencia text, nr_conta text);
+
+-- Fornecedores e contas a pagar
+CREATE TABLE fornecedor (
+    cd_fornecedor serial PRIMARY KEY, ds_razao_social text, ds_nome_fantasia text, nr_cnpj text, nr_cpf text, nr_inscricao_estadual text
+);
+CREATE TABLE conta_pagar (
+    cd_conta_pagar serial PRIMARY KEY, cd_fornecedor integer, cd_conta_contabil integer, cd_tipo_documento integer, cd_centro_custo integer,
+    nr_documento text, dt_emissao timestamp, dt_despesa timestamp, vlr_total numeric NOT NULL DEFAULT 0, ds_observacao text, cd_usuario integer
+);
+CREATE TABLE conta_pagar_parcela (
+    cd_conta_pagar_parcela serial PRIMARY KEY, cd_conta_pagar integer NOT NULL, nr_parcela text, cd_tipo_documento integer, cd_banco integer,
+    vlr_parcela numeric NOT NULL, dt_parcela timestamp NOT NULL, fg_paga boolean NOT NULL DEFAULT false, vlr_pago numeric, dt_pagamento timestamp
+);
+
 -- Contas a receber
 CREATE TABLE conta_receber (
     cd_conta_receber serial PRIMARY KEY, cd_cliente integer NOT NULL, cd_pedido_venda integer, cd_conta_contabil integer, cd_centro_custo integer,
@@ -186,12 +226,13 @@ CREATE TABLE conta_receber (
 CREATE TABLE conta_receber_vencimento (
     cd_conta_receber_vencimento serial PRIMARY KEY, cd_conta_receber integer NOT NULL, nr_parcela text, dt_parcela timestamp NOT NULL,
     vlr_parcela numeric NOT NULL, fg_recebido boolean NOT NULL DEFAULT false, fg_documento_recebido boolean NOT NULL DEFAULT false,
-    nr_sequencial_baixa_titulo integer, cd_banco integer, cd_tipo_documento integer
+    nr_sequencial_baixa_titulo integer, cd_banco integer, cd_tipo_documento integer, vlr_recebido numeric, dt_recebimento timestamp
 );
 
 -- Notas fiscais
 CREATE TABLE nota_fiscal_eletronica (
     cd_nota_fiscal_eletronica serial PRIMARY KEY, cd_empresa_admin integer, ds_chave_acesso text, ds_xml text, fg_xml_assinado boolean NOT NULL DEFAULT false,
-    ind_tipo_emissao integer, ind_situacao integer, ind_tipo integer, fg_entrada boolean NOT NULL DEFAULT false, ds_xml_resposta text
+    ind_tipo_emissao integer, ind_situacao integer, ind_tipo integer, fg_entrada boolean NOT NULL DEFAULT false, ds_xml_resposta text,
+    cd_pedido_venda integer, dt_inclusao timestamp NOT NULL DEFAULT now()
 );
 CREATE TABLE faturamento_xml (cd_faturamento_xml serial PRIMARY KEY, ds_xml text NOT NULL, fg_entrada boolean NOT NULL);

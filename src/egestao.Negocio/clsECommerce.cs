@@ -4,10 +4,60 @@ namespace egestao.Negocio
 {
     public class clsECommerce : clsBase
     {
+        /// <summary>Dados de acesso às plataformas de e-commerce (dados_integracao_ecommerce), carregados por CarregaDadosWebService.</summary>
+        public DataTable DadosWebService { get; private set; } = new DataTable("Table");
+
+        /// <summary>Carrega os dados de acesso da plataforma (int.MinValue = todas).</summary>
+        public void CarregaDadosWebService(int codigoPlataforma)
+        {
+            DadosWebService = Consultar(@"SELECT cd_dados_integracao_ecommerce, ds_url_webservice, ds_login_webservice, ds_chave_webservice, ds_indentificador_webservice,
+                    ds_refresh_token, cd_plataforma_ecommerce, cd_centro_custo
+                FROM dados_integracao_ecommerce WHERE (@p0::int IS NULL OR cd_plataforma_ecommerce = @p0) ORDER BY cd_dados_integracao_ecommerce", codigoPlataforma).Tables[0];
+            DadosWebService.TableName = "Table";
+        }
+
+        /// <summary>Publicações do produto na plataforma, com o saldo em cada filial (inventário).</summary>
+        public DataTable SelecionaPublicacoes(int codigoProduto, int plataformaEcommerce, int codigoInventario)
+        {
+            return Consultar(@"SELECT pp.cd_produto, pp.cd_plataforma_ecommerce, pp.ds_codigo_plataforma, i.cd_inventario, i.ds_inventario,
+                    coalesce((SELECT sum(e.nr_quantidade_liberada_qualidade) FROM estoque_lote e WHERE e.cd_produto = pp.cd_produto AND e.cd_inventario = i.cd_inventario), 0) AS nr_saldo
+                FROM produto_publicacao pp CROSS JOIN inventario i
+                WHERE pp.cd_produto = @p0 AND (@p1::int IS NULL OR pp.cd_plataforma_ecommerce = @p1) AND (@p2::int IS NULL OR i.cd_inventario = @p2)
+                ORDER BY pp.ds_codigo_plataforma, i.cd_inventario", codigoProduto, plataformaEcommerce, codigoInventario).Tables[0];
+        }
+
+        /// <summary>Todas as empresas do banco central.</summary>
+        public DataTable PesquisaTodasEmpresas()
+        {
+            return ConsultarCentral("SELECT cd_empresa_admin, ds_nome_empresa, ds_pasta, ds_banco FROM empresa_admin ORDER BY cd_empresa_admin").Tables[0];
+        }
+
         /// <summary>String de conexão (criptografada) da empresa, no banco central.</summary>
         public DataTable PesquisarStringConexao(int cdEmpresaAdmin)
         {
             return ConsultarCentral("SELECT ds_banco FROM empresa_admin WHERE cd_empresa_admin = @p0", cdEmpresaAdmin).Tables[0];
         }
+    }
+}
+
+namespace egestao.Negocio
+{
+    /// <summary>Parâmetros da integração de e-commerce.</summary>
+    public class clsParametrosEcommerce : clsBase
+    {
+        public int plataformaEcommerce { get; set; } = int.MinValue;
+
+        public void Carregar(int cdDadosIntegracaoEcommerce)
+        {
+            object plataforma = Escalar("SELECT cd_plataforma_ecommerce FROM dados_integracao_ecommerce WHERE cd_dados_integracao_ecommerce = @p0", cdDadosIntegracaoEcommerce);
+            plataformaEcommerce = plataforma as int? ?? int.MinValue;
+        }
+    }
+
+    /// <summary>Alertas por e-mail das empresas.</summary>
+    public class clsAlertaEmail : clsBase
+    {
+        /// <summary>Todas as empresas do banco central.</summary>
+        public DataTable PesquisaTodasEmpresas() => new clsECommerce().PesquisaTodasEmpresas();
     }
 }

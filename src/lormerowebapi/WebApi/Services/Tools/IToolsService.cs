@@ -1,0 +1,7 @@
+namespace WebApi.Services.Tools
+{
+    public interface IToolsService
+    {
+        object Encrypt(string[] values);
+    }
+}

@@ -83,3 +83,9 @@ INSERT INTO conta_receber (cd_cliente, cd_pedido_venda, cd_conta_contabil, cd_ce
 VALUES (1, 1, 2, 2, 'PV1', '2026-12-01', '2026-12-01', 147.00, 'Pedido 1');
 INSERT INTO conta_receber_vencimento (cd_conta_receber, nr_parcela, dt_parcela, vlr_parcela, fg_recebido, vlr_recebido, dt_recebimento, cd_banco, cd_tipo_documento)
 VALUES (1, '1/2', '2026-11-25', 73.50, true, 73.50, '2026-11-25', 1, 1), (1, '2/2', '2027-01-10', 73.50, false, NULL, NULL, 1, 1);
+INSERT INTO fornecedor (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_conta_contabil, cd_centro_custo, cd_condicao_faturamento, cd_pais, vlr_mensal_contrato)
+VALUES ('Distribuidora Grãos Ltda', 'Grãos Distribuidora', '11444777000161', '123456789110', 4, 1, 2, 1, 1500.5);
+INSERT INTO conta_pagar (cd_fornecedor, cd_conta_contabil, cd_tipo_documento, cd_centro_custo, nr_documento, dt_emissao, dt_despesa, vlr_total, ds_observacao, cd_usuario)
+VALUES (1, 4, 3, 1, 'NF-778', '2026-12-01', '2026-12-01', 300.00, 'Compra de arroz', 1);
+INSERT INTO conta_pagar_parcela (cd_conta_pagar, nr_parcela, cd_tipo_documento, cd_banco, vlr_parcela, dt_parcela)
+VALUES (1, '1/2', 1, 1, 150.00, '2026-12-15'), (1, '2/2', 1, 1, 150.00, '2027-01-15');

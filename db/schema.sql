@@ -87,7 +87,7 @@ CREATE TABLE cliente (
 );
 CREATE TABLE cliente_executivo_conta (cd_cliente integer NOT NULL, cd_executivo_conta integer NOT NULL, nr_perc_comissao numeric, PRIMARY KEY (cd_cliente, cd_executivo_conta));
 CREATE TABLE endereco (
-    cd_endereco serial PRIMARY KEY, cd_cliente integer, cd_tipo_endereco integer, ds_endereco text, nr_numero text, ds_bairro text,
+    cd_endereco serial PRIMARY KEY, cd_cliente integer, cd_fornecedor integer, cd_tipo_endereco integer, ds_endereco text, nr_numero text, ds_bairro text,
     ds_complemento text, nr_cep text, ds_uf text, ds_cidade text
 );
 CREATE TABLE pessoa (cd_pessoa serial PRIMARY KEY, cd_endereco integer, cd_cargo integer, ds_nome text, ds_cpf text, ds_rg text, ds_email text);
@@ -206,7 +206,10 @@ CREATE TABLE banco (cd_banco serial PRIMARY KEY, ds_banco text NOT NULL, nr_banc
 
 -- Fornecedores e contas a pagar
 CREATE TABLE fornecedor (
-    cd_fornecedor serial PRIMARY KEY, ds_razao_social text, ds_nome_fantasia text, nr_cnpj text, nr_cpf text, nr_inscricao_estadual text
+    cd_fornecedor serial PRIMARY KEY, ds_razao_social text, ds_nome_fantasia text, nr_cnpj text, nr_cpf text, nr_inscricao_estadual text,
+    fg_aceita_pix boolean NOT NULL DEFAULT false, cd_tipo_fornecedor integer, cd_conta_contabil integer, cd_centro_custo integer,
+    cd_condicao_faturamento integer, cd_pais integer, dt_inicio_contrato timestamp, dt_termino timestamp, vlr_mensal_contrato double precision,
+    ind_status_fornecedor integer, nr_perc_dolar numeric, cd_usuario integer
 );
 CREATE TABLE conta_pagar (
     cd_conta_pagar serial PRIMARY KEY, cd_fornecedor integer, cd_conta_contabil integer, cd_tipo_documento integer, cd_centro_custo integer,

@@ -32,16 +32,16 @@ namespace egestao.Negocio
             return Consultar("SELECT cd_endereco FROM endereco WHERE cd_cliente = @p0 ORDER BY cd_endereco", cdCliente).Tables[0];
         }
 
-        /// <summary>Insere (sem código) ou altera o endereço do cliente, com as suas pessoas e telefones.</summary>
-        internal void Gravar(int cdCliente)
+        /// <summary>Insere (sem código) ou altera o endereço do cliente ou do fornecedor, com as suas pessoas e telefones.</summary>
+        internal void Gravar(int cdCliente, int cdFornecedor = int.MinValue)
         {
-            var valores = new object[] { Codigo, cdCliente, TipoEndereco, Endereco, Numero, Bairro, Complemento, CEP, UF, Cidade };
+            var valores = new object[] { Codigo, cdCliente, TipoEndereco, Endereco, Numero, Bairro, Complemento, CEP, UF, Cidade, cdFornecedor };
             if (Codigo == int.MinValue)
-                Codigo = Convert.ToInt32(Escalar(@"INSERT INTO endereco (cd_cliente, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, ds_complemento, nr_cep, ds_uf, ds_cidade)
-                    VALUES (@p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9) RETURNING cd_endereco", valores));
+                Codigo = Convert.ToInt32(Escalar(@"INSERT INTO endereco (cd_cliente, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, ds_complemento, nr_cep, ds_uf, ds_cidade, cd_fornecedor)
+                    VALUES (@p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10) RETURNING cd_endereco", valores));
             else
                 Executar(@"UPDATE endereco SET cd_cliente = @p1, cd_tipo_endereco = @p2, ds_endereco = @p3, nr_numero = @p4, ds_bairro = @p5, ds_complemento = @p6,
-                    nr_cep = @p7, ds_uf = @p8, ds_cidade = @p9 WHERE cd_endereco = @p0", valores);
+                    nr_cep = @p7, ds_uf = @p8, ds_cidade = @p9, cd_fornecedor = @p10 WHERE cd_endereco = @p0", valores);
 
             foreach (clsPessoa pessoa in Pessoas)
                 pessoa.Gravar(Codigo);

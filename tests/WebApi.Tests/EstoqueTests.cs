@@ -64,7 +64,7 @@ namespace WebApi.Tests
         [Fact]
         public void Exportacao_financeira_filtra_pela_data_prevista()
         {
-            var parcela = Exportar("Financeiro", new { DataPrevistaDe = "2027-01-01" })["RelatorioFinanceiro"].Single();
+            var parcela = Exportar("Financeiro", new { DataPrevistaDe = "2027-01-01", TipoConta = "R" })["RelatorioFinanceiro"].Single();
             Assert.Equal("N", (string)parcela["Liquidado"]);
             Assert.Equal(73.50m, (decimal)parcela["ValorPrevisto"]);
         }

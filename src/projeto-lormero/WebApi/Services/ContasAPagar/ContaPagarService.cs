@@ -49,7 +49,7 @@ namespace WebApi.Services.ContasAPagar
                 var page = pageNumber;
                 var dataMovimentacao = string.Empty;
                 var movimentacaBancariaJaLancada = false;
-                var banco = Convert.ToString(filtros.Banco.CdBanco);
+                var banco = Convert.ToString(filtros.Banco?.CdBanco);
                 var situacaoContasBancaria = string.Empty;
                 var observacao = filtros.Observacao ?? string.Empty;
                 var CdTipoDocumento = filtros.TipoDocumento?.CdTipoDocumento ?? Int32.MinValue; 
@@ -164,10 +164,11 @@ namespace WebApi.Services.ContasAPagar
                         data_inicio, data_fim, data_inicioVencimento, data_fimVencimento, contaPaga, cdContaPagar ?? Int32.MinValue, documento, Int32.MinValue);
 
                 var dt = Result;
-                var contaAPagar = Methods.DataTableToSingleObject<ContaPagar>(dt);
+                dt.Columns["dt_parcela"].ColumnName = "dt_vencimento";
+                var contaAPagar = Methods.DataTableToSingleObject<ContaPagar>(dt, true);
 
                 if (contaAPagar is not null &&
-                    !cdContaPagar.HasValue)
+                    cdContaPagar.HasValue)
                 {
                     contaAPagar.Parcelas = Methods.DataTableToList<ParcelaContaPagar>(dt);
                 }

@@ -34,8 +34,9 @@ INSERT INTO marca (ds_marca) VALUES ('Marca Própria'), ('Genérica');
 INSERT INTO municipio VALUES (3550308, 'São Paulo', 35), (3509502, 'Campinas', 35), (3304557, 'Rio de Janeiro', 33);
 
 INSERT INTO executivo_conta (ds_nome, ds_email, nr_perc_comissao) VALUES ('Executivo Exemplo', 'executivo@empresa.example', 3);
-INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_regiao, ind_tipo, cd_condicao_faturamento)
-VALUES ('Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', '45723174000110', '110042490114', 2, 1, 1, 1);
+INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_regiao, ind_tipo, cd_condicao_faturamento,
+    ds_registro_aluno, vlr_credito, dt_verificacao_credito, fg_credito_verificado, fg_credito_aprovado)
+VALUES ('Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', '45723174000110', '110042490114', 2, 1, 1, 1, 'RA-2026-001', 1000, '2026-11-01', true, true);
 INSERT INTO cliente_executivo_conta VALUES (1, 1, 3);
 INSERT INTO endereco (cd_cliente, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, nr_cep, ds_uf, ds_cidade)
 VALUES (1, 1, 'Avenida Paulista', '1000', 'Bela Vista', '01310100', 'SP', 'São Paulo');
@@ -75,13 +76,16 @@ VALUES (1, 1, 'L2026-01', 100, 90, 10, '2026-11-20'), (1, 2, 'L2026-01', 5, 0, 5
 INSERT INTO pedido_compra (cd_pedido_compra) VALUES (1);
 INSERT INTO pedido_compra_produto (cd_pedido_compra, cd_produto, nr_quantidade, nr_quantidade_recebida) VALUES (1, 1, 60, 20);
 INSERT INTO banco (ds_banco, nr_banco, nr_agencia, nr_conta) VALUES ('Banco Exemplo', '001', '1234', '56789-0');
+-- Banco de cobrança dos boletos (código 10)
+INSERT INTO banco (cd_banco, ds_banco, nr_banco, nr_agencia, nr_conta, nr_convenio, nr_carteira, ds_variacao_carteira)
+VALUES (10, 'Banco Exemplo - Cobrança', '001', '1234', '56789-0', '3128557', '17', '019');
 INSERT INTO plataforma_ecommerce VALUES (1, 'Mercado Livre', NULL, NULL), (2, 'Shopee', '2001234', 'chave-parceiro-shopee');
 INSERT INTO dados_integracao_ecommerce (cd_plataforma_ecommerce, ds_url_webservice, ds_login_webservice, ds_chave_webservice, ds_indentificador_webservice)
 VALUES (1, 'http://127.0.0.1:8090/mercadolivre/', 'APP_USR-exemplo-vendedor', NULL, '123456789');
 INSERT INTO produto_publicacao (cd_produto, cd_plataforma_ecommerce, ds_codigo_plataforma) VALUES (1, 1, 'MLB1234567890');
 INSERT INTO conta_receber (cd_cliente, cd_pedido_venda, cd_conta_contabil, cd_centro_custo, nr_documento, dt_emissao, dt_despesa, vlr_total, ds_observacao)
 VALUES (1, 1, 2, 2, 'PV1', '2026-12-01', '2026-12-01', 147.00, 'Pedido 1');
-INSERT INTO conta_receber_vencimento (cd_conta_receber, nr_parcela, dt_parcela, vlr_parcela, fg_recebido, vlr_recebido, dt_recebimento, cd_banco, cd_tipo_documento)
+INSERT INTO conta_receber_parcela (cd_conta_receber, nr_parcela, dt_parcela, vlr_parcela, fg_recebido, vlr_recebido, dt_recebimento, cd_banco, cd_tipo_documento)
 VALUES (1, '1/2', '2026-11-25', 73.50, true, 73.50, '2026-11-25', 1, 1), (1, '2/2', '2027-01-10', 73.50, false, NULL, NULL, 1, 1);
 INSERT INTO fornecedor (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_conta_contabil, cd_centro_custo, cd_condicao_faturamento, cd_pais, vlr_mensal_contrato)
 VALUES ('Distribuidora Grãos Ltda', 'Grãos Distribuidora', '11444777000161', '123456789110', 4, 1, 2, 1, 1500.5);
@@ -89,3 +93,4 @@ INSERT INTO conta_pagar (cd_fornecedor, cd_conta_contabil, cd_tipo_documento, cd
 VALUES (1, 4, 3, 1, 'NF-778', '2026-12-01', '2026-12-01', 300.00, 'Compra de arroz', 1);
 INSERT INTO conta_pagar_parcela (cd_conta_pagar, nr_parcela, cd_tipo_documento, cd_banco, vlr_parcela, dt_parcela)
 VALUES (1, '1/2', 1, 1, 150.00, '2026-12-15'), (1, '2/2', 1, 1, 150.00, '2027-01-15');
+INSERT INTO conta_pagar_anexo (cd_conta_pagar, ds_nome) VALUES (1, 'nf-778.pdf');

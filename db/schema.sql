@@ -82,8 +82,9 @@ CREATE TABLE cliente (
     fg_venda_consumo boolean NOT NULL DEFAULT false, fg_nao_contribuinte_icms boolean NOT NULL DEFAULT false, ind_apuracao_fiscal integer NOT NULL DEFAULT 0,
     fg_frete boolean, fg_restricao_caminhao boolean, fg_bloqueado boolean NOT NULL DEFAULT false,
     cd_tipo_cliente integer, cd_regiao integer, ind_tipo integer, cd_conta_contabil integer, cd_centro_custo integer,
-    cd_condicao_faturamento integer, cd_transportadora integer, nr_inscricao_municipal text, cd_pais integer,
-    dt_inclusao timestamp NOT NULL DEFAULT now()
+    cd_condicao_faturamento integer, cd_transportadora integer, nr_inscricao_municipal text, cd_pais integer, ds_registro_aluno text,
+    vlr_credito numeric, dt_verificacao_credito timestamp, fg_credito_verificado boolean NOT NULL DEFAULT false,
+    fg_credito_aprovado boolean NOT NULL DEFAULT false, dt_inclusao timestamp NOT NULL DEFAULT now()
 );
 CREATE TABLE cliente_executivo_conta (cd_cliente integer NOT NULL, cd_executivo_conta integer NOT NULL, nr_perc_comissao numeric, PRIMARY KEY (cd_cliente, cd_executivo_conta));
 CREATE TABLE endereco (
@@ -202,7 +203,10 @@ CREATE TABLE produto_publicacao (
 );
 
 -- Bancos
-CREATE TABLE banco (cd_banco serial PRIMARY KEY, ds_banco text NOT NULL, nr_banco text, nr_agencia text, nr_conta text);
+CREATE TABLE banco (
+    cd_banco serial PRIMARY KEY, ds_banco text NOT NULL, nr_banco text, nr_agencia text, nr_conta text,
+    nr_convenio text, nr_carteira text, ds_variacao_carteira text, nr_ultimo_nosso_numero bigint NOT NULL DEFAULT 0
+);
 
 -- Fornecedores e contas a pagar
 CREATE TABLE fornecedor (
@@ -220,16 +224,20 @@ CREATE TABLE conta_pagar_parcela (
     vlr_parcela numeric NOT NULL, dt_parcela timestamp NOT NULL, fg_paga boolean NOT NULL DEFAULT false, vlr_pago numeric, dt_pagamento timestamp
 );
 
+CREATE TABLE conta_pagar_anexo (cd_conta_pagar_anexo serial PRIMARY KEY, cd_conta_pagar integer NOT NULL, ds_nome text NOT NULL);
+
 -- Contas a receber
 CREATE TABLE conta_receber (
     cd_conta_receber serial PRIMARY KEY, cd_cliente integer NOT NULL, cd_pedido_venda integer, cd_conta_contabil integer, cd_centro_custo integer,
     nr_documento text, dt_emissao timestamp, dt_despesa timestamp, vlr_total numeric NOT NULL, ds_observacao text,
     ds_codigo_autorizacao text, ds_tid text, ds_nsu text, cd_usuario integer
 );
-CREATE TABLE conta_receber_vencimento (
-    cd_conta_receber_vencimento serial PRIMARY KEY, cd_conta_receber integer NOT NULL, nr_parcela text, dt_parcela timestamp NOT NULL,
+CREATE TABLE conta_receber_parcela (
+    cd_conta_receber_parcela serial PRIMARY KEY, cd_conta_receber integer NOT NULL, nr_parcela text, dt_parcela timestamp NOT NULL,
     vlr_parcela numeric NOT NULL, fg_recebido boolean NOT NULL DEFAULT false, fg_documento_recebido boolean NOT NULL DEFAULT false,
-    nr_sequencial_baixa_titulo integer, cd_banco integer, cd_tipo_documento integer, vlr_recebido numeric, dt_recebimento timestamp
+    nr_sequencial_baixa_titulo integer, cd_banco integer, cd_tipo_documento integer, vlr_recebido numeric, dt_recebimento timestamp,
+    nr_nosso_numero text, dt_vencimento_boleto timestamp, cd_endereco_cobranca integer, ds_variacao_carteira text, ds_linha_digitavel text,
+    fg_baixa_solicitada boolean NOT NULL DEFAULT false, dt_baixa_solicitada timestamp
 );
 
 -- Notas fiscais

@@ -26,6 +26,10 @@ http {
     server {
         listen 127.0.0.1:8080;
         root $RAIZ/src;
+        # boletos gerados (appSetting egestao.caminho.fisico.arquivo)
+        location /arquivo/ {
+            alias $VAR/sistema/arquivo/;
+        }
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";

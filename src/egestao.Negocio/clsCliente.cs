@@ -48,8 +48,6 @@ namespace egestao.Negocio
         public bool IsentoIPI { get; set; }
         public bool IsentoICMS { get; set; }
         public bool IsentoPisCofins { get; set; }
-        public bool CreditoVerificado { get; set; }
-        public bool CreditoAprovado { get; set; }
         public bool Laudo { get; set; }
         public bool Retencao { get; set; }
         public bool Puxada { get; set; }
@@ -110,11 +108,45 @@ namespace egestao.Negocio
                 endereco.Gravar(Codigo);
         }
 
-        /// <summary>Um cliente pelo CPF ou CNPJ (os mesmos quatro resultados da busca por código).</summary>
+        /// <summary>Um cliente pelo CPF ou CNPJ, ou pelo registro do aluno (os mesmos quatro resultados da busca por código).</summary>
         public DataSet Pesquisar(int cdCliente, string razaoSocial, string nomeFantasia, string inscricaoEstadual, string cpf, string cnpj, int cdExecutivoConta,
-            bool somenteBloqueados, string sortExpression)
+            bool somenteBloqueados, string registroAluno)
         {
+            if (!string.IsNullOrEmpty(registroAluno))
+                cdCliente = Escalar("SELECT cd_cliente FROM cliente WHERE ds_registro_aluno = @p0", registroAluno) as int? ?? 0;
             return Pesquisar(cdCliente, razaoSocial, nomeFantasia, inscricaoEstadual, cnpj, cpf, cdExecutivoConta, somenteBloqueados);
+        }
+
+        public decimal ValorCredito { get; set; } = decimal.MinValue;
+        public DateTime DataVerificaoCredito { get; set; }
+        public bool CreditoVerificado { get; set; }
+        public bool CreditoAprovado { get; set; }
+        public bool RestricaoCaminhao { get; set; }
+
+        /// <summary>Carrega os dados do cliente; IndexOutOfRangeException quando não existe.</summary>
+        public void carregar(int codigoCliente)
+        {
+            DataRow dr = Consultar("SELECT * FROM cliente WHERE cd_cliente = @p0", codigoCliente).Tables[0].Rows[0];
+            Codigo = codigoCliente;
+            RazaoSocial = dr.Field<string>("ds_razao_social");
+            NomeFantasia = dr.Field<string>("ds_nome_fantasia");
+            CNPJ = dr.Field<string>("nr_cnpj");
+            CPF = dr.Field<string>("nr_cpf");
+            InscricaoEstadual = dr.Field<string>("nr_inscricao_estadual");
+            ValorCredito = dr.Field<decimal?>("vlr_credito") ?? decimal.MinValue;
+            DataVerificaoCredito = dr.Field<DateTime?>("dt_verificacao_credito") ?? DateTime.MinValue;
+            CreditoVerificado = dr.Field<bool>("fg_credito_verificado");
+            CreditoAprovado = dr.Field<bool>("fg_credito_aprovado");
+            RestricaoCaminhao = dr.Field<bool?>("fg_restricao_caminhao") ?? false;
+            Bloqueado = dr.Field<bool>("fg_bloqueado");
+        }
+
+        /// <summary>Valor em aberto das contas a receber do cliente e se há parcela vencida (inadimplente).</summary>
+        public DataTable VerificaFinanceiro(int codigoCliente)
+        {
+            return Consultar(@"SELECT coalesce(sum(p.vlr_parcela), 0) AS vlr_aberto, coalesce(bool_or(p.dt_parcela < current_date), false) AS fg_inadimplente
+                FROM conta_receber_parcela p JOIN conta_receber r ON r.cd_conta_receber = p.cd_conta_receber
+                WHERE r.cd_cliente = @p0 AND NOT p.fg_recebido AND NOT p.fg_baixa_solicitada", codigoCliente).Tables[0];
         }
 
         /// <summary>Clientes paginados: a coluna doc traz o CPF ou o CNPJ.</summary>

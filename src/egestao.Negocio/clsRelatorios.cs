@@ -99,7 +99,7 @@ namespace egestao.Negocio
                         r.cd_pedido_venda AS codigopedidovenda, NULL::int AS codigopedidocompra, v.vlr_parcela AS valorprevisto, v.vlr_recebido AS valorrealizado,
                         r.dt_despesa AS datadespesa, r.dt_emissao AS dataemissao, v.dt_parcela AS dataprevista, v.dt_recebimento AS datarealizada,
                         c.nr_cpf, c.nr_cnpj, v.cd_tipo_documento
-                    FROM conta_receber r JOIN conta_receber_vencimento v ON v.cd_conta_receber = r.cd_conta_receber JOIN cliente c ON c.cd_cliente = r.cd_cliente
+                    FROM conta_receber r JOIN conta_receber_parcela v ON v.cd_conta_receber = r.cd_conta_receber JOIN cliente c ON c.cd_cliente = r.cd_cliente
                         LEFT JOIN tipo_documento t ON t.cd_tipo_documento = v.cd_tipo_documento LEFT JOIN centro_custo cc ON cc.cd_centro_custo = r.cd_centro_custo
                         LEFT JOIN conta_contabil ct ON ct.cd_conta_contabil = r.cd_conta_contabil LEFT JOIN banco ban ON ban.cd_banco = v.cd_banco
                     UNION ALL
@@ -210,6 +210,36 @@ namespace egestao.Negocio
                 GROUP BY p.cd_produto, tp.ds_tipo_produto, tp.fg_tipo_servico, m.ds_marca, cp.ds_categoria_produto, b.ds_benchmark, i.cd_inventario, i.ds_inventario
                 ORDER BY p.ds_produto, i.ds_inventario" + Paginacao(pageCount, pageNumber),
                 codigoProduto, tipoProduto, marca, categoriaProduto, produtoServico, inventario, dsPasta).Tables[0];
+        }
+
+        /// <summary>
+        /// Lançamentos a pagar do período (pelo vencimento), para a integração contábil: [0] as parcelas, [1] os anexos de cada conta.
+        /// O documento filtra pelo CNPJ/CPF do fornecedor.
+        /// </summary>
+        public DataSet InformacoesFinanceiras(DateTime dataInicial, DateTime dataFinal, string documento)
+        {
+            return Consultar(@"CREATE TEMP TABLE IF NOT EXISTS lancamento_periodo (cd_conta_pagar int, cd_conta_pagar_parcela int); TRUNCATE lancamento_periodo;
+                INSERT INTO lancamento_periodo SELECT v.cd_conta_pagar, v.cd_conta_pagar_parcela
+                    FROM conta_pagar_parcela v JOIN conta_pagar c ON c.cd_conta_pagar = v.cd_conta_pagar LEFT JOIN fornecedor f ON f.cd_fornecedor = c.cd_fornecedor
+                    WHERE v.dt_parcela >= @p0 AND v.dt_parcela < @p1::timestamp + interval '1 day' AND (coalesce(@p2, '') = '' OR coalesce(f.nr_cnpj, f.nr_cpf) = @p2);
+                SELECT v.cd_conta_pagar_parcela::bigint AS ""Codigo_Identificador_lancamento_unico"", c.cd_conta_pagar::bigint AS ""Codigo_Identificador_lancamento"",
+                    coalesce(f.nr_cnpj, f.nr_cpf, '') AS identificador_prestador, coalesce(f.ds_razao_social, '') AS razao_social_prestador,
+                    regexp_replace(cs.nr_cnpj, '[^0-9]', '', 'g') AS identificador_tomador, cs.ds_razao_social AS razao_social_tomador,
+                    coalesce(cc.cd_centro_custo::text, '') AS cd_centro_custo, coalesce(cc.ds_centro_custo, '') AS ds_centro_custo, 'Débito' AS tipo_movimentacao,
+                    to_char(v.dt_parcela, 'DD/MM/YYYY') AS data_vencimento, v.vlr_parcela AS valor_previsto, 0::numeric AS desconto, 0::numeric AS multa_juros,
+                    coalesce(v.vlr_pago, 0) AS valor_efetivado, coalesce(to_char(v.dt_pagamento, 'DD/MM/YYYY'), '') AS data_efetivacao,
+                    CASE WHEN v.fg_paga THEN 'Efetivado' ELSE 'Previsto' END AS status_lancamento, coalesce(v.cd_tipo_documento::text, '') AS codigo_tipo_documento,
+                    '' AS codigo_pipefy, c.nr_documento AS documento_cliente, coalesce(c.ds_observacao, '') AS observacoes, coalesce(b.nr_banco, '') AS codigo_banco,
+                    coalesce(b.nr_agencia, '') AS agencia, coalesce(b.nr_conta, '') AS conta_corrente, coalesce(ct.cd_conta_contabil::text, '') AS codigo_interno_conta_contabil,
+                    coalesce(ct.nr_conta_contabil, '') AS codigo_conta_contabil, coalesce(ct.ds_conta_contabil, '') AS conta_contabil
+                FROM lancamento_periodo l JOIN conta_pagar_parcela v ON v.cd_conta_pagar_parcela = l.cd_conta_pagar_parcela JOIN conta_pagar c ON c.cd_conta_pagar = l.cd_conta_pagar
+                    LEFT JOIN fornecedor f ON f.cd_fornecedor = c.cd_fornecedor LEFT JOIN centro_custo cc ON cc.cd_centro_custo = c.cd_centro_custo
+                    LEFT JOIN conta_contabil ct ON ct.cd_conta_contabil = c.cd_conta_contabil LEFT JOIN banco b ON b.cd_banco = v.cd_banco
+                    CROSS JOIN (SELECT nr_cnpj, ds_razao_social FROM configuracao_sistema LIMIT 1) cs
+                ORDER BY v.dt_parcela, v.cd_conta_pagar_parcela;
+                SELECT a.cd_conta_pagar AS ""Codigo_Identificador_lancamento"", a.ds_nome AS ""Nome""
+                FROM conta_pagar_anexo a WHERE a.cd_conta_pagar IN (SELECT cd_conta_pagar FROM lancamento_periodo) ORDER BY a.cd_conta_pagar_anexo",
+                dataInicial, dataFinal, Documento(documento));
         }
 
         private static string Documento(string documento) => string.IsNullOrWhiteSpace(documento) ? null : Regex.Replace(documento, "[^0-9]", "");

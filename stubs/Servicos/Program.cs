@@ -4,6 +4,7 @@
 //   /viacep/  consulta de CEP no formato do ViaCEP (dados/ceps.json)
 //   /sefaz/   consulta cadastro de contribuinte da SEFAZ, CadConsultaCadastro4 em SOAP 1.2 (dados/contribuintes.json)
 //   /integracao/   serviço SOAP lormeRoIntegracaoEcommerce: IntegracaoPDF escreve o PDF do pedido e devolve o caminho
+//   /banco/   cobrança bancária (dados/banco.json): registra o boleto (código de barras e linha digitável FEBRABAN), consulta e baixa
 //   /mercadolivre/ API do Mercado Livre (dados/mercadolivre.json): nota fiscal do envio (shipments/{id}/invoice_data)
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -26,6 +27,7 @@ namespace Servicos
         static readonly TimeSpan ValidadeToken = TimeSpan.FromHours(12);
         static string PastaArquivos = "/var/tmp/egestao/sistema/";
         static readonly ConcurrentDictionary<string, string> NotasDosEnvios = new ConcurrentDictionary<string, string>();
+        static readonly ConcurrentDictionary<string, JObject> Boletos = new ConcurrentDictionary<string, JObject>();
 
         public static void Main(string[] args)
         {
@@ -61,6 +63,7 @@ namespace Servicos
                     case "sefaz": resposta = Sefaz(corpo); break;
                     case "integracao": resposta = Integracao(corpo); break;
                     case "mercadolivre": resposta = MercadoLivre(req, caminho, corpo); break;
+                    case "banco": resposta = Banco(req.HttpMethod, caminho, corpo); break;
                     default: resposta = Json(404, new { erro = "rota desconhecida" }); break;
                 }
             }
@@ -219,6 +222,94 @@ namespace Servicos
                 pdf.Append(p.ToString("D10")).Append(" 00000 n \n");
             pdf.Append("trailer\n<< /Size ").Append(objetos.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
             return Encoding.GetEncoding("ISO-8859-1").GetBytes(pdf.ToString());
+        }
+
+        // POST /banco/boletos (registro), GET /banco/boletos/{nossoNumero}, POST /banco/boletos/{nossoNumero}/baixar
+        static (int, string, string) Banco(string metodo, string[] caminho, string corpo)
+        {
+            string numero = caminho.ElementAtOrDefault(2);
+            if (metodo == "POST" && caminho.Length == 2)
+            {
+                var pedido = JObject.Parse(corpo);
+                var dados = JObject.Parse(File.ReadAllText(Path.Combine(Dados, "banco.json")));
+                var convenio = dados["convenios"].FirstOrDefault(c => (string)c["numeroConvenio"] == (string)pedido["numeroConvenio"]);
+                if (convenio == null)
+                    return Json(400, new { mensagem = "Convênio não cadastrado: " + pedido["numeroConvenio"] });
+                string carteira = (string)pedido["numeroCarteira"];
+                if (!convenio["carteiras"].Any(c => (string)c == carteira))
+                    return Json(400, new { mensagem = "Carteira não habilitada para o convênio: " + carteira });
+                string nossoNumero = ((string)pedido["nossoNumero"] ?? "").PadLeft(17, '0');
+                if (nossoNumero.Length != 17 || !nossoNumero.StartsWith((string)convenio["numeroConvenio"]) || !nossoNumero.All(char.IsDigit))
+                    return Json(400, new { mensagem = "Nosso número inválido para o convênio: " + pedido["nossoNumero"] });
+                if (!DateTime.TryParseExact((string)pedido["dataVencimento"], "dd.MM.yyyy", null, System.Globalization.DateTimeStyles.None, out DateTime vencimento))
+                    return Json(400, new { mensagem = "Data de vencimento inválida" });
+                decimal valor = (decimal)pedido["valorOriginal"];
+                if (valor <= 0)
+                    return Json(400, new { mensagem = "Valor do boleto deve ser maior que zero" });
+
+                string codigo = CodigoDeBarras((string)dados["banco"], vencimento, valor, "000000" + nossoNumero + carteira);
+                var boleto = new JObject
+                {
+                    ["numero"] = nossoNumero, ["numeroConvenio"] = convenio["numeroConvenio"], ["dataVencimento"] = pedido["dataVencimento"], ["valorOriginal"] = valor,
+                    ["pagador"] = pedido["pagador"], ["codigoBarraNumerico"] = codigo, ["linhaDigitavel"] = LinhaDigitavel(codigo), ["situacao"] = "registrado",
+                    ["dataRegistro"] = DateTime.Now.ToString("dd.MM.yyyy")
+                };
+                Boletos[nossoNumero] = boleto;
+                return (201, "application/json; charset=utf-8", boleto.ToString(Formatting.None));
+            }
+            if (numero == null || !Boletos.TryGetValue(numero.PadLeft(17, '0'), out JObject registrado))
+                return Json(404, new { mensagem = "Boleto não encontrado: " + numero });
+            if (metodo == "GET" && caminho.Length == 3)
+                return (200, "application/json; charset=utf-8", registrado.ToString(Formatting.None));
+            if (metodo == "POST" && caminho.ElementAtOrDefault(3) == "baixar")
+            {
+                if ((string)registrado["situacao"] == "baixado")
+                    return Json(409, new { mensagem = "Boleto já baixado: " + numero });
+                registrado["situacao"] = "baixado";
+                registrado["dataBaixa"] = DateTime.Now.ToString("dd.MM.yyyy");
+                return (200, "application/json; charset=utf-8", registrado.ToString(Formatting.None));
+            }
+            return Json(404, new { mensagem = "Operação desconhecida" });
+        }
+
+        /// <summary>Código de barras de 44 posições: banco, moeda 9, DV (módulo 11), fator de vencimento, valor e campo livre.</summary>
+        static string CodigoDeBarras(string banco, DateTime vencimento, decimal valor, string campoLivre)
+        {
+            int fator = (vencimento.Date - new DateTime(1997, 10, 7)).Days;
+            if (fator > 9999)
+                fator = (fator - 10000) % 9000 + 1000;
+            string semDv = banco + "9" + fator.ToString("D4") + ((long)Math.Round(valor * 100)).ToString("D10") + campoLivre;
+            int soma = 0, peso = 2;
+            for (int i = semDv.Length - 1; i >= 0; i--)
+            {
+                soma += (semDv[i] - '0') * peso;
+                peso = peso == 9 ? 2 : peso + 1;
+            }
+            int dv = 11 - soma % 11;
+            if (dv == 0 || dv == 10 || dv == 11)
+                dv = 1;
+            return semDv.Substring(0, 4) + dv + semDv.Substring(4);
+        }
+
+        /// <summary>Linha digitável: três campos do campo livre com DV módulo 10, o DV geral e fator + valor.</summary>
+        static string LinhaDigitavel(string codigo)
+        {
+            Func<string, string> comDv = campo =>
+            {
+                int soma = 0, peso = 2;
+                for (int i = campo.Length - 1; i >= 0; i--)
+                {
+                    int produto = (campo[i] - '0') * peso;
+                    soma += produto / 10 + produto % 10;
+                    peso = peso == 2 ? 1 : 2;
+                }
+                return campo + (10 - soma % 10) % 10;
+            };
+            string campo1 = comDv(codigo.Substring(0, 4) + codigo.Substring(19, 5));
+            string campo2 = comDv(codigo.Substring(24, 10));
+            string campo3 = comDv(codigo.Substring(34, 10));
+            return campo1.Substring(0, 5) + "." + campo1.Substring(5) + " " + campo2.Substring(0, 5) + "." + campo2.Substring(5) + " " +
+                campo3.Substring(0, 5) + "." + campo3.Substring(5) + " " + codigo[4] + " " + codigo.Substring(5, 14);
         }
 
         // API do Mercado Livre

@@ -36,7 +36,7 @@ namespace WebApi.Tests
             int pedido = int.Parse((string)r["ValorRetorno"]);
 
             Assert.Equal("Centro", (string)Api.Escalar("SELECT e.ds_bairro FROM endereco e JOIN cliente c ON c.cd_cliente = e.cd_cliente WHERE c.nr_cpf = '39053344705'"));
-            Assert.Equal(51.80m, (decimal)Api.Escalar("SELECT v.vlr_parcela FROM conta_receber r JOIN conta_receber_vencimento v ON v.cd_conta_receber = r.cd_conta_receber WHERE r.cd_pedido_venda = @p0", pedido));
+            Assert.Equal(51.80m, (decimal)Api.Escalar("SELECT v.vlr_parcela FROM conta_receber r JOIN conta_receber_parcela v ON v.cd_conta_receber = r.cd_conta_receber WHERE r.cd_pedido_venda = @p0", pedido));
             Assert.Equal(0, (int)Api.Escalar("SELECT ind_tipo FROM log_servico WHERE ds_codigo_item = @p0", pedido.ToString()));
         }
 

@@ -466,7 +466,7 @@ namespace WebApi.Controllers
                         //Processamento do boleto.
                         try
                         {
-                            MensagemErro = contaReceber.VisualizarBoleto(10, codigoAluno, Convert.ToDateTime(dataVencimento), vlrTarifa, nossoNumero, variacaoCarteira.ToString(), Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]), false, -1, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, EmpresaCNPJ.PastaEmpresa, "empresas/" + EmpresaCNPJ.PastaEmpresa + "/images/logo.jpg", "https://www.sistema.example/sistema/", -1, @"C:\inetpub\wwwroot\e-Gestao\Dados\Sistema\Empresas\", int.MinValue, string.Empty, ref html, ref retornoBoleto);
+                            MensagemErro = contaReceber.VisualizarBoleto(10, codigoAluno, Convert.ToDateTime(dataVencimento), vlrTarifa, nossoNumero, variacaoCarteira.ToString(), Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]), false, -1, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, EmpresaCNPJ.PastaEmpresa, "empresas/" + EmpresaCNPJ.PastaEmpresa + "/images/logo.jpg", endApp_PATH, -1, @"C:\inetpub\wwwroot\e-Gestao\Dados\Sistema\Empresas\", int.MinValue, string.Empty, ref html, ref retornoBoleto);
                         }
                         catch (Exception ex)
                         {

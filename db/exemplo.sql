@@ -94,3 +94,9 @@ VALUES (1, 4, 3, 1, 'NF-778', '2026-12-01', '2026-12-01', 300.00, 'Compra de arr
 INSERT INTO conta_pagar_parcela (cd_conta_pagar, nr_parcela, cd_tipo_documento, cd_banco, vlr_parcela, dt_parcela)
 VALUES (1, '1/2', 1, 1, 150.00, '2026-12-15'), (1, '2/2', 1, 1, 150.00, '2027-01-15');
 INSERT INTO conta_pagar_anexo (cd_conta_pagar, ds_nome) VALUES (1, 'nf-778.pdf');
+INSERT INTO wms_endereco (ds_endereco, ds_rua, ds_predio, ds_andar, fg_fixo, fg_transitorio, fg_movel)
+VALUES ('Porta-palete A1', 'A', '01', '1', true, false, false), ('Porta-palete A2', 'A', '01', '2', true, false, false),
+       ('Picking', 'P', '01', '1', false, true, false), ('Expedição', 'E', '01', '1', false, true, false);
+INSERT INTO wms_endereco_produto (cd_wms_endereco, cd_produto, nr_lote, nr_quantidade) VALUES (1, 1, 'L2026-01', 80), (2, 2, 'L2026-07', 48);
+INSERT INTO wms_lancamento (cd_wms_endereco, cd_produto, nr_lote, nr_quantidade, tipo_movimentacao, cd_usuario, dt_inclusao)
+VALUES (1, 1, 'L2026-01', 80, 'Entrada', 1, '2026-11-20 10:00'), (2, 2, 'L2026-07', 48, 'Entrada', 1, '2026-12-01 09:00');

@@ -153,7 +153,9 @@ CREATE TABLE pedido_venda (
     fg_impresso boolean NOT NULL DEFAULT false, fg_etiqueta_impressa boolean NOT NULL DEFAULT false, feira boolean NOT NULL DEFAULT false,
     dt_inclusao timestamp NOT NULL DEFAULT now(), dt_entrega timestamp, dt_emissao_faturamento timestamp, valor_total numeric NOT NULL DEFAULT 0,
     ds_observacao text, nr_ordem_compra text, nr_codigo_proposta text, nr_pedido_ecommerce text, cd_banco integer NOT NULL DEFAULT 0,
-    cd_usuario integer, cd_empresa_admin integer, ind_status_picking_wms integer NOT NULL DEFAULT 0
+    cd_usuario integer, cd_empresa_admin integer, ind_status_picking_wms integer NOT NULL DEFAULT 0, cd_inventario integer,
+    ind_laudo integer NOT NULL DEFAULT 0, nr_qtde_volumes integer, nr_quantidade_nota_fiscal integer, cd_embalagem integer, cd_especie_nota_fiscal integer,
+    nr_peso_bruto_nota_fiscal numeric, ds_responsavel_picking text
 );
 CREATE TABLE pedido_venda_produto (
     cd_pedido_venda_produto serial PRIMARY KEY, cd_pedido_venda integer NOT NULL, cd_produto integer NOT NULL, cd_produto_kit integer,
@@ -183,6 +185,25 @@ CREATE TABLE estoque_lote (
     cd_estoque_lote serial PRIMARY KEY, cd_produto integer NOT NULL, cd_inventario integer NOT NULL, nr_lote text NOT NULL,
     nr_quantidade numeric NOT NULL DEFAULT 0, nr_quantidade_liberada_qualidade numeric NOT NULL DEFAULT 0,
     nr_quantidade_retido_qualidade numeric NOT NULL DEFAULT 0, dt_entrada timestamp NOT NULL DEFAULT now()
+);
+
+-- WMS: endereços (rua.prédio.andar), saldos por endereço, lançamentos e reservas de picking dos pedidos
+CREATE TABLE wms_endereco (
+    cd_wms_endereco serial PRIMARY KEY, ds_endereco text NOT NULL, ds_rua text NOT NULL, ds_predio text NOT NULL, ds_andar text NOT NULL,
+    fg_fixo boolean NOT NULL DEFAULT false, fg_transitorio boolean NOT NULL DEFAULT false, fg_movel boolean NOT NULL DEFAULT false,
+    UNIQUE (ds_rua, ds_predio, ds_andar)
+);
+CREATE TABLE wms_endereco_produto (
+    cd_wms_endereco_produto serial PRIMARY KEY, cd_wms_endereco integer NOT NULL, cd_produto integer NOT NULL, nr_lote text NOT NULL,
+    nr_quantidade numeric NOT NULL DEFAULT 0, UNIQUE (cd_wms_endereco, cd_produto, nr_lote)
+);
+CREATE TABLE wms_lancamento (
+    cd_wms_lancamento serial PRIMARY KEY, cd_wms_endereco integer NOT NULL, cd_produto integer NOT NULL, nr_lote text, nr_quantidade numeric NOT NULL,
+    tipo_movimentacao text NOT NULL, cd_pedido_venda integer, cd_usuario integer, dt_inclusao timestamp NOT NULL DEFAULT now()
+);
+CREATE TABLE pedido_venda_reserva_wms (
+    cd_pedido_venda_reserva_wms serial PRIMARY KEY, cd_pedido_venda integer NOT NULL, cd_produto integer NOT NULL, cd_produto_kit integer,
+    nr_lote text NOT NULL, nr_quantidade numeric NOT NULL, cd_wms_endereco integer, cd_usuario integer, dt_inclusao timestamp NOT NULL DEFAULT now()
 );
 
 -- Pedidos de compra

@@ -18,8 +18,4 @@ namespace egestao.Negocio
             return Consultar(SELECT_IMAGENS + " AND fg_aplicativo", nrCodigoProduto).Tables[0];
         }
     }
-
-    public class clsWmsLancamento : clsBase
-    {
-    }
 }

@@ -28,6 +28,9 @@ namespace egestao.Negocio
 
         public enum eDolar { naoConvertido = 0, convertido = 1 }
 
+        /// <summary>Laudo do pedido (PPLPLAG: picking em lote pelo aplicativo).</summary>
+        public enum ePedidoVendaLaudo { SemLaudo = 0, PPLPLAG = 1 }
+
         public int CodigoPedidoVenda { get; set; } = int.MinValue;
         public int CodigoCliente { get; set; } = int.MinValue;
         public string RazaoSocialCliente { get; set; }
@@ -59,6 +62,13 @@ namespace egestao.Negocio
         public string OrdemCompra { get; set; } = string.Empty;
         public string CodigoPropostaFornecedor { get; set; }
         public int StatusPickingWMS { get; set; }
+        public int CodigoInventario { get; set; } = int.MinValue;
+        public ePedidoVendaLaudo Laudo { get; set; }
+        public int QtdeVolumes { get; set; } = int.MinValue;
+        public int QuantidadeNotaFiscal { get; set; } = int.MinValue;
+        public int CodigoEmbalagem { get; set; } = int.MinValue;
+        public int CodigoEspecieNotaFiscal { get; set; } = int.MinValue;
+        public decimal PesoBrutoNotaFiscal { get; set; } = decimal.MinValue;
         /// <summary>Itens: Segmento.Terceirista.clsPedidoVendaProduto.</summary>
         public ArrayList PedidoVendaProduto { get; set; } = new ArrayList();
 
@@ -105,6 +115,13 @@ namespace egestao.Negocio
             OrdemCompra = dr.Field<string>("nr_ordem_compra") ?? string.Empty;
             CodigoPropostaFornecedor = dr.Field<string>("nr_codigo_proposta");
             StatusPickingWMS = dr.Field<int>("ind_status_picking_wms");
+            CodigoInventario = dr.Field<int?>("cd_inventario") ?? int.MinValue;
+            Laudo = (ePedidoVendaLaudo)dr.Field<int>("ind_laudo");
+            QtdeVolumes = dr.Field<int?>("nr_qtde_volumes") ?? int.MinValue;
+            QuantidadeNotaFiscal = dr.Field<int?>("nr_quantidade_nota_fiscal") ?? int.MinValue;
+            CodigoEmbalagem = dr.Field<int?>("cd_embalagem") ?? int.MinValue;
+            CodigoEspecieNotaFiscal = dr.Field<int?>("cd_especie_nota_fiscal") ?? int.MinValue;
+            PesoBrutoNotaFiscal = dr.Field<decimal?>("nr_peso_bruto_nota_fiscal") ?? decimal.MinValue;
 
             PedidoVendaProduto = new ArrayList();
             foreach (DataRow item in ds.Tables[1].Rows)
@@ -140,7 +157,8 @@ namespace egestao.Negocio
             return new object[] { CodigoPedidoVenda, CodigoCliente, RazaoSocialCliente, NomeFantasiaCliente, CodigoExecutivoConta, CodigoCondicaoFaturamento,
                 CodigoTipoDocumento, CodigoEnderecoCliente, CodigoPessoa, CodigoTelefone, CodigoCentroCustoPdv, (int)StatusPedidoVenda, (int)DolarFaturamento,
                 (int)Ecommerce, Liberado, LiberadoComercial, LiberadoFinanceiro, Feira, DataEntrega, total, ObservacaoComercial, OrdemCompra,
-                CodigoPropostaFornecedor, cdUsuario };
+                CodigoPropostaFornecedor, cdUsuario, CodigoInventario, (int)Laudo, QtdeVolumes, QuantidadeNotaFiscal, CodigoEmbalagem, CodigoEspecieNotaFiscal,
+                PesoBrutoNotaFiscal == decimal.MinValue ? (object)null : PesoBrutoNotaFiscal };
         }
 
         /// <summary>Insere o pedido e os seus itens; devolve o código do pedido.</summary>
@@ -165,7 +183,10 @@ namespace egestao.Negocio
                     cd_endereco_cliente = @p7, cd_pessoa = @p8, cd_telefone = @p9, cd_centro_custo = @p10, ind_status_pedido_venda = @p11, ind_dolar = @p12,
                     ind_ecommerce = @p13, fg_liberado = @p14, fg_liberado_comercial = @p15, fg_liberado_financeiro = @p16, feira = @p17, dt_entrega = @p18,
                     valor_total = @p19, ds_observacao = @p20, nr_ordem_compra = @p21, nr_codigo_proposta = @p22, cd_usuario = @p23,
-                    dt_emissao_faturamento = CASE WHEN @p11 = 5 THEN coalesce(dt_emissao_faturamento, now()) END
+                    dt_emissao_faturamento = CASE WHEN @p11 = 5 THEN coalesce(dt_emissao_faturamento, now()) END,
+                    cd_inventario = coalesce(@p24, cd_inventario), ind_laudo = @p25, nr_qtde_volumes = coalesce(@p26, nr_qtde_volumes),
+                    nr_quantidade_nota_fiscal = coalesce(@p27, nr_quantidade_nota_fiscal), cd_embalagem = coalesce(@p28, cd_embalagem),
+                    cd_especie_nota_fiscal = coalesce(@p29, cd_especie_nota_fiscal), nr_peso_bruto_nota_fiscal = coalesce(@p30, nr_peso_bruto_nota_fiscal)
                 WHERE cd_pedido_venda = @p0", Valores(cdUsuario));
             if (linhas == 0)
                 return 1;
@@ -184,12 +205,42 @@ namespace egestao.Negocio
             {
                 item.CodigoPedidoVenda = CodigoPedidoVenda;
                 Executar(@"INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, cd_produto_kit, nr_quantidade, vlr_unitario, vlr_produto, vlr_adicional,
-                        nr_aliquota_icms, nr_perc_desconto, nr_perc_desconto_cliente, nr_perc_desconto_pedido, nr_perc_comissao, fg_brinde)
-                    VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)",
+                        nr_aliquota_icms, nr_perc_desconto, nr_perc_desconto_cliente, nr_perc_desconto_pedido, nr_perc_comissao, fg_brinde, ind_picking_wms,
+                        nr_quantidade_reserva_wms)
+                    VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14)",
                     CodigoPedidoVenda, item.Produto.CodigoProduto, item.CodigoProdutoKit, item.Quantidade, item.ValorUnitario, item.ValorProduto, item.ValorAdicional,
                     informado(item.AliquotaIcms), informado(item.PercentualDesconto), informado(item.PercentualDescontoCliente), informado(item.PercentualDescontoPedido),
-                    informado(item.PercentualComissao), item.Brinde);
+                    informado(item.PercentualComissao), item.Brinde, item.StatusPickingWMS, item.QuantidadeReservadaPickingWMS);
             }
+        }
+
+        /// <summary>
+        /// Reserva para o item do pedido a quantidade do lote separada no endereço de picking; o pedido passa ao status deste objeto
+        /// (PIC, quando o picking começou).
+        /// </summary>
+        public void IncluiReservaPickingWMS(int cdPedidoVenda, int cdProduto, decimal quantidade, string lote, int cdWmsEndereco, int cdUsuario, int cdProdutoKit)
+        {
+            Executar(@"INSERT INTO pedido_venda_reserva_wms (cd_pedido_venda, cd_produto, cd_produto_kit, nr_lote, nr_quantidade, cd_wms_endereco, cd_usuario)
+                    VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6);
+                UPDATE pedido_venda_produto SET nr_quantidade_reserva_wms = nr_quantidade_reserva_wms + @p4
+                    WHERE cd_pedido_venda = @p0 AND coalesce(cd_produto_kit, cd_produto) = coalesce(@p2, @p1);
+                UPDATE pedido_venda SET ind_status_pedido_venda = @p7 WHERE cd_pedido_venda = @p0",
+                cdPedidoVenda, cdProduto, cdProdutoKit, lote, quantidade, cdWmsEndereco, cdUsuario, (int)StatusPedidoVenda);
+        }
+
+        /// <summary>Reserva do lote para o item do pedido sem endereço de WMS (o lote precisa ter saldo liberado pela qualidade).</summary>
+        public void IncluiReservaPickingWMSSemEndereco(int cdPedidoVenda, int cdProduto, decimal quantidade, string lote, int cdUsuario, int cdProdutoKit)
+        {
+            decimal liberado = Convert.ToDecimal(Escalar("SELECT coalesce(sum(nr_quantidade_liberada_qualidade), 0) FROM estoque_lote WHERE cd_produto = @p0 AND nr_lote = @p1",
+                cdProduto, lote));
+            if (liberado < quantidade)
+                throw new Exception("Saldo liberado do lote " + lote + " insuficiente: " + liberado);
+            IncluiReservaPickingWMS(cdPedidoVenda, cdProduto, quantidade, lote, int.MinValue, cdUsuario, cdProdutoKit);
+        }
+
+        public void IncluirResponsavelPickingApp(string responsavel, int cdPedidoVenda, int cdUsuario)
+        {
+            Executar("UPDATE pedido_venda SET ds_responsavel_picking = @p1 WHERE cd_pedido_venda = @p0", cdPedidoVenda, responsavel);
         }
 
         public void Excluir(int cdPedidoVenda, int cdUsuario)

@@ -28,7 +28,7 @@ INSERT INTO condicao_faturamento (ds_condicao_faturamento) VALUES ('Sem debito')
 INSERT INTO tipo_produto (ds_tipo_produto, fg_tipo_servico) VALUES ('Revenda', false), ('Serviço', true);
 INSERT INTO cargo (ds_cargo) VALUES ('Comprador'), ('Financeiro');
 INSERT INTO pais (ds_pais) VALUES ('Brasil'), ('Argentina');
-INSERT INTO inventario (ds_inventario, ind_tipo_inventario) VALUES ('Estoque principal', 1), ('Avarias', 2);
+INSERT INTO inventario (ds_inventario, ind_tipo_inventario, cd_cliente) VALUES ('Estoque principal', 2, NULL), ('Avarias', 3, NULL), ('Mercadoria do Cliente Exemplo', 1, 1);
 INSERT INTO icms_origem_mercadoria VALUES (0, 'Nacional'), (1, 'Estrangeira - importação direta');
 INSERT INTO marca (ds_marca) VALUES ('Marca Própria'), ('Genérica');
 INSERT INTO municipio VALUES (3550308, 'São Paulo', 35), (3509502, 'Campinas', 35), (3304557, 'Rio de Janeiro', 33);
@@ -58,9 +58,9 @@ VALUES ('1', 'Ativo', 1, 1, NULL), ('1.1', 'Ativo circulante', 1, 2, 1), ('3', '
 INSERT INTO categoria_produto (ds_categoria_produto, vlr_markup_inicial, vlr_markup_minimo, nr_ordem) VALUES ('Alimentos', 1.8, 1.3, 1), ('Limpeza', 1.6, 1.2, 2);
 INSERT INTO benchmark (ds_benchmark) VALUES ('Grãos'), ('Detergentes');
 INSERT INTO produto (nr_codigo_produto, ds_produto, ds_codigo_barra, ind_tipo, vlr_preco_venda, vlr_custo_total, cd_unidade_medida, vlr_peso_liquido, vlr_peso_bruto,
-                     cd_categoria_produto, cd_benchmark, cd_tipo_produto, cd_marca, cd_ncm, fg_aplicativo)
-VALUES ('ARROZ5', 'Arroz tipo 1 5kg', '7890000000017', 1, 25.90, 18.00, 2, 5, 5.1, 1, 1, 1, 1, 10063021, true),
-       ('DET500', 'Detergente 500ml', '7890000000024', 1, 3.49, 2.10, 1, 0.5, 0.52, 2, 2, 1, 2, 34022000, false);
+                     cd_categoria_produto, cd_benchmark, cd_tipo_produto, cd_marca, cd_ncm, fg_aplicativo, vlr_cubagem_altura, vlr_cubagem_largura, vlr_cubagem_comprimento)
+VALUES ('ARROZ5', 'Arroz tipo 1 5kg', '7890000000017', 1, 25.90, 18.00, 2, 5, 5.1, 1, 1, 1, 1, 10063021, true, 0.1, 0.2, 0.3),
+       ('DET500', 'Detergente 500ml', '7890000000024', 1, 3.49, 2.10, 1, 0.5, 0.52, 2, 2, 1, 2, 34022000, false, 0.2, 0.06, 0.08);
 INSERT INTO produto_imagem (nr_codigo_produto, fg_aplicativo, ds_imagem_1, ds_imagem_2) VALUES ('ARROZ5', true, 'arroz5_frente.jpg', 'arroz5_verso.jpg');
 INSERT INTO produto_embalagem (cd_produto, ds_embalagem, nr_capacidade, ds_codigo_barra_caixa) VALUES (1, 'Fardo com 6', 6, '17890000000014');
 INSERT INTO tabela_preco (cd_produto, cd_tipo_cliente, vlr_preco, vlr_preco_anterior, ds_observacao) VALUES (1, 2, 24.50, 23.90, 'Atacado'), (2, 2, 3.20, NULL, NULL), (1, 1, 25.90, NULL, NULL);
@@ -73,7 +73,7 @@ VALUES (1, 1, 1, 6, 24.50, 147.00);
 
 INSERT INTO estoque_lote (cd_produto, cd_inventario, nr_lote, nr_quantidade, nr_quantidade_liberada_qualidade, nr_quantidade_retido_qualidade, dt_entrada)
 VALUES (1, 1, 'L2026-01', 100, 90, 10, '2026-11-20'), (1, 2, 'L2026-01', 5, 0, 5, '2026-11-20'), (2, 1, 'L2026-07', 48, 48, 0, '2026-12-01');
-INSERT INTO pedido_compra (cd_pedido_compra) VALUES (1);
+INSERT INTO pedido_compra DEFAULT VALUES;
 INSERT INTO pedido_compra_produto (cd_pedido_compra, cd_produto, nr_quantidade, nr_quantidade_recebida) VALUES (1, 1, 60, 20);
 INSERT INTO banco (ds_banco, nr_banco, nr_agencia, nr_conta) VALUES ('Banco Exemplo', '001', '1234', '56789-0');
 -- Banco de cobrança dos boletos (código 10)
@@ -100,3 +100,4 @@ VALUES ('Porta-palete A1', 'A', '01', '1', true, false, false), ('Porta-palete A
 INSERT INTO wms_endereco_produto (cd_wms_endereco, cd_produto, nr_lote, nr_quantidade) VALUES (1, 1, 'L2026-01', 80), (2, 2, 'L2026-07', 48);
 INSERT INTO wms_lancamento (cd_wms_endereco, cd_produto, nr_lote, nr_quantidade, tipo_movimentacao, cd_usuario, dt_inclusao)
 VALUES (1, 1, 'L2026-01', 80, 'Entrada', 1, '2026-11-20 10:00'), (2, 2, 'L2026-07', 48, 'Entrada', 1, '2026-12-01 09:00');
+INSERT INTO operacao_fiscal (ds_codigo_operacao_fiscal, ds_operacao_fiscal) VALUES (NULL, 'Sem CFOP'), ('1949', 'Outra entrada de mercadoria não especificada');

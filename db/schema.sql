@@ -44,7 +44,7 @@ CREATE TABLE log_erro (
 CREATE TABLE configuracao_sistema (
     nr_cnpj text NOT NULL, ds_razao_social text, ds_token_integracao_api text, ds_pasta_empresa text,
     fg_liberacao_automatica_pedido_venda boolean NOT NULL DEFAULT false,
-    ds_versao_nfe text, ds_versao_310 text, cd_banco integer
+    ds_versao_nfe text, ds_versao_310 text, cd_banco integer, ds_chave_google_maps text
 );
 
 CREATE TABLE usuario (
@@ -69,7 +69,7 @@ CREATE TABLE condicao_faturamento (cd_condicao_faturamento serial PRIMARY KEY, d
 CREATE TABLE tipo_produto (cd_tipo_produto serial PRIMARY KEY, ds_tipo_produto text NOT NULL, fg_nao_calcula_comissao_desconto boolean NOT NULL DEFAULT false, fg_tipo_servico boolean NOT NULL DEFAULT false);
 CREATE TABLE cargo (cd_cargo serial PRIMARY KEY, ds_cargo text NOT NULL);
 CREATE TABLE pais (cd_pais serial PRIMARY KEY, ds_pais text NOT NULL);
-CREATE TABLE inventario (cd_inventario serial PRIMARY KEY, ds_inventario text NOT NULL, ind_tipo_inventario integer NOT NULL DEFAULT 1);
+CREATE TABLE inventario (cd_inventario serial PRIMARY KEY, ds_inventario text NOT NULL, ind_tipo_inventario integer NOT NULL DEFAULT 1, cd_cliente integer);
 CREATE TABLE icms_origem_mercadoria (cd_icms_origem_mercadoria integer PRIMARY KEY, ds_icms_origem_mercadoria text NOT NULL);
 CREATE TABLE marca (cd_marca serial PRIMARY KEY, ds_marca text NOT NULL);
 CREATE TABLE municipio (cd_municipio integer PRIMARY KEY, ds_municipio text NOT NULL, cd_uf integer NOT NULL);
@@ -207,10 +207,31 @@ CREATE TABLE pedido_venda_reserva_wms (
 );
 
 -- Pedidos de compra
-CREATE TABLE pedido_compra (cd_pedido_compra serial PRIMARY KEY, dt_inclusao timestamp NOT NULL DEFAULT now());
+CREATE TABLE operacao_fiscal (cd_operacao_fiscal serial PRIMARY KEY, ds_codigo_operacao_fiscal text, ds_operacao_fiscal text NOT NULL);
+CREATE TABLE pedido_compra (
+    cd_pedido_compra serial PRIMARY KEY, ind_tipo integer NOT NULL DEFAULT 0, cd_cliente integer, cd_endereco integer, cd_pessoa integer, cd_telefone integer,
+    cd_conta_contabil integer, dt_pedido timestamp, cd_inventario_destino integer, cd_condicao_faturamento integer, vlr_dolar numeric, ind_tipo_dolar integer,
+    cd_usuario_responsavel integer, cd_usuario integer, dt_inclusao timestamp NOT NULL DEFAULT now()
+);
 CREATE TABLE pedido_compra_produto (
-    cd_pedido_compra_produto serial PRIMARY KEY, cd_pedido_compra integer NOT NULL, cd_produto integer NOT NULL,
-    nr_quantidade numeric NOT NULL, nr_quantidade_recebida numeric NOT NULL DEFAULT 0
+    cd_pedido_compra_produto serial PRIMARY KEY, cd_pedido_compra integer NOT NULL, cd_produto integer NOT NULL, nr_quantidade numeric NOT NULL,
+    nr_quantidade_recebida numeric NOT NULL DEFAULT 0, vlr_unitario numeric, nr_lote text, cd_operacao_fiscal integer
+);
+CREATE TABLE pedido_compra_materia_prima (
+    cd_pedido_compra_materia_prima serial PRIMARY KEY, cd_pedido_compra integer NOT NULL, cd_materia_prima integer NOT NULL, nr_quantidade numeric NOT NULL,
+    vlr_unitario numeric, nr_lote text, cd_operacao_fiscal integer
+);
+
+-- Montagem de carga
+CREATE TABLE montagem_carga (
+    cd_montagem_carga serial PRIMARY KEY, dt_inclusao timestamp NOT NULL DEFAULT now(), dt_entrega timestamp, cd_transportadora integer NOT NULL,
+    ds_recebedor text, nr_hora_chegada text, nr_hora_saida text, nr_hora_total text, nr_km_chegada numeric, nr_km_rodado numeric, nr_km_saida numeric,
+    nr_peso_total numeric, nr_cubagem_total numeric, ind_situacao integer NOT NULL DEFAULT 0, ds_placa text, ds_motorista text, cd_usuario integer
+);
+CREATE TABLE montagem_carga_pedido (
+    cd_montagem_carga integer NOT NULL, cd_pedido_venda integer NOT NULL, fg_entregue boolean NOT NULL DEFAULT false, fg_reentrega boolean NOT NULL DEFAULT false,
+    ds_situacao text, ds_informacao text, nr_sequencia integer, nr_peso_bruto numeric, cd_cliente integer, ds_endereco text, ds_uf text, ds_cliente text,
+    nr_cubagem numeric, nr_localizacao_latitude text, nr_localizacao_longitude text, ds_tipo_rota text, PRIMARY KEY (cd_montagem_carga, cd_pedido_venda)
 );
 
 -- E-commerce

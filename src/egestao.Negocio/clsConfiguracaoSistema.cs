@@ -14,6 +14,8 @@ namespace egestao.Negocio
         public int Banco { get; set; } = int.MinValue;
         public bool UtilizaLiberacaoAutomaticaPedidoVenda { get; set; }
         public string VersaoNFe { get; set; }
+        /// <summary>Chave da API de mapas do roteirizador de logística.</summary>
+        public string ChaveGoogleMaps { get; set; }
         public string Versao310 { get; set; }
 
         public void Carregar()
@@ -25,6 +27,7 @@ namespace egestao.Negocio
             PastaEmpresa = Convert.ToString(dr["ds_pasta_empresa"]);
             UtilizaLiberacaoAutomaticaPedidoVenda = dr.Field<bool>("fg_liberacao_automatica_pedido_venda");
             Banco = dr.Field<int?>("cd_banco") ?? int.MinValue;
+            ChaveGoogleMaps = dr.Field<string>("ds_chave_google_maps");
         }
 
         public void CarregarParametrosNFe(int codigoEmpresa)

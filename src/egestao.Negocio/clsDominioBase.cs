@@ -48,6 +48,12 @@ namespace egestao.Negocio
             this.tipo = tipo;
         }
 
+        /// <summary>Inventários do tipo informado (1: propriedade de terceiros em minha posse), com o cliente a que pertencem.</summary>
+        public DataSet PesquisaInventarioEspecifico(int tipoInventario)
+        {
+            return Consultar("SELECT cd_inventario, ds_inventario, ind_tipo_inventario, cd_cliente FROM inventario WHERE ind_tipo_inventario = @p0 ORDER BY cd_inventario", tipoInventario);
+        }
+
         /// <summary>Lista os registros do domínio, pelo código.</summary>
         public DataSet Pesquisar()
         {

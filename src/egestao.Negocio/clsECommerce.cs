@@ -47,7 +47,7 @@ namespace egestao.Negocio
         /// <summary>Todas as empresas do banco central.</summary>
         public DataTable PesquisaTodasEmpresas()
         {
-            return ConsultarCentral("SELECT cd_empresa_admin, ds_nome_empresa, ds_pasta, ds_banco FROM empresa_admin ORDER BY cd_empresa_admin").Tables[0];
+            return ConsultarCentral("SELECT cd_empresa_admin, ds_nome_empresa, ds_pasta, ds_banco, ds_banco AS ds_banco_oledb FROM empresa_admin ORDER BY cd_empresa_admin").Tables[0];
         }
 
         /// <summary>String de conexão (criptografada) da empresa, no banco central.</summary>

@@ -26,6 +26,24 @@ namespace egestao.Negocio
                 SELECT cd_pessoa FROM pessoa WHERE cd_endereco = @p0 ORDER BY cd_pessoa", Codigo);
         }
 
+        /// <summary>Carrega o endereço.</summary>
+        public void Carregar(int codigo)
+        {
+            DataTable dt = Consultar("SELECT * FROM endereco WHERE cd_endereco = @p0", codigo).Tables[0];
+            if (dt.Rows.Count == 0)
+                return;
+            DataRow dr = dt.Rows[0];
+            Codigo = codigo;
+            TipoEndereco = dr.Field<int?>("cd_tipo_endereco") ?? 0;
+            Endereco = dr.Field<string>("ds_endereco");
+            Numero = dr.Field<string>("nr_numero");
+            Bairro = dr.Field<string>("ds_bairro");
+            Complemento = dr.Field<string>("ds_complemento");
+            CEP = dr.Field<string>("nr_cep");
+            UF = dr.Field<string>("ds_uf");
+            Cidade = dr.Field<string>("ds_cidade");
+        }
+
         /// <summary>Endereços do cliente (cd_endereco).</summary>
         public DataTable Pesquisar(int cdCliente)
         {

@@ -243,6 +243,25 @@ namespace egestao.Negocio
             Executar("UPDATE pedido_venda SET ds_responsavel_picking = @p1 WHERE cd_pedido_venda = @p0", cdPedidoVenda, responsavel);
         }
 
+        /// <summary>
+        /// Pedidos liberados que aguardam transporte (fora de montagem de carga): faturado 1 os faturados, 0 os que aguardam expedição;
+        /// com o endereço de entrega, o peso bruto e a cubagem dos itens.
+        /// </summary>
+        public DataTable PesquisaPedidosAguardandoTransporte(int faturado, int cdTransportadora, int pageNumber, int pageSize, string sortExpression)
+        {
+            return Consultar(@"SELECT p.dt_inclusao, p.cd_pedido_venda, p.valor_total AS vlr_total, p.cd_cliente, c.ds_razao_social AS ds_razao_social_cliente,
+                    e.ds_endereco || ', ' || coalesce(e.nr_numero, '') AS ds_endereco_cliente, e.ds_uf AS ds_uf_cliente, e.nr_cep, e.ds_cidade,
+                    coalesce((SELECT sum(i.nr_quantidade * coalesce(pr.vlr_peso_bruto, 0)) FROM pedido_venda_produto i JOIN produto pr ON pr.cd_produto = i.cd_produto
+                        WHERE i.cd_pedido_venda = p.cd_pedido_venda), 0) AS nr_peso_bruto,
+                    coalesce((SELECT sum(i.nr_quantidade * pr.vlr_cubagem_altura * pr.vlr_cubagem_largura * pr.vlr_cubagem_comprimento) FROM pedido_venda_produto i
+                        JOIN produto pr ON pr.cd_produto = i.cd_produto WHERE i.cd_pedido_venda = p.cd_pedido_venda), 0) AS nr_cubagem_total,
+                    coalesce(c.fg_restricao_caminhao, false) AS fg_restricao_caminhao
+                FROM pedido_venda p JOIN cliente c ON c.cd_cliente = p.cd_cliente LEFT JOIN endereco e ON e.cd_endereco = p.cd_endereco_cliente
+                WHERE p.fg_liberado AND p.ind_status_pedido_venda = CASE WHEN @p0 = 1 THEN 5 ELSE 16 END
+                  AND NOT EXISTS (SELECT 1 FROM montagem_carga_pedido m WHERE m.cd_pedido_venda = p.cd_pedido_venda)
+                ORDER BY p.dt_inclusao, p.cd_pedido_venda" + Paginacao(pageSize, pageNumber), faturado).Tables[0];
+        }
+
         public void Excluir(int cdPedidoVenda, int cdUsuario)
         {
             Executar("DELETE FROM pedido_venda_produto WHERE cd_pedido_venda = @p0; DELETE FROM pedido_venda WHERE cd_pedido_venda = @p0", cdPedidoVenda);

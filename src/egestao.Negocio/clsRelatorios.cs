@@ -242,6 +242,28 @@ namespace egestao.Negocio
                 dataInicial, dataFinal, Documento(documento));
         }
 
+        /// <summary>
+        /// Parcelas a receber vencidas e não recebidas, com vencimento no período de referência (tipoOrdenacao 1: pelo valor, senão pelo cliente e vencimento);
+        /// int.MinValue, DateTime.MinValue e "" não filtram.
+        /// </summary>
+        public DataSet PesquisarClientesInadimplentes(int cdCliente, DateTime dataReferenciaInicio, DateTime dataReferenciaFim, int cdExecutivoConta,
+            string cdOcorrencia, int tipoOrdenacao, int cdTipoDocumento, int cdBanco)
+        {
+            return Consultar(@"SELECT c.cd_cliente, c.ds_razao_social, c.ds_nome_fantasia, p.dt_parcela AS dt_fatura, r.nr_documento AS fatura, p.nr_parcela AS nr_numero,
+                    p.vlr_parcela AS vlr_fatura, sum(p.vlr_parcela) OVER (PARTITION BY c.cd_cliente) AS vlr_total, b.ds_banco, b.nr_banco, b.nr_conta, p.cd_banco,
+                    p.cd_tipo_documento, x.cd_executivo_conta, x.ds_nome AS ds_executivo_conta,
+                    (current_date - p.dt_parcela::date) || ' dia(s) em atraso' AS ds_ocorrencia
+                FROM conta_receber_parcela p JOIN conta_receber r ON r.cd_conta_receber = p.cd_conta_receber JOIN cliente c ON c.cd_cliente = r.cd_cliente
+                    LEFT JOIN banco b ON b.cd_banco = p.cd_banco
+                    LEFT JOIN LATERAL (SELECT e.cd_executivo_conta, e.ds_nome FROM cliente_executivo_conta ce JOIN executivo_conta e ON e.cd_executivo_conta = ce.cd_executivo_conta
+                        WHERE ce.cd_cliente = c.cd_cliente ORDER BY e.cd_executivo_conta LIMIT 1) x ON true
+                WHERE NOT p.fg_recebido AND NOT p.fg_baixa_solicitada AND p.dt_parcela < current_date
+                  AND (@p0::int IS NULL OR c.cd_cliente = @p0) AND (@p1::timestamp IS NULL OR p.dt_parcela >= @p1) AND (@p2::timestamp IS NULL OR p.dt_parcela <= @p2)
+                  AND (@p3::int IS NULL OR x.cd_executivo_conta = @p3) AND (@p4::int IS NULL OR p.cd_tipo_documento = @p4) AND (@p5::int IS NULL OR p.cd_banco = @p5)
+                ORDER BY " + (tipoOrdenacao == 1 ? "p.vlr_parcela DESC" : "c.ds_razao_social, p.dt_parcela"),
+                cdCliente, dataReferenciaInicio, dataReferenciaFim, cdExecutivoConta, cdTipoDocumento, cdBanco);
+        }
+
         private static string Documento(string documento) => string.IsNullOrWhiteSpace(documento) ? null : Regex.Replace(documento, "[^0-9]", "");
 
         private static object Data(DateTime? data) => data == null || data == DateTime.MinValue ? null : (object)data.Value;

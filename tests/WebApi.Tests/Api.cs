@@ -36,6 +36,9 @@ namespace WebApi.Tests
         {
             // O System.Web do Mono troca o sistema de configuração ao criar o primeiro HttpContext; fora do ASP.NET
             // essa troca falha na leitura de appSettings. Volta-se ao App.config do teste.
+            // Raiz virtual da "aplicação" (a pasta do teste), para o WebConfigurationManager que System.Web.UI.Page lê.
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var campo = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
             object original = campo.GetValue(null);
             _ = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));

@@ -38,7 +38,7 @@ namespace WebApi.Tests
         {
             var r = api.Get("api/Empresa?token=x&codigoEmpresa=1&codigoProduto=1");
             Assert.Equal("APP_USR-exemplo-vendedor", (string)r["Table"].Single()["ds_login_webservice"]);
-            Assert.Equal(new[] { 90m, 0m }, r["Table1"].Select(f => (decimal)f["nr_saldo"]));
+            Assert.Equal(new[] { 90m, 0m, 0m }, r["Table1"].Select(f => (decimal)f["nr_saldo"]));
         }
 
         [Fact]

@@ -2,9 +2,7 @@ using egestao.Negocio;
 using System;
 using System.Data;
 using WebApi.Models;
-using WebApi.Models.Requests.Request;
-using WebApi.Models.Request.Request;
-using WebApi.Models.ResponseAPI.ResponseRelatorios;
+using static WebApi.Models.ResponseAPI.ResponseRelatorios;
 using System.Reflection;
 using WebApi.Helpers;
 using System.Linq;
@@ -82,7 +80,7 @@ namespace WebApi.Services.Relatorios
             }
             catch (Exception ex)
             {
-                objLog.RegistroLogServico(Token, cdEmpresa, "INTEGRACAO", 2, DateTime.Now,
+                objLog.RegistroLogServico(token, cdEmpresa, "INTEGRACAO", 2, DateTime.Now,
                       "Geração de Relatório de clientes inadimplentes.",
                       string.Empty, string.Empty, ex.Message, string.Empty);
 
@@ -102,7 +100,7 @@ namespace WebApi.Services.Relatorios
                 clsConf.Carregar();
                 if (!Methods.ValidaTokenCNPJ(token, CNPJ, clsConf))
                 {
-                    objLog.RegistroLogServico(Token, cdEmpresa, "INTEGRACAO", 1, DateTime.Now,
+                    objLog.RegistroLogServico(token, cdEmpresa, "INTEGRACAO", 1, DateTime.Now,
                       "Geração de Relatório de clientes inadimplentes.",
                       string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty);
 
@@ -131,7 +129,7 @@ namespace WebApi.Services.Relatorios
             {
 
                 var msg = "Um erro ocorreu durante a geração do relatório de clientes inadimplentes";
-                Methods.RegistraExecption(SERVICO, msg, MethodBase.GetCurrentMethod().Name, ex, CDEmpresa: cdEmpresa);
+                Methods.RegistraExecption(SERVICO, msg, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa: cdEmpresa);
                 resposta.Message = $"{msg} - {ex.Message}";
             }
 

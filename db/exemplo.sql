@@ -3,7 +3,10 @@
 INSERT INTO empresa_admin (cd_empresa_admin, ds_nome_empresa, ds_pasta, ds_pasta_empresa_matriz, ds_segmento_pasta, ind_atividade, ind_tipo_faturamento, ds_banco, fg_utiliza_nfe)
 VALUES (1, 'Empresa Exemplo Ltda', 'EXEMPLO', '', 'terceirista', 1, '1',
         'loyJ6xpS8ULGhWQMvR2g4kxiJp1JARQJREThQxwIU2ogdl00PXIPYTmqAfds+yFi9GEBhZLQpB5Ib3Xl7JJ/zbXUb2/tFUCYHSc0tP8EMWQ=', true);
-SELECT setval('empresa_admin_cd_empresa_admin_seq', 1);
+-- A empresa que recebe as notificações do Mercado Livre (código fixo no RetornoMeliController); usa o mesmo banco.
+INSERT INTO empresa_admin (cd_empresa_admin, ds_nome_empresa, ds_pasta, ds_pasta_empresa_matriz, ds_segmento_pasta, ind_atividade, ind_tipo_faturamento, ds_banco, fg_utiliza_nfe)
+SELECT 438, 'Loja Mercado Livre', 'LOJAML', '', ds_segmento_pasta, ind_atividade, ind_tipo_faturamento, ds_banco, fg_utiliza_nfe FROM empresa_admin WHERE cd_empresa_admin = 1;
+SELECT setval('empresa_admin_cd_empresa_admin_seq', 438);
 
 INSERT INTO usuario_admin (cd_usuario_admin, ds_email, ds_senha, ds_lembrete_senha)
 VALUES (1, 'admin@empresa.example', encode(sha256(convert_to('admin123', 'UTF8')), 'hex'), 'a senha padrão');
@@ -66,8 +69,8 @@ INSERT INTO produto_embalagem (cd_produto, ds_embalagem, nr_capacidade, ds_codig
 INSERT INTO tabela_preco (cd_produto, cd_tipo_cliente, vlr_preco, vlr_preco_anterior, ds_observacao) VALUES (1, 2, 24.50, 23.90, 'Atacado'), (2, 2, 3.20, NULL, NULL), (1, 1, 25.90, NULL, NULL);
 
 INSERT INTO pedido_venda (cd_cliente, ds_razao_social_cliente, ds_nome_fantasia_cliente, cd_executivo_conta, cd_condicao_faturamento, cd_tipo_documento,
-    cd_endereco_cliente, cd_pessoa, cd_telefone, ind_status_pedido_venda, dt_entrega, valor_total, nr_ordem_compra, cd_usuario)
-VALUES (1, 'Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', 1, 2, 1, 1, 1, 1, 1, '2026-12-20', 147.00, 'OC-1001', 1);
+    cd_endereco_cliente, cd_pessoa, cd_telefone, ind_status_pedido_venda, dt_entrega, valor_total, nr_ordem_compra, cd_usuario, nr_pedido_ecommerce)
+VALUES (1, 'Cliente Exemplo Comércio Ltda', 'Cliente Exemplo', 1, 2, 1, 1, 1, 1, 1, '2026-12-20', 147.00, 'OC-1001', 1, '2000003508419013');
 INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, cd_produto_kit, nr_quantidade, vlr_unitario, vlr_produto)
 VALUES (1, 1, 1, 6, 24.50, 147.00);
 
@@ -83,6 +86,13 @@ INSERT INTO plataforma_ecommerce VALUES (1, 'Mercado Livre', NULL, NULL), (2, 'S
 INSERT INTO dados_integracao_ecommerce (cd_plataforma_ecommerce, ds_url_webservice, ds_login_webservice, ds_chave_webservice, ds_indentificador_webservice)
 VALUES (1, 'http://127.0.0.1:8090/mercadolivre/', 'APP_USR-exemplo-vendedor', NULL, '123456789');
 INSERT INTO produto_publicacao (cd_produto, cd_plataforma_ecommerce, ds_codigo_plataforma) VALUES (1, 1, 'MLB1234567890');
+-- Publicação do produto 1 no Mercado Livre: atributos (ind_tipo 1 obrigatórios, 5 comuns, 0 de variação, 4 json) e uma variação
+INSERT INTO produto_ecommerce (cd_produto, cd_dados_integracao_ecommerce, fg_habilitado, cd_usuario) VALUES (1, 1, true, 1);
+INSERT INTO atributo_ecommerce (cd_produto_ecommerce, cd_produto, nr_atributo, ds_atributo, ds_valor_atributo, fg_obrigatorio, ind_tipo) VALUES
+    (1, 1, 'BRAND', 'Marca', 'Marca Própria', true, 1), (1, 1, 'PERMALINK', 'Link', 'https://produto.mercadolivre.com.br/MLB-1234567890', true, 1),
+    (1, 1, 'MODEL', 'Modelo', 'Tipo 1', false, 5), (1, 1, 'NET_WEIGHT', 'Peso líquido', '5 kg', true, 0),
+    (1, 1, 'SALE_TERMS', 'Condições de venda', '{"warranty":"90 dias"}', false, 4);
+INSERT INTO produto_ecommerce_variacao (cd_produto_ecommerce, cd_produto, cd_atributo_ecommerce, nr_quantidade, vlr_preco, ds_valor) VALUES (1, 1, 4, 90, 25.90, '5 kg');
 INSERT INTO conta_receber (cd_cliente, cd_pedido_venda, cd_conta_contabil, cd_centro_custo, nr_documento, dt_emissao, dt_despesa, vlr_total, ds_observacao)
 VALUES (1, 1, 2, 2, 'PV1', '2026-12-01', '2026-12-01', 147.00, 'Pedido 1');
 INSERT INTO conta_receber_parcela (cd_conta_receber, nr_parcela, dt_parcela, vlr_parcela, fg_recebido, vlr_recebido, dt_recebimento, cd_banco, cd_tipo_documento)

@@ -155,7 +155,7 @@ CREATE TABLE pedido_venda (
     ds_observacao text, nr_ordem_compra text, nr_codigo_proposta text, nr_pedido_ecommerce text, cd_banco integer NOT NULL DEFAULT 0,
     cd_usuario integer, cd_empresa_admin integer, ind_status_picking_wms integer NOT NULL DEFAULT 0, cd_inventario integer,
     ind_laudo integer NOT NULL DEFAULT 0, nr_qtde_volumes integer, nr_quantidade_nota_fiscal integer, cd_embalagem integer, cd_especie_nota_fiscal integer,
-    nr_peso_bruto_nota_fiscal numeric, ds_responsavel_picking text
+    nr_peso_bruto_nota_fiscal numeric, ds_responsavel_picking text, ind_status_meli integer
 );
 CREATE TABLE pedido_venda_produto (
     cd_pedido_venda_produto serial PRIMARY KEY, cd_pedido_venda integer NOT NULL, cd_produto integer NOT NULL, cd_produto_kit integer,
@@ -242,6 +242,17 @@ CREATE TABLE dados_integracao_ecommerce (
 );
 CREATE TABLE produto_publicacao (
     cd_produto_publicacao serial PRIMARY KEY, cd_produto integer NOT NULL, cd_plataforma_ecommerce integer NOT NULL, ds_codigo_plataforma text NOT NULL
+);
+CREATE TABLE produto_ecommerce (
+    cd_produto_ecommerce serial PRIMARY KEY, cd_produto integer NOT NULL, cd_dados_integracao_ecommerce integer NOT NULL, fg_habilitado boolean NOT NULL, cd_usuario integer
+);
+CREATE TABLE atributo_ecommerce (
+    cd_atributo_ecommerce serial PRIMARY KEY, cd_produto_ecommerce integer NOT NULL, cd_produto integer, nr_atributo text NOT NULL, ds_atributo text,
+    ds_valor_atributo text, fg_obrigatorio boolean NOT NULL DEFAULT false, ind_tipo integer NOT NULL, cd_usuario integer
+);
+CREATE TABLE produto_ecommerce_variacao (
+    cd_produto_ecommerce_variacao serial PRIMARY KEY, cd_produto_ecommerce integer NOT NULL, cd_produto integer NOT NULL, cd_atributo_ecommerce integer NOT NULL,
+    nr_quantidade numeric NOT NULL, vlr_preco numeric NOT NULL, ds_valor text, cd_usuario integer
 );
 
 -- Bancos

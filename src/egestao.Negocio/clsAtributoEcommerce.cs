@@ -17,5 +17,19 @@ namespace egestao.Negocio
         {
             return Consultar(SELECT_IMAGENS + " AND fg_aplicativo", nrCodigoProduto).Tables[0];
         }
+
+        /// <summary>Atributos da publicação de um tipo (1 obrigatórios, 5 comuns, 0 de variação, 4 json); todos os tipos têm as mesmas colunas.</summary>
+        public DataTable Seleciona(int cdProdutoEcommerce, int cdProduto, int tipo)
+        {
+            return Consultar(@"SELECT cd_atributo_ecommerce, cd_produto, nr_atributo, ds_atributo, ds_valor_atributo, fg_obrigatorio FROM atributo_ecommerce
+                WHERE cd_produto_ecommerce = @p0 AND (@p1::int IS NULL OR cd_produto = @p1) AND ind_tipo = @p2 ORDER BY cd_atributo_ecommerce",
+                cdProdutoEcommerce, cdProduto, tipo).Tables[0];
+        }
+
+        public void GravaAtributos(int cdProdutoEcommerce, int cdProduto, string nrAtributo, string dsAtributo, string dsValorAtributo, bool fgObrigatorio, int cdUsuario, int tipo)
+        {
+            Executar(@"INSERT INTO atributo_ecommerce (cd_produto_ecommerce, cd_produto, nr_atributo, ds_atributo, ds_valor_atributo, fg_obrigatorio, cd_usuario, ind_tipo)
+                VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)", cdProdutoEcommerce, cdProduto, nrAtributo, dsAtributo, dsValorAtributo, fgObrigatorio, cdUsuario, tipo);
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using egestao.Negocio.ShopeeAPI;
 
 namespace egestao.Negocio
 {
@@ -14,6 +16,37 @@ namespace egestao.Negocio
                     ds_refresh_token, cd_plataforma_ecommerce, cd_centro_custo
                 FROM dados_integracao_ecommerce WHERE (@p0::int IS NULL OR cd_plataforma_ecommerce = @p0) ORDER BY cd_dados_integracao_ecommerce", codigoPlataforma).Tables[0];
             DadosWebService.TableName = "Table";
+        }
+
+        /// <summary>Plataformas de e-commerce, com os dados de parceiro (carregadas por CarregaPlataformas).</summary>
+        public DataTable PlataformasEcommerce { get; private set; } = new DataTable("Table");
+
+        public void CarregaPlataformas()
+        {
+            PlataformasEcommerce = Consultar("SELECT cd_plataforma_ecommerce, ds_plataforma_ecommerce, ds_parceiro_id, ds_parceiro_code FROM plataforma_ecommerce ORDER BY cd_plataforma_ecommerce").Tables[0];
+        }
+
+        /// <summary>Grava os dados de acesso: a linha com cd_dados_integracao_ecommerce 0 é incluída, as outras alteradas.</summary>
+        public static void Incluir(DataTable dadosWebService, EgestaoPlataformas plataforma)
+        {
+            foreach (DataRow dr in dadosWebService.Rows)
+            {
+                object[] valores = { dr["cd_dados_integracao_ecommerce"], dr["ds_url_webservice"], dr["ds_login_webservice"], dr["ds_chave_webservice"],
+                    dr["ds_indentificador_webservice"], dr["ds_refresh_token"], (int)plataforma, dr["cd_centro_custo"] };
+                if (Convert.ToInt32(dr["cd_dados_integracao_ecommerce"]) == 0)
+                    Executar(@"INSERT INTO dados_integracao_ecommerce (ds_url_webservice, ds_login_webservice, ds_chave_webservice, ds_indentificador_webservice,
+                        ds_refresh_token, cd_plataforma_ecommerce, cd_centro_custo) VALUES (@p1, @p2, @p3, @p4, @p5, @p6, @p7)", valores);
+                else
+                    Executar(@"UPDATE dados_integracao_ecommerce SET ds_url_webservice = @p1, ds_login_webservice = @p2, ds_chave_webservice = @p3,
+                        ds_indentificador_webservice = @p4, ds_refresh_token = @p5, cd_plataforma_ecommerce = @p6, cd_centro_custo = @p7
+                        WHERE cd_dados_integracao_ecommerce = @p0", valores);
+            }
+        }
+
+        /// <summary>A publicação (produto_publicacao) do código informado, com o código do anúncio na plataforma (ds_codigo_plataforma).</summary>
+        public DataTable PesquisarDadosIntegracaoEcommercePlataforma(string dsCodigoPlataforma, eConsultaPlataformaEcommerce tipoConsulta, string nrCodigoProduto, int codigo, bool somenteHabilitados)
+        {
+            return Consultar("SELECT cd_produto_publicacao, cd_produto, cd_plataforma_ecommerce, ds_codigo_plataforma FROM produto_publicacao WHERE cd_produto_publicacao = @p0", codigo).Tables[0];
         }
 
         /// <summary>Publicações do produto na plataforma, com o saldo em cada filial (inventário).</summary>
@@ -60,6 +93,9 @@ namespace egestao.Negocio
 
 namespace egestao.Negocio
 {
+    /// <summary>Forma de consulta da publicação em PesquisarDadosIntegracaoEcommercePlataforma.</summary>
+    public enum eConsultaPlataformaEcommerce { codigo }
+
     /// <summary>Parâmetros da integração de e-commerce.</summary>
     public class clsParametrosEcommerce : clsBase
     {

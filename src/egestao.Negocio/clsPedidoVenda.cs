@@ -31,6 +31,9 @@ namespace egestao.Negocio
         /// <summary>Laudo do pedido (PPLPLAG: picking em lote pelo aplicativo).</summary>
         public enum ePedidoVendaLaudo { SemLaudo = 0, PPLPLAG = 1 }
 
+        /// <summary>Status do envio do pedido no Mercado Livre (pedido_venda.ind_status_meli).</summary>
+        public enum eStatusMELI { Aguardando_Pagamento = 1, Aguardando_Envio = 2, Pronto_Para_Impressao = 3, Enviado = 4, Pronto_Envio = 5, Entregue = 6, Cancelado = 7 }
+
         public int CodigoPedidoVenda { get; set; } = int.MinValue;
         public int CodigoCliente { get; set; } = int.MinValue;
         public string RazaoSocialCliente { get; set; }
@@ -58,6 +61,7 @@ namespace egestao.Negocio
         public DateTime DataEntrega { get; set; }
         public DateTime DataInclusao { get; set; }
         public decimal ValorTotal { get; set; }
+        public int StatusPedidoMELI { get; set; } = int.MinValue;
         public string ObservacaoComercial { get; set; }
         public string OrdemCompra { get; set; } = string.Empty;
         public string CodigoPropostaFornecedor { get; set; }
@@ -265,6 +269,12 @@ namespace egestao.Negocio
         public void Excluir(int cdPedidoVenda, int cdUsuario)
         {
             Executar("DELETE FROM pedido_venda_produto WHERE cd_pedido_venda = @p0; DELETE FROM pedido_venda WHERE cd_pedido_venda = @p0", cdPedidoVenda);
+        }
+
+        /// <summary>Grava o status do Mercado Livre (eStatusMELI) no pedido com esse número de pedido no Mercado Livre.</summary>
+        public void AlterarStatusMeli(string nrPedidoMeli, int statusMeli, int cdUsuario)
+        {
+            Executar("UPDATE pedido_venda SET ind_status_meli = @p1 WHERE nr_pedido_ecommerce = @p0", nrPedidoMeli, statusMeli);
         }
 
         /// <summary>

@@ -21,6 +21,13 @@ namespace egestao.Negocio
         /// <summary>Consolida as empresas coligadas.</summary>
         public bool Consolidado { get; set; }
 
+        /// <summary>Saldo liberado (nr_saldo) do produto no inventário; sem estoque, nenhuma linha.</summary>
+        public DataTable PesquisarSaldo(string codigoRelatorio, string tipoSaldo, int cdProduto, int cdCategoriaProduto, int cdMarca, string nrLote, int cdInventario, string dsProduto, string ordenacao)
+        {
+            return Consultar(@"SELECT cd_produto, sum(nr_quantidade_liberada_qualidade) AS nr_saldo FROM estoque_lote
+                WHERE cd_produto = @p0 AND (@p1::int IS NULL OR cd_inventario = @p1) GROUP BY cd_produto", cdProduto, cdInventario).Tables[0];
+        }
+
         /// <summary>
         /// Estoque líquido por produto e inventário: saldo atual, liberado e retido pela qualidade, carteira (pedidos em aberto),
         /// estoque líquido (liberado menos carteira), estoque mínimo e pedidos de compra a receber, com os dados do produto e do inventário.

@@ -5,7 +5,9 @@
 //   /sefaz/   consulta cadastro de contribuinte da SEFAZ, CadConsultaCadastro4 em SOAP 1.2 (dados/contribuintes.json)
 //   /integracao/   serviço SOAP lormeRoIntegracaoEcommerce: IntegracaoPDF escreve o PDF do pedido e devolve o caminho
 //   /banco/   cobrança bancária (dados/banco.json): registra o boleto (código de barras e linha digitável FEBRABAN), consulta e baixa
-//   /mercadolivre/ API do Mercado Livre (dados/mercadolivre.json): nota fiscal do envio (shipments/{id}/invoice_data)
+//   /mercadolivre/ API do Mercado Livre (dados/mercadolivre.json): pedidos, envios, nota fiscal do envio (shipments/{id}/invoice_data),
+//                  anúncios e estoque das variações (items/{id}), envio de imagens (pictures/items/upload)
+//   /shopee/  API v2 da Shopee (dados/shopee.json): troca do código de autorização da loja pelos tokens (api/v2/auth/token/get, assinada)
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -14,6 +16,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -28,6 +31,7 @@ namespace Servicos
         static string PastaArquivos = "/var/tmp/egestao/sistema/";
         static readonly ConcurrentDictionary<string, string> NotasDosEnvios = new ConcurrentDictionary<string, string>();
         static readonly ConcurrentDictionary<string, JObject> Boletos = new ConcurrentDictionary<string, JObject>();
+        static readonly ConcurrentDictionary<string, int> QuantidadesAnuncios = new ConcurrentDictionary<string, int>();
 
         public static void Main(string[] args)
         {
@@ -48,9 +52,13 @@ namespace Servicos
         static void Atender(HttpListenerContext contexto)
         {
             var req = contexto.Request;
-            string corpo;
-            using (var reader = new StreamReader(req.InputStream, Encoding.UTF8))
-                corpo = reader.ReadToEnd();
+            byte[] bruto;
+            using (var memoria = new MemoryStream())
+            {
+                req.InputStream.CopyTo(memoria);
+                bruto = memoria.ToArray();
+            }
+            string corpo = Encoding.UTF8.GetString(bruto);
 
             var caminho = req.Url.AbsolutePath.Trim('/').Split('/');
             (int status, string tipo, string conteudo) resposta;
@@ -62,7 +70,8 @@ namespace Servicos
                     case "viacep": resposta = ViaCep(caminho); break;
                     case "sefaz": resposta = Sefaz(corpo); break;
                     case "integracao": resposta = Integracao(corpo); break;
-                    case "mercadolivre": resposta = MercadoLivre(req, caminho, corpo); break;
+                    case "mercadolivre": resposta = MercadoLivre(req, caminho, corpo, bruto); break;
+                    case "shopee": resposta = Shopee(req, caminho, corpo); break;
                     case "banco": resposta = Banco(req.HttpMethod, caminho, corpo); break;
                     default: resposta = Json(404, new { erro = "rota desconhecida" }); break;
                 }
@@ -313,7 +322,7 @@ namespace Servicos
         }
 
         // API do Mercado Livre
-        static (int, string, string) MercadoLivre(HttpListenerRequest req, string[] caminho, string corpo)
+        static (int, string, string) MercadoLivre(HttpListenerRequest req, string[] caminho, string corpo, byte[] bruto)
         {
             var dados = JObject.Parse(File.ReadAllText(Path.Combine(Dados, "mercadolivre.json")));
             string token = (req.Headers["Authorization"] ?? "").Replace("Bearer ", "");
@@ -335,7 +344,102 @@ namespace Servicos
                 NotasDosEnvios[caminho[2]] = corpo;
                 return Json(200, new { shipment_id = (long)envio["id"], fiscal_document = "saved", status = "invoiced" });
             }
+            string recurso = caminho.ElementAtOrDefault(1), id = caminho.ElementAtOrDefault(2);
+            long vendedorId = (long)vendedor["user_id"];
+            if (recurso == "orders" && req.HttpMethod == "GET")
+            {
+                var pedido = dados["orders"].FirstOrDefault(o => (string)o["id"] == id && (long)o["seller_id"] == vendedorId);
+                return pedido == null ? Json(404, new { message = "Order not found", error = "not_found", status = 404 }) : Json(200, pedido);
+            }
+            if (recurso == "shipments" && caminho.Length == 3 && req.HttpMethod == "GET")
+            {
+                var envio = dados["shipments"].FirstOrDefault(s => (string)s["id"] == id && (long)s["user_id"] == vendedorId);
+                return envio == null ? Json(404, new { message = "Shipment not found", error = "not_found", status = 404 }) : Json(200, envio);
+            }
+            if (recurso == "items" && (req.HttpMethod == "GET" || req.HttpMethod == "PUT"))
+            {
+                var anuncio = (JObject)dados["items"].FirstOrDefault(i => (string)i["id"] == id && (long)i["seller_id"] == vendedorId);
+                if (anuncio == null)
+                    return Json(404, new { message = "Item with id " + id + " not found", error = "not_found", status = 404 });
+                var variacoes = (anuncio["variations"] as JArray ?? new JArray()).Cast<JObject>().ToList();
+                if (req.HttpMethod == "PUT")
+                {
+                    var alteracao = JObject.Parse(corpo);
+                    if (alteracao["variations"] is JArray novas)
+                    {
+                        if (novas.Any(n => !variacoes.Any(v => (long)v["id"] == (long)n["id"])))
+                            return Json(400, new { message = "Variation not found in item " + id, error = "validation_error", status = 400 });
+                        foreach (var n in novas)
+                            QuantidadesAnuncios[id + "/" + (long)n["id"]] = (int)n["available_quantity"];
+                    }
+                    else if (alteracao["available_quantity"] != null && variacoes.Count == 0)
+                        QuantidadesAnuncios[id] = (int)alteracao["available_quantity"];
+                    else
+                        return Json(400, new { message = "available_quantity must be set on the variations", error = "validation_error", status = 400 });
+                }
+                foreach (var v in variacoes)
+                    if (QuantidadesAnuncios.TryGetValue(id + "/" + (long)v["id"], out int qtdVariacao))
+                        v["available_quantity"] = qtdVariacao;
+                if (QuantidadesAnuncios.TryGetValue(id, out int qtd))
+                    anuncio["available_quantity"] = qtd;
+                else if (variacoes.Count > 0)
+                    anuncio["available_quantity"] = variacoes.Sum(v => (int)v["available_quantity"]);
+                return Json(200, anuncio);
+            }
+            if (recurso == "pictures" && id == "items" && caminho.ElementAtOrDefault(3) == "upload" && req.HttpMethod == "POST")
+                return Imagem(req.ContentType ?? "", bruto);
             return Json(404, new { message = "resource not found", error = "not_found", status = 404 });
+        }
+
+        // Imagem enviada em multipart/form-data no campo "file": aceita JPEG, PNG e GIF e devolve o id tirado do conteúdo
+        static (int, string, string) Imagem(string tipoConteudo, byte[] bruto)
+        {
+            var latin1 = Encoding.GetEncoding("ISO-8859-1");
+            int b = tipoConteudo.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
+            if (b < 0)
+                return Json(400, new { message = "Content-Type must be multipart/form-data", error = "bad_request", status = 400 });
+            string limite = "--" + tipoConteudo.Substring(b + 9).Trim('"');
+            string texto = latin1.GetString(bruto);
+            var parte = texto.Split(new[] { limite }, StringSplitOptions.None).FirstOrDefault(p => p.Contains("name=\"file\"") || p.Contains("name=file"));
+            int inicio = parte?.IndexOf("\r\n\r\n") ?? -1;
+            if (inicio < 0)
+                return Json(400, new { message = "File is required", error = "bad_request", status = 400 });
+            byte[] arquivo = latin1.GetBytes(parte.Substring(inicio + 4, parte.Length - inicio - 6));
+            string formato = arquivo.Length > 3 && arquivo[0] == 0xFF && arquivo[1] == 0xD8 ? "jpg"
+                : arquivo.Length > 3 && arquivo[0] == 0x89 && arquivo[1] == 'P' && arquivo[2] == 'N' && arquivo[3] == 'G' ? "png"
+                : arquivo.Length > 3 && arquivo[0] == 'G' && arquivo[1] == 'I' && arquivo[2] == 'F' ? "gif" : null;
+            if (formato == null)
+                return Json(400, new { message = "File format not supported", error = "bad_request", status = 400, cause = new[] { "invalid_format" } });
+            string id;
+            using (var sha = SHA1.Create())
+                id = BitConverter.ToString(sha.ComputeHash(arquivo)).Replace("-", "").Substring(0, 12).ToLower() + "-MLB";
+            return Json(201, new { id, size = arquivo.Length, format = formato, variations = new[] { new { url = "http://127.0.0.1:8090/mercadolivre/pictures/" + id + "." + formato } } });
+        }
+
+        // API v2 da Shopee: token/get com partner_id, timestamp e sign = HMAC-SHA256(partner_key, partner_id + caminho + timestamp)
+        static (int, string, string) Shopee(HttpListenerRequest req, string[] caminho, string corpo)
+        {
+            string caminhoApi = "/" + string.Join("/", caminho.Skip(1));
+            if (caminhoApi != "/api/v2/auth/token/get" || req.HttpMethod != "POST")
+                return Json(404, new { error = "error_not_found", message = "Wrong path." });
+            var dados = JObject.Parse(File.ReadAllText(Path.Combine(Dados, "shopee.json")));
+            string parceiroId = req.QueryString["partner_id"], timestamp = req.QueryString["timestamp"];
+            var parceiro = dados["parceiros"].FirstOrDefault(p => (string)p["partner_id"] == parceiroId);
+            if (parceiro == null)
+                return Json(403, new { error = "error_auth", message = "Invalid partner_id." });
+            if (!long.TryParse(timestamp, out long segundos) || Math.Abs(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - segundos) > 300)
+                return Json(403, new { error = "error_param", message = "Invalid timestamp." });
+            string assinatura;
+            using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes((string)parceiro["partner_key"])))
+                assinatura = BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(parceiroId + caminhoApi + timestamp))).Replace("-", "").ToLower();
+            if (assinatura != req.QueryString["sign"])
+                return Json(403, new { error = "error_sign", message = "Wrong sign." });
+            var pedido = JObject.Parse(string.IsNullOrEmpty(corpo) ? "{}" : corpo);
+            string code = (string)pedido["code"], loja = (string)pedido["shop_id"];
+            if (!dados["lojas"].Any(l => (string)l["shop_id"] == loja && (string)l["code"] == code))
+                return Json(403, new { error = "error_auth", message = "Invalid code." });
+            Func<string> novoToken = () => Guid.NewGuid().ToString("N");
+            return Json(200, new { access_token = novoToken(), refresh_token = novoToken(), expire_in = 14400, request_id = Guid.NewGuid().ToString("N"), error = "", message = "" });
         }
     }
 }

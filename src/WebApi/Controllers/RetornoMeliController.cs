@@ -17,7 +17,6 @@ using egestao.Negocio.Segmento.Terceirista;
 using egestao.Negocio;
 
 using WebApi.Models;
-using SystaxExceptions = egestao.Negocio.clsSystax.SystaxExceptions;
 using clsPedidoVenda = egestao.Negocio.Segmento.Terceirista.clsPedidoVenda;
 using clsProduto = egestao.Negocio.Segmento.Terceirista.clsProduto;
 using clsProdutoEcommerce = egestao.Negocio.Segmento.Terceirista.clsProdutoEcommerce;
@@ -107,7 +106,7 @@ namespace WebApi.Controllers
 
         private void AtualizacaoStatus(RetornoMeliModel r1, string token, int tipo)
         {
-            var client = new RestClient("https://api.mercadolibre.com" + r1.Resource);
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["egestao.mercadolivre.url"].TrimEnd('/') + r1.Resource);
 
             client.Timeout = -1;
 
@@ -217,7 +216,7 @@ namespace WebApi.Controllers
 
                 try
                 {
-                    var client = new RestClient("https://api.mercadolibre.com/pictures/items/upload");
+                    var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["egestao.mercadolivre.url"] + "pictures/items/upload");
                     client.Timeout = -1;
                     var request = new RestRequest(Method.POST);
                     request.AddHeader("Authorization", "Bearer " + tokenMELI.ToString());
@@ -274,18 +273,6 @@ namespace WebApi.Controllers
             {
                 try
                 {
-                    clsProduto objProdutoRetornoTipo;
-                    objProdutoRetornoTipo = new clsProduto();
-                    objProdutoRetornoTipo.Carregar(codigoProduto);
-
-                    TipoProduto = Convert.ToInt32(objProdutoRetornoTipo.TipoProduto);
-
-                    if (TipoProduto == 8)
-                    {
-                        throw new Exception("Produto composto não pode ser feita a alteração de estoque de PAI");
-                    }
-                    else
-                    {
                         #region varaiveis de Empresa
 
                         if (codigoEmpresa > 0)
@@ -311,6 +298,18 @@ namespace WebApi.Controllers
 
                         }
                         #endregion varaiveis de Empresa
+                    clsProduto objProdutoRetornoTipo;
+                    objProdutoRetornoTipo = new clsProduto();
+                    objProdutoRetornoTipo.Carregar(codigoProduto);
+
+                    TipoProduto = Convert.ToInt32(objProdutoRetornoTipo.TipoProduto);
+
+                    if (TipoProduto == 8)
+                    {
+                        throw new Exception("Produto composto não pode ser feita a alteração de estoque de PAI");
+                    }
+                    else
+                    {
 
                         objProduto = new clsProduto();
                         objRelatorios = new clsRelatorios();
@@ -339,7 +338,7 @@ namespace WebApi.Controllers
                             string IDPlataforma = dtProdutoEcommercePlataforma.Rows[0]["ds_codigo_plataforma"].ToString();
                             IDPlataforma = IDPlataforma.Replace("\n", "");
 
-                            _StringRetornoMercadoLivre = "Retorno Mercado Livre: " + vlr_estoque + " " + objVariacao.PutStatuesStock(tokenAPI, IDPlataforma, objProduto.CodigoEAN.ToString(), vlr_estoque, codigoProduto, codigoPlataforma);
+                            _StringRetornoMercadoLivre = "Retorno Mercado Livre: " + vlr_estoque + " " + objVariacao.PutStatuesStock(tokenAPI, IDPlataforma, objProdutoRetornoTipo.CodigoEAN.ToString(), vlr_estoque, codigoProduto, codigoPlataforma);
 
                             return Request.CreateResponse(HttpStatusCode.OK, _StringRetornoMercadoLivre);
                         }

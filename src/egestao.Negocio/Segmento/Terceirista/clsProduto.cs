@@ -42,6 +42,10 @@ namespace egestao.Negocio.Segmento.Terceirista
         public string DescricaoCategoriaProduto { get; set; }
         public int CodigoSubCategoria { get; set; } = int.MinValue;
         public string DescricaoSubCategoria { get; set; }
+        /// <summary>Tipo do produto (ind_tipo; 8 = composto).</summary>
+        public int TipoProduto => Ind_Tipo;
+        /// <summary>Código EAN (o código de barras do produto).</summary>
+        public string CodigoEAN => CodigoBarras;
 
         private const string SELECT_PRODUTO = @"SELECT p.*, u.ds_unidade_medida, c.ds_categoria_produto, c.vlr_markup_inicial, c.vlr_markup_minimo, c.nr_ordem, c.cd_categoria_mercado_livre,
                 b.ds_benchmark, t.ds_tipo_produto, t.fg_nao_calcula_comissao_desconto, t.fg_tipo_servico, m.ds_marca

@@ -145,24 +145,32 @@ namespace egestao.Negocio
 
         private static clsRequestResponse<clsValidacao> ChamarServicoToken(string acao, string corpo)
         {
-            var request = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["egestao.token.url"] + acao);
-            request.Method = "POST";
-            request.ContentType = "application/json";
-            var bytes = Encoding.UTF8.GetBytes(corpo);
-            using (var stream = request.GetRequestStream())
-                stream.Write(bytes, 0, bytes.Length);
+            var (status, resposta) = ChamarServico("POST", ConfigurationManager.AppSettings["egestao.token.url"] + acao, corpo);
+            return new clsRequestResponse<clsValidacao>
+            {
+                ResponseCode = status,
+                DeserializedClass = JsonConvert.DeserializeObject<clsValidacao>(resposta) ?? new clsValidacao()
+            };
+        }
 
+        /// <summary>Chama um serviço HTTP com corpo JSON (ou sem corpo); devolve o status e o texto da resposta, também nas respostas de erro.</summary>
+        protected static (HttpStatusCode, string) ChamarServico(string metodo, string url, string corpo)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = metodo;
+            if (corpo != null)
+            {
+                request.ContentType = "application/json";
+                byte[] bytes = Encoding.UTF8.GetBytes(corpo);
+                using (var stream = request.GetRequestStream())
+                    stream.Write(bytes, 0, bytes.Length);
+            }
             HttpWebResponse response;
             try { response = (HttpWebResponse)request.GetResponse(); }
             catch (WebException ex) when (ex.Response != null) { response = (HttpWebResponse)ex.Response; }
-
             using (response)
-            using (var reader = new StreamReader(response.GetResponseStream()))
-                return new clsRequestResponse<clsValidacao>
-                {
-                    ResponseCode = response.StatusCode,
-                    DeserializedClass = JsonConvert.DeserializeObject<clsValidacao>(reader.ReadToEnd()) ?? new clsValidacao()
-                };
+            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                return (response.StatusCode, reader.ReadToEnd());
         }
     }
 

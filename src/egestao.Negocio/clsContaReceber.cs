@@ -143,23 +143,7 @@ namespace egestao.Negocio
         internal static (HttpStatusCode, string) ConsultarBanco(string nossoNumero) => ChamarBanco("GET", "boletos/" + nossoNumero, null);
 
         private static (HttpStatusCode, string) ChamarBanco(string metodo, string recurso, string corpo)
-        {
-            var request = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["egestao.banco.url"] + recurso);
-            request.Method = metodo;
-            if (corpo != null)
-            {
-                request.ContentType = "application/json";
-                byte[] bytes = Encoding.UTF8.GetBytes(corpo);
-                using (var stream = request.GetRequestStream())
-                    stream.Write(bytes, 0, bytes.Length);
-            }
-            HttpWebResponse response;
-            try { response = (HttpWebResponse)request.GetResponse(); }
-            catch (WebException ex) when (ex.Response != null) { response = (HttpWebResponse)ex.Response; }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                return (response.StatusCode, reader.ReadToEnd());
-        }
+            => ChamarServico(metodo, ConfigurationManager.AppSettings["egestao.banco.url"] + recurso, corpo);
 
         /// <summary>HTML do boleto: beneficiário, pagador, vencimento, valor, nosso número e linha digitável.</summary>
         internal static string MontaHtml(DataRow banco, DataRow pagador, DateTime vencimento, decimal valor, string nossoNumero, string linhaDigitavel, string logo)

@@ -112,22 +112,7 @@ namespace egestao.Negocio
     public class clsAlertaEmail : clsBase
     {
         /// <summary>Resumo das contas a receber em aberto por cliente (tipo 1: todos os clientes com parcela em aberto).</summary>
-        public DataSet RetornoContaReceberWebservice(int tipo)
-        {
-            return Consultar(@"SELECT c.cd_cliente AS ""CodigoAluno"", c.ds_razao_social AS ""Informacoes"",
-                    count(*) FILTER (WHERE p.dt_parcela >= current_date) || ' título(s) a vencer' AS ""InformacoesAVencer"",
-                    count(*) FILTER (WHERE p.dt_parcela >= current_date - interval '12 months') || ' título(s) nos últimos 12 meses' AS ""Informacoes12Meses"",
-                    coalesce(c.nr_cnpj, c.nr_cpf, '') AS ""Documento"",
-                    coalesce(max(current_date - p.dt_parcela::date) FILTER (WHERE p.dt_parcela < current_date), 0) AS ""TotalDiasAtraso"",
-                    sum(p.vlr_parcela) AS ""ValorTitulosAberto"", count(*)::int AS ""QuantidadeTitulosAberto"",
-                    coalesce(c.vlr_credito, 0) - sum(p.vlr_parcela) AS ""ValorSaldo"",
-                    (count(*) FILTER (WHERE p.dt_parcela < current_date))::int AS ""TotalTituloVencido"",
-                    coalesce(sum(p.vlr_parcela) FILTER (WHERE p.dt_parcela >= current_date), 0) AS ""ValorTotalTituloAVencer"",
-                    (count(*) FILTER (WHERE p.dt_parcela >= current_date))::int AS ""QuantidadeTotalTituloAVencer""
-                FROM conta_receber_parcela p JOIN conta_receber r ON r.cd_conta_receber = p.cd_conta_receber JOIN cliente c ON c.cd_cliente = r.cd_cliente
-                WHERE NOT p.fg_recebido AND NOT p.fg_baixa_solicitada AND @p0 = 1
-                GROUP BY c.cd_cliente ORDER BY c.cd_cliente", tipo);
-        }
+        public DataSet RetornoContaReceberWebservice(int tipo) => new clsECommerce().RetornoContaReceberWebservice(tipo);
 
         /// <summary>Todas as empresas do banco central.</summary>
         public DataTable PesquisaTodasEmpresas() => new clsECommerce().PesquisaTodasEmpresas();

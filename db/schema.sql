@@ -165,27 +165,31 @@ CREATE TABLE pedido_venda_produto (
     ind_picking_wms integer NOT NULL DEFAULT 0, nr_quantidade_reserva_wms numeric NOT NULL DEFAULT 0
 );
 
--- Relatório de expedição do pedido: uma linha por item e, para os kits, uma por componente (cd_produto_kit = o kit).
-CREATE FUNCTION pr_segmento_terceirista_relatorio_expedicao(cd_pedido integer, ind_tipo integer, cd_inventario integer, ind_agrupa integer)
-RETURNS TABLE (cd_produto_kit integer, cd_produto integer, nr_codigo_produto text, nr_quantidade numeric, vlr_unitario numeric, ds_codigo_barra text,
-               ds_produto text, ind_picking_wms integer, nr_quantidade_reserva_wms numeric, lotes_sugeridos text)
-LANGUAGE sql AS $$
-    SELECT i.cd_produto, i.cd_produto, p.nr_codigo_produto, i.nr_quantidade, i.vlr_unitario, p.ds_codigo_barra, p.ds_produto, i.ind_picking_wms,
-           i.nr_quantidade_reserva_wms, NULL::text
-    FROM pedido_venda_produto i JOIN produto p ON p.cd_produto = i.cd_produto WHERE i.cd_pedido_venda = cd_pedido
-    UNION ALL
-    SELECT k.cd_produto_kit, k.cd_produto, p.nr_codigo_produto, i.nr_quantidade * k.nr_quantidade, p.vlr_preco_venda, p.ds_codigo_barra, p.ds_produto,
-           i.ind_picking_wms, 0::numeric, NULL::text
-    FROM pedido_venda_produto i JOIN produto_kit k ON k.cd_produto_kit = i.cd_produto JOIN produto p ON p.cd_produto = k.cd_produto
-    WHERE i.cd_pedido_venda = cd_pedido
-$$;
-
 -- Estoque por produto, inventário e lote
 CREATE TABLE estoque_lote (
     cd_estoque_lote serial PRIMARY KEY, cd_produto integer NOT NULL, cd_inventario integer NOT NULL, nr_lote text NOT NULL,
     nr_quantidade numeric NOT NULL DEFAULT 0, nr_quantidade_liberada_qualidade numeric NOT NULL DEFAULT 0,
     nr_quantidade_retido_qualidade numeric NOT NULL DEFAULT 0, dt_entrada timestamp NOT NULL DEFAULT now()
 );
+
+-- Relatório de expedição do pedido: uma linha por item e, para os kits, uma por componente (cd_produto_kit = o kit),
+-- com os lotes do produto que têm quantidade liberada (lotes_sugeridos).
+CREATE FUNCTION pr_segmento_terceirista_relatorio_expedicao(cd_pedido integer, ind_tipo integer, cd_inventario integer, ind_agrupa integer)
+RETURNS TABLE (cd_produto_kit integer, cd_produto integer, nr_codigo_produto text, nr_quantidade numeric, vlr_unitario numeric, ds_codigo_barra text,
+               ds_produto text, ind_picking_wms integer, nr_quantidade_reserva_wms numeric, lotes_sugeridos text)
+LANGUAGE sql AS $$
+    SELECT x.*, (SELECT string_agg(DISTINCT e.nr_lote, ', ') FROM estoque_lote e WHERE e.cd_produto = x.cd_produto AND e.nr_quantidade_liberada_qualidade > 0)
+    FROM (
+    SELECT i.cd_produto AS cd_produto_kit, i.cd_produto, p.nr_codigo_produto, i.nr_quantidade, i.vlr_unitario, p.ds_codigo_barra, p.ds_produto, i.ind_picking_wms,
+           i.nr_quantidade_reserva_wms
+    FROM pedido_venda_produto i JOIN produto p ON p.cd_produto = i.cd_produto WHERE i.cd_pedido_venda = cd_pedido
+    UNION ALL
+    SELECT k.cd_produto_kit, k.cd_produto, p.nr_codigo_produto, i.nr_quantidade * k.nr_quantidade, p.vlr_preco_venda, p.ds_codigo_barra, p.ds_produto,
+           i.ind_picking_wms, 0::numeric
+    FROM pedido_venda_produto i JOIN produto_kit k ON k.cd_produto_kit = i.cd_produto JOIN produto p ON p.cd_produto = k.cd_produto
+    WHERE i.cd_pedido_venda = cd_pedido
+    ) x
+$$;
 
 -- WMS: endereços (rua.prédio.andar), saldos por endereço, lançamentos e reservas de picking dos pedidos
 CREATE TABLE wms_endereco (

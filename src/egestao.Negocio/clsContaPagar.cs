@@ -49,6 +49,7 @@ namespace egestao.Negocio
             DateTime dataVencimentoAte, bool exibirParcelaPaga, int cdContaPagar, string documento, int cdTipoDocumento)
         {
             return Consultar(@"SELECT c.cd_conta_pagar, c.nr_documento, c.dt_emissao, c.dt_despesa, c.vlr_total, c.ds_observacao, c.cd_usuario, c.cd_fornecedor,
+                    c.cd_conta_contabil, c.cd_tipo_documento, c.cd_centro_custo, f.nr_inscricao_estadual,
                     coalesce(f.nr_cnpj, f.nr_cpf) AS cnpjcpf, f.ds_razao_social, f.ds_nome_fantasia, v.cd_conta_pagar_parcela, v.nr_parcela AS nr_numero, v.vlr_parcela,
                     v.dt_parcela, v.fg_paga
                 FROM conta_pagar c JOIN conta_pagar_parcela v ON v.cd_conta_pagar = c.cd_conta_pagar LEFT JOIN fornecedor f ON f.cd_fornecedor = c.cd_fornecedor

@@ -111,9 +111,6 @@ namespace egestao.Negocio
     /// <summary>Alertas por e-mail das empresas.</summary>
     public class clsAlertaEmail : clsBase
     {
-        /// <summary>Resumo das contas a receber em aberto por cliente (tipo 1: todos os clientes com parcela em aberto).</summary>
-        public DataSet RetornoContaReceberWebservice(int tipo) => new clsECommerce().RetornoContaReceberWebservice(tipo);
-
         /// <summary>Todas as empresas do banco central.</summary>
         public DataTable PesquisaTodasEmpresas() => new clsECommerce().PesquisaTodasEmpresas();
     }

@@ -172,6 +172,7 @@ namespace egestao.Negocio
                   AND (coalesce(@p6, '') = '' OR t.ds_tipo_cliente = @p6) AND (coalesce(@p7, '') = '' OR pa.ds_pais = @p7)
                   AND (@p8::boolean IS NULL OR NOT @p8 OR NOT c.fg_bloqueado) AND (@p9::int IS NULL OR c.cd_cliente = @p9)
                   AND (coalesce(@p10, '') = '' OR r.ds_regiao = @p10)
+                  AND (coalesce(@p11, '') = '' OR CASE c.ind_apuracao_fiscal WHEN 0 THEN 'Normal' WHEN 2 THEN 'Simples' ELSE 'Sem apuração' END = @p11)
                 ORDER BY c.cd_cliente" + Paginacao(pageCount, pageNumber) + @";
                 SELECT c.cd_cliente AS codigocliente, c.ds_razao_social AS razaosocial, c.ds_nome_fantasia AS nomefantasia, coalesce(c.nr_cnpj, c.nr_cpf) AS documentofiscal,
                     c.nr_inscricao_estadual AS inscricaoestadual, r.ds_regiao AS regiaocliente, t.ds_tipo_cliente AS tipocliente,
@@ -193,7 +194,7 @@ namespace egestao.Negocio
                     tt.ds_tipo_telefone AS tipotelefone, t.nr_ddi::text AS ddi_telefone, t.nr_ddd::text AS ddd_telefone, t.nr_telefone AS numerotelefone
                 FROM telefone t JOIN pessoa p ON p.cd_pessoa = t.cd_pessoa JOIN endereco en ON en.cd_endereco = p.cd_endereco JOIN bi_cliente b ON b.cd_cliente = en.cd_cliente
                     LEFT JOIN tipo_telefone tt ON tt.cd_tipo_telefone = t.cd_tipo_telefone",
-                razaoSocial, nomeFantasia, Documento(cpf), Documento(cnpj), Data(dataCadastroDe), Data(dataCadastroAte), tipoCliente, pais, ativo, cdCliente, regiaoCliente);
+                razaoSocial, nomeFantasia, Documento(cpf), Documento(cnpj), Data(dataCadastroDe), Data(dataCadastroAte), tipoCliente, pais, ativo, cdCliente, regiaoCliente, apuracaoFiscal);
         }
 
         /// <summary>Exportação de estoque para BI: posição e custo por produto e inventário.</summary>

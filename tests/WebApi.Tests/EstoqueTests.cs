@@ -76,6 +76,7 @@ namespace WebApi.Tests
             Assert.Equal("Executivo Exemplo", (string)cliente["Executivos"].Single()["NomeExecutivo"]);
             var pessoa = cliente["Enderecos"].Single()["Pessoas"].Single();
             Assert.Equal("912345678", (string)pessoa["Telefones"].Single()["NumeroTelefone"]);
+            Assert.Empty(Exportar("Clientes", new { ApuracaoFiscal = "Simples" })["RelatorioClientes"]);
         }
 
         [Fact]

@@ -55,6 +55,7 @@ namespace WebApi.Tests
             var conta = Get("SelecionarContaPagar?cdempresa=1&cdContaPagar=1&contaPaga=false")["contaAPagar"];
             Assert.Equal("Distribuidora Grãos Ltda", (string)conta["Fornecedor"]["RazaoSocial"]);
             Assert.Equal("11444777000161", (string)conta["Fornecedor"]["Cnpj"]);
+            Assert.Equal(new[] { 4, 3, 1 }, new[] { conta["ContaContabil"]["CdContaContabil"], conta["TipoDocumento"]["CdTipoDocumento"], conta["CentroCusto"]["CdCentroCusto"] }.Select(c => (int)c));
             Assert.Equal(new[] { "2026-12-15", "2027-01-15" }, conta["Parcelas"].Select(p => ((System.DateTime)p["Vencimento"]).ToString("yyyy-MM-dd")));
         }
 

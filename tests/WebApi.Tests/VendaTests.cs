@@ -64,6 +64,7 @@ namespace WebApi.Tests
             Assert.Equal("Maria Compradora", (string)pv["Cliente"]["Enderecos"].Single()["Pessoas"].Single()["Nome"]);
             var item = pv["Produtos"].Single();
             Assert.Equal(6m, (decimal)item["Quantidade"]);
+            Assert.Equal("L2026-01", (string)item["Lote"]);
             Assert.Equal("Fardo com 6", (string)item["Caixas"].Single()["DescricaoEmbalagem"]);
             Assert.Equal(new[] { "arroz5_frente.jpg", "arroz5_verso.jpg" }, item["Imagens"].Select(i => (string)i));
         }

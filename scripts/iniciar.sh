@@ -17,6 +17,7 @@ pid $VAR/nginx/nginx.pid;
 error_log $VAR/nginx/error.log;
 events {}
 http {
+    include /etc/nginx/mime.types;
     access_log $VAR/nginx/access.log;
     client_body_temp_path $VAR/nginx/body;
     fastcgi_temp_path $VAR/nginx/fastcgi;
@@ -29,6 +30,10 @@ http {
         # boletos gerados (appSetting egestao.caminho.fisico.arquivo)
         location /arquivo/ {
             alias $VAR/sistema/arquivo/;
+        }
+        # PDFs de pedidos do serviço de integração (appSetting lormero.caminho.fisico)
+        location /dados/sistema/empresas/ {
+            alias $VAR/sistema/empresas/;
         }
         location / {
             include /etc/nginx/fastcgi_params;

@@ -193,10 +193,10 @@ namespace Servicos
                 return (500, "text/xml; charset=utf-8", new XElement(soap + "Envelope", new XElement(soap + "Body", new XElement(soap + "Fault",
                     new XElement("faultcode", "soap:Client"), new XElement("faultstring", "Token não informado")))).ToString());
 
-            string pasta = Path.Combine(PastaArquivos, "EMPRESAS", campo("codigoEmpresa"), "PEDIDOS");
+            string pasta = Path.Combine(PastaArquivos, "empresas", campo("codigoEmpresa"), "pedidos");
             Directory.CreateDirectory(pasta);
             string usuario = new string((campo("Usuario") ?? "").Select(c => char.IsLetterOrDigit(c) ? c : '_').ToArray());
-            string arquivo = Path.Combine(pasta, "PedidoVenda_" + campo("codigopedido") + "_" + usuario + ".pdf");
+            string arquivo = Path.Combine(pasta, ("PedidoVenda_" + campo("codigopedido") + "_" + usuario + ".pdf").ToLower());
             File.WriteAllBytes(arquivo, Pdf("Pedido de venda " + campo("codigopedido"), "Empresa: " + campo("codigoEmpresa"), "Usuario: " + campo("Usuario"),
                 "Gerado em " + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss")));
             resultado = arquivo;

@@ -62,8 +62,10 @@ namespace WebApi.Tests
         [Fact]
         public void SelecionarCliente_pelo_CNPJ()
         {
+            Api.Sql("UPDATE cliente SET cd_transportadora = 1 WHERE cd_cliente = 1");
             var r = api.Get("Api/Cliente/SelecionarCliente?cdempresa=1&cdCliente=&Documento=45723174000110", token);
             Assert.Equal(1, (int)r["Data"]["CdCliente"]);
+            Assert.Equal("Transportes Exemplo Ltda", (string)r["Data"]["Transportadora"]["RazaoSocial"]);
             Assert.Equal("Avenida Paulista", (string)r["Data"]["Enderecos"].Single()["Endereco"]);
         }
 

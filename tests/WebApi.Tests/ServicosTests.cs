@@ -34,6 +34,10 @@ namespace WebApi.Tests
 
             Assert.Equal("o peso excedeu o limite descrito no cadastro de transportadora",
                 (string)api.Post("api/MontagemCarga/incluir?" + Chave, Carga(20000m), token)["message"]);
+            Api.Sql("INSERT INTO transportadora (cd_transportadora, ds_razao_social) VALUES (9, 'Sem cubagem')");
+            var semCubagem = Carga(30.6m);
+            semCubagem["Transportadora"]["CodigoTransportadora"] = 9;
+            Assert.Equal("A cubagem precisa estar preenchida no cadastro da transportadora.", (string)api.Post("api/MontagemCarga/incluir?" + Chave, semCubagem, token)["Message"]);
             int cd = (int)api.Post("api/MontagemCarga/incluir?" + Chave, Carga(30.6m), token)["codMontagemCarga"];
 
             var alterada = Carga(40m);

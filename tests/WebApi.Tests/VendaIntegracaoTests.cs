@@ -55,8 +55,10 @@ namespace WebApi.Tests
                 (string)api.Post("Api/Venda/Venda?CNPJ=11.222.333/0001-81&token=outro&codigoEmpresa=1", Venda("39053344705"))["MensagemRetorno"]);
             Assert.Equal("Documento do cliente com CPF invalido: 39053344706", (string)api.Post("Api/Venda/Venda?" + Chave, Venda("390.533.447-06"))["MensagemRetorno"]);
 
-            var lote = api.Post("Api/Venda/Venda/Lote?" + Chave, new[] { Venda("39053344705", "NAOEXISTE") });
-            Assert.Equal("Produto informado não encontrado, codigo: NAOEXISTE", (string)lote.Single()["MensagemRetorno"]);
+            var lote = api.Post("Api/Venda/Venda/Lote?" + Chave, new[] { Venda("52998224725"), Venda("86288366757"), Venda("39053344705", "NAOEXISTE") });
+            Assert.Equal("Produto informado não encontrado, codigo: NAOEXISTE", (string)lote.Last()["MensagemRetorno"]);
+            Assert.Equal(1L, Api.Escalar(@"SELECT count(*) FROM conta_receber_parcela v JOIN conta_receber r ON r.cd_conta_receber = v.cd_conta_receber
+                JOIN pedido_venda p ON p.cd_pedido_venda = r.cd_pedido_venda JOIN cliente c ON c.cd_cliente = p.cd_cliente WHERE c.nr_cpf = '86288366757'"));
         }
 
         [Fact]
@@ -78,8 +80,10 @@ namespace WebApi.Tests
         public void RetornoPedidoVendaPDF_devolve_a_url_do_pdf_do_servico_de_integracao()
         {
             var r = api.Post("Api/Venda/RetornoPedidoVendaPDF?codigopedido=1&codigoEmpresa=1&email=vendas@empresa.example", null);
-            Assert.Equal("http://127.0.0.1:8080/dados/sistema/empresas/empresas/1/pedidos/pedidovenda_1_vendas_empresa_example.pdf", (string)r["ValorRetorno"]);
-            Assert.StartsWith("%PDF", File.ReadAllText("/var/tmp/egestao/sistema/EMPRESAS/1/PEDIDOS/PedidoVenda_1_vendas_empresa_example.pdf"));
+            Assert.Equal("http://127.0.0.1:8080/dados/sistema/empresas/1/pedidos/pedidovenda_1_vendas_empresa_example.pdf", (string)r["ValorRetorno"]);
+            Assert.StartsWith("%PDF", File.ReadAllText("/var/tmp/egestao/sistema/empresas/1/pedidos/pedidovenda_1_vendas_empresa_example.pdf"));
+            Assert.Equal("http://127.0.0.1:8080/dados/sistema/empresas/1/pedidos/pedidovenda_1_usuario_integracao_empresa_example.pdf",
+                (string)api.Post("Api/Venda/RetornoPedidoVendaPDF?codigopedido=1&codigoEmpresa=1", null)["ValorRetorno"]);
         }
 
         [Fact]

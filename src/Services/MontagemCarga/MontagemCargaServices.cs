@@ -99,7 +99,7 @@ namespace WebApi.Services.MontagemCarga
                     {
                         oResponse.Status = false;
                         oResponse.Message = "A cubagem precisa estar preenchida no cadastro da transportadora.";
-                        return false;
+                        return oResponse;
                     }
 
                     decimal cubagemMaximaTransportadora = objTransportadora.NumeroCubagemAltura *
@@ -209,7 +209,7 @@ namespace WebApi.Services.MontagemCarga
                     {
                         oResponse.Status = false;
                         oResponse.Message = "A cubagem precisa estar preenchida no cadastro da transportadora.";
-                        return false;
+                        return oResponse;
                     }
 
                     decimal cubagemMaximaTransportadora = ((objTransportadora.NumeroCubagemAltura *

@@ -639,7 +639,7 @@ namespace WebApi.Controllers
 
                 egestao.Paginas.Relatorios.relatorioPedidoVendaDetalhe objTratamentoDePedido = new egestao.Paginas.Relatorios.relatorioPedidoVendaDetalhe();
 
-                
+                objConfigSistema.Carregar();
 
                 retorno = objTratamentoDePedido.geraPedidoVenda(codigopedido, codigoEmpresa, objConfigSistema.PastaEmpresa.Replace(" ", ""), "TERCEIRISTA", true);
                 
@@ -647,7 +647,7 @@ namespace WebApi.Controllers
                 string pPath = objPath.GetValue("ApplicationPath", typeof(string)).ToString();
                 string fisico = objPath.GetValue("lormero.caminho.fisico", typeof(string)).ToString();
 
-                retorno = pPath.ToLower().Replace("integracao", "") + "dados/sistema" + CaminhoArquivo.ToLower().Replace(fisico.ToLower(), "").Replace("\\", "/").Replace("c:/inetpub/wwwroot/e-gestao/dados/sistema", "").Replace(@"c:\inetpub\wwwroot\e-gestao\dados\sistema", "");
+                retorno = pPath.ToLower().Replace("integracao", "") + "dados/sistema/empresas/" + CaminhoArquivo.ToLower().Replace(fisico.ToLower(), "").Replace("\\", "/").Replace("c:/inetpub/wwwroot/e-gestao/dados/sistema", "").Replace(@"c:\inetpub\wwwroot\e-gestao\dados\sistema", "");
             }
             catch (Exception ex)
             {
@@ -853,6 +853,10 @@ namespace WebApi.Controllers
             foreach (VendaModel pedido in Pedidos)
             {
                 response = new ClasseRetorno();
+                objPedido = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
+                objContaReceber = new clsContaReceber();
+                codigoClientExistente = int.MinValue;
+                NomeExistente = string.Empty;
                 response = CadastrarPedido(pedido, CNPJ, token, codigoEmpresa);
                 lstResponse.Add(response);
             }

@@ -249,14 +249,14 @@ namespace WebApi.Services.Cliente
 				var ds = new egestao.Negocio.clsCliente().Pesquisar(cdCliente ?? int.MinValue, null, null, null, cnpj, cpf, int.MinValue, false);
 				var dt = ds.Tables[0];
 
-				var cliente = Methods.DataTableToSingleObject<ClienteM>(dt);
+				var cliente = Methods.DataTableToSingleObject<ClienteM>(dt, true);
 
 				if (cliente?.CdCliente != null && (cnpj != string.Empty || cpf != string.Empty))
 				{
 					ds = new egestao.Negocio.clsCliente().Pesquisar(cliente.CdCliente.Value, null, null, null, string.Empty, string.Empty, int.MinValue, false);
 
 					dt = ds.Tables[0];
-					cliente = Methods.DataTableToSingleObject<ClienteM>(dt);
+					cliente = Methods.DataTableToSingleObject<ClienteM>(dt, true);
 				}
 
 				var tbEnderecos = ds.Tables[2];

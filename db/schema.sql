@@ -287,7 +287,7 @@ CREATE TABLE conta_pagar_anexo (cd_conta_pagar_anexo serial PRIMARY KEY, cd_cont
 CREATE TABLE conta_receber (
     cd_conta_receber serial PRIMARY KEY, cd_cliente integer NOT NULL, cd_pedido_venda integer, cd_conta_contabil integer, cd_centro_custo integer,
     nr_documento text, dt_emissao timestamp, dt_despesa timestamp, vlr_total numeric NOT NULL, ds_observacao text,
-    ds_codigo_autorizacao text, ds_tid text, ds_nsu text, cd_usuario integer
+    ds_codigo_autorizacao text, ds_tid text, ds_nsu text, cd_usuario integer, cd_tipo_documento integer
 );
 CREATE TABLE conta_receber_parcela (
     cd_conta_receber_parcela serial PRIMARY KEY, cd_conta_receber integer NOT NULL, nr_parcela text, dt_parcela timestamp NOT NULL,

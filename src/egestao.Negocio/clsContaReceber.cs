@@ -19,6 +19,7 @@ namespace egestao.Negocio
         public int PedidoVenda { get; set; } = int.MinValue;
         public int CodigoContaContabil { get; set; } = int.MinValue;
         public int CentroCusto { get; set; } = int.MinValue;
+        public int CodigoTipoDocumento { get; set; } = int.MinValue;
         public string NumeroDocumento { get; set; }
         public DateTime DataEmissao { get; set; }
         public DateTime DataDespesa { get; set; }
@@ -34,10 +35,10 @@ namespace egestao.Negocio
         public int Inserir(int cdUsuario)
         {
             Codigo = Convert.ToInt32(Escalar(@"INSERT INTO conta_receber (cd_cliente, cd_pedido_venda, cd_conta_contabil, cd_centro_custo, nr_documento, dt_emissao,
-                    dt_despesa, vlr_total, ds_observacao, ds_codigo_autorizacao, ds_tid, ds_nsu, cd_usuario)
-                VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12) RETURNING cd_conta_receber",
+                    dt_despesa, vlr_total, ds_observacao, ds_codigo_autorizacao, ds_tid, ds_nsu, cd_usuario, cd_tipo_documento)
+                VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13) RETURNING cd_conta_receber",
                 CodigoCliente, PedidoVenda, CodigoContaContabil, CentroCusto, NumeroDocumento, DataEmissao, DataDespesa, ValorTotal, Observacao,
-                CodigoAutorizacao, TID, NSU, cdUsuario));
+                CodigoAutorizacao, TID, NSU, cdUsuario, CodigoTipoDocumento));
 
             foreach (clsContaReceberVencimento parcela in ContaReceberVencimento)
                 Executar(@"INSERT INTO conta_receber_parcela (cd_conta_receber, nr_parcela, dt_parcela, vlr_parcela, fg_recebido, fg_documento_recebido,

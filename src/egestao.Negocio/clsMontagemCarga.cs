@@ -116,7 +116,7 @@ namespace egestao.Negocio
                 WHERE (@p0::int IS NULL OR m.cd_montagem_carga = @p0) AND (coalesce(@p1, '') = '' OR m.ds_motorista ILIKE '%' || @p1 || '%')
                   AND (coalesce(@p2, '') = '' OR m.ds_placa = @p2) AND (@p3::timestamp IS NULL OR m.dt_entrega >= @p3) AND (@p4::timestamp IS NULL OR m.dt_entrega <= @p4)
                   AND (@p5::timestamp IS NULL OR m.dt_inclusao >= @p5) AND (@p6::timestamp IS NULL OR m.dt_inclusao < @p6::timestamp + interval '1 day')
-                  AND (@p7::int IS NULL OR m.cd_transportadora = @p7) AND m.ind_situacao = @p8
+                  AND (@p7::int IS NULL OR m.cd_transportadora = @p7) AND (@p8::int IS NULL OR m.ind_situacao = @p8)
                   AND (@p9::int IS NULL OR EXISTS (SELECT 1 FROM montagem_carga_pedido p WHERE p.cd_montagem_carga = m.cd_montagem_carga AND p.cd_pedido_venda = @p9))
                 ORDER BY m.cd_montagem_carga DESC" + Paginacao(pageCount, pageNumber),
                 codMontagemCarga, motorista, placa, dataEntregaDe, dataEntregaAte, dataInclusaoDe, dataInclusaoAte, codTransportadora, indSituacao, codigoPv);

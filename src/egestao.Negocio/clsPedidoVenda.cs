@@ -210,11 +210,11 @@ namespace egestao.Negocio
                 item.CodigoPedidoVenda = CodigoPedidoVenda;
                 Executar(@"INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, cd_produto_kit, nr_quantidade, vlr_unitario, vlr_produto, vlr_adicional,
                         nr_aliquota_icms, nr_perc_desconto, nr_perc_desconto_cliente, nr_perc_desconto_pedido, nr_perc_comissao, fg_brinde, ind_picking_wms,
-                        nr_quantidade_reserva_wms)
-                    VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14)",
+                        nr_quantidade_reserva_wms, nr_quantidade_pre_picking)
+                    VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15)",
                     CodigoPedidoVenda, item.Produto.CodigoProduto, item.CodigoProdutoKit, item.Quantidade, item.ValorUnitario, item.ValorProduto, item.ValorAdicional,
                     informado(item.AliquotaIcms), informado(item.PercentualDesconto), informado(item.PercentualDescontoCliente), informado(item.PercentualDescontoPedido),
-                    informado(item.PercentualComissao), item.Brinde, item.StatusPickingWMS, item.QuantidadeReservadaPickingWMS);
+                    informado(item.PercentualComissao), item.Brinde, item.StatusPickingWMS, item.QuantidadeReservadaPickingWMS, informado(item.QuantidadePrePicking));
             }
         }
 

@@ -32,6 +32,8 @@ namespace WebApi.Tests
             var pedido = api.Get("api/MontagemCarga/consultarPedidos?PedidoFaturado=false&pageNumber=1&pageSize=10&" + Chave)["pedidos"].Single();
             Assert.Equal(0.036m, (decimal)pedido["CubagemTotal"]);
 
+            const string outroToken = "cdEmpresa=1&CNPJ=11222333000181&token=outro";
+            Assert.Equal("Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.", (string)api.Post("api/MontagemCarga/incluir?" + outroToken, Carga(30.6m), token)["Message"]);
             Assert.Equal("o peso excedeu o limite descrito no cadastro de transportadora",
                 (string)api.Post("api/MontagemCarga/incluir?" + Chave, Carga(20000m), token)["message"]);
             Api.Sql("INSERT INTO transportadora (cd_transportadora, ds_razao_social) VALUES (9, 'Sem cubagem')");
@@ -42,12 +44,14 @@ namespace WebApi.Tests
 
             var alterada = Carga(40m);
             alterada["CdMontagemCarga"] = cd;
+            Assert.Equal("Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.", (string)api.Enviar(HttpMethod.Put, "api/MontagemCarga/alterar?" + outroToken, alterada, token).Corpo["Message"]);
             Assert.True((bool)api.Enviar(HttpMethod.Put, "api/MontagemCarga/alterar?" + Chave, alterada, token).Corpo["status"]);
 
             var montagem = api.Get("api/MontagemCarga/consultar?codigoMontagemCarga=" + cd + "&" + Chave)["montagemCarga"];
             Assert.Equal(40m, (decimal)montagem["PesoTotal"]);
             Assert.Equal(48m, (decimal)montagem["CubagemMaxima"]);
-            Assert.Equal(cd, (int)api.Post("api/MontagemCarga/buscar?pageCount=10&pageNumber=1&" + Chave, new { Placa = "ABC1D23" }, token)["montagemCarga"].Single()["CdMontagemCarga"]);
+            Assert.Equal(cd, (int)api.Post("api/MontagemCarga/buscar?pageCount=10&pageNumber=1&" + Chave, new { Placa = "ABC1D23", IndSituacao = int.MinValue }, token)["montagemCarga"].Single()["CdMontagemCarga"]);
+            Assert.Null(api.Post("api/MontagemCarga/buscar?pageCount=10&pageNumber=1&" + outroToken, new { Placa = "ABC1D23" }, token)["montagemCarga"]);
             Assert.Empty(api.Get("api/MontagemCarga/consultarPedidos?PedidoFaturado=false&pageNumber=1&pageSize=10&" + Chave)["pedidos"] ?? new JArray());
         }
 

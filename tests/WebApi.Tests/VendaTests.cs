@@ -126,7 +126,9 @@ namespace WebApi.Tests
             var outro = Post("EnviarXML?cdEmpresa=1&cdPedidoVenda=" + cd, new { NfXML = string.Format(Nfe, "99888777000166") });
             Assert.EndsWith("O CNPJ do emitente deve ser igual para a nota fiscal do pedido de venda", (string)outro["Message"]);
 
+            Api.Sql("UPDATE pedido_venda_produto SET nr_quantidade_pre_picking = 0.5 WHERE cd_pedido_venda = @p0", cd);
             var r = Post("EnviarXML?cdEmpresa=1&cdPedidoVenda=" + cd, new { NfXML = string.Format(Nfe, "11222333000181") });
+            Assert.Equal(0.5m, (decimal)Api.Escalar("SELECT nr_quantidade_pre_picking FROM pedido_venda_produto WHERE cd_pedido_venda = @p0", cd));
             Assert.Equal("35261211222333000181550010000012341000012345", (string)Api.Escalar("SELECT ds_chave_acesso FROM nota_fiscal_eletronica WHERE cd_nota_fiscal_eletronica = @p0", (int)r["cdNota"]));
             Assert.Equal("Faturado", (string)Get("StatusPedidoVenda?cdEmpresa=1&cdPedidoVenda=" + cd)["StatusPedido"]["DescricaoStatus"]);
         }

@@ -69,6 +69,9 @@ namespace WebApi.Services.MontagemCarga
                     return oResponse;
                 }
 
+                if (!ValidaTokenCNPJ(token, CNPJ, ref oResponse))
+                    return oResponse;
+
                 if (ValidaMontagemDeCarga(mc, ref oResponse))
                 {
                     var objMontagemCarga = BindClsMontagemCarga(mc);
@@ -170,6 +173,9 @@ namespace WebApi.Services.MontagemCarga
             try
             {
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
+
+                if (!ValidaTokenCNPJ(token, CNPJ, ref oResponse))
+                    return oResponse;
 
                 if (mc?.CdMontagemCarga == null)
                     throw new ArgumentException("É necessário informar o código da Montagem de Carga");
@@ -437,6 +443,10 @@ namespace WebApi.Services.MontagemCarga
             try
             {
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
+
+                if (!ValidaTokenCNPJ(token, CNPJ, ref oResponse))
+                    return oResponse;
+
                 var montagemCarga = new clsMontagemCarga();
 
                 if (mc != null)
@@ -485,6 +495,21 @@ namespace WebApi.Services.MontagemCarga
         }
 
         #region Metodos Privados
+        private static bool ValidaTokenCNPJ(string token, string CNPJ, ref Response response)
+        {
+            clsConfiguracaoSistema objConfiguracaoSistema = new clsConfiguracaoSistema();
+            objConfiguracaoSistema.Carregar();
+
+            if (string.IsNullOrEmpty(token) || string.IsNullOrEmpty(CNPJ) || !Methods.ValidaTokenCNPJ(token, CNPJ, objConfiguracaoSistema))
+            {
+                response.Status = false;
+                response.Message = "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.";
+                return false;
+            }
+
+            return true;
+        }
+
         private bool ValidaMontagemDeCarga(MontagemCargaModel mc, ref Response response)
         {
             if (mc?.DataEntrega == null)
@@ -613,7 +638,7 @@ namespace WebApi.Services.MontagemCarga
             montagemModel.ValorTotalPedidos = valorTotal;
 
             clsTransportadora objTransportadora = new clsTransportadora();
-            objTransportadora.Carregar(montagemModel.Transportadora.CodigoTransportadora ?? 0);
+            objTransportadora.Carregar(montagemModel.Transportadora?.CodigoTransportadora ?? 0);
 
             decimal numeroCubagemAltura = objTransportadora.NumeroCubagemAltura == Convert.ToDecimal(-1) ? 1 : objTransportadora.NumeroCubagemAltura;
             decimal numeroCubagemLargura = objTransportadora.NumeroCubagemLargura == Convert.ToDecimal(-1) ? 1 : objTransportadora.NumeroCubagemLargura;

@@ -238,6 +238,7 @@ namespace WebApi.Controllers
         }
 
 
+        [AuthFilter]
         [AcceptVerbs("POST"), Route("EnvioPedidoVenda")]
         public ClasseRetorno EnvioPedidoVenda(int codigopedido, int codigoEmpresa)
         {
@@ -362,7 +363,7 @@ namespace WebApi.Controllers
 
                 #endregion
 
-                objEmail.EnvioEmail("aviso@empresa.example", "Pedido de venda: " + codigopedido.ToString(), caminho, "destinatario.pedidos@correio.example", Envia.Attachments[0]);
+                objEmail.EnvioEmail("aviso@empresa.example", "Pedido de venda: " + codigopedido.ToString(), caminho, objPessoa.email, Envia.Attachments[0]);
 
             }
             catch (Exception ex)
@@ -381,6 +382,7 @@ namespace WebApi.Controllers
 
         }
 
+        [AuthFilter]
         [AcceptVerbs("POST"), Route("EnvioPedidoVendaPDF")]
         public ClasseRetorno EnvioPedidoVendaPDF(int codigopedido, int codigoEmpresa, string email)
         {
@@ -523,6 +525,7 @@ namespace WebApi.Controllers
         }
 
 
+        [AuthFilter]
         [AcceptVerbs("POST"), Route("RetornoPedidoVendaPDF")]
         public ClasseRetorno RetornoPedidoVendaPDF(int codigopedido, int codigoEmpresa, string email)
         {
@@ -580,6 +583,7 @@ namespace WebApi.Controllers
         }
 
 
+        [AuthFilter]
         [AcceptVerbs("POST"), Route("RetornoPedidoVendaPDF")]
         public ClasseRetorno RetornoPedidoVendaPDF(int codigopedido, int codigoEmpresa)
         {
@@ -975,6 +979,7 @@ namespace WebApi.Controllers
             egestao.Negocio.clsNotaFiscalEletronica objNfeSaida = new egestao.Negocio.clsNotaFiscalEletronica();
 
             string retornoPush = string.Empty;
+            bool pushExecutado = false;
 
             if (string.IsNullOrEmpty(token))
             {
@@ -1036,6 +1041,11 @@ namespace WebApi.Controllers
 
                 if (tblCliente.Rows.Count == 0) throw new Exception("Não existe empresa para o código");
                 System.Web.HttpContext.Current.Session["v_connectionstring"] = System.Convert.ToString(tblCliente.Rows[0]["ds_banco"]);
+
+                //carregar token de B2B
+                egestao.Negocio.clsConfiguracaoSistema objConfigSistema = new egestao.Negocio.clsConfiguracaoSistema();
+                objConfigSistema.Carregar();
+                if (!Methods.ValidaTokenCNPJ(token, CNPJ, objConfigSistema)) throw new Exception("Conjunto de informações – Código da empresa / Token / CNPJ inválidos");
             }
             catch (Exception ex)
             {
@@ -1088,6 +1098,7 @@ namespace WebApi.Controllers
                 IRestResponse responsePUSH = client.Execute(request);
 
                 retornoPush = responsePUSH.Content;
+                pushExecutado = responsePUSH.IsSuccessful;
             }
             catch (Exception ex)
             {
@@ -1098,7 +1109,7 @@ namespace WebApi.Controllers
                 return response;
             }
 
-            if (retornoPush.Contains("400") || retornoPush.Contains("401") || retornoPush.Contains("404"))
+            if (!pushExecutado)
             {
                 //nao deu certo
                 response.CodigoRetorno = 0;
@@ -1308,31 +1319,31 @@ namespace WebApi.Controllers
                 switch (li.TipoDeDocumento)
                 {
                     case PagamentoModel.TipoDocumento.CartaoCredito:     // Gateway ou Outro
-                        objPedido.CodigoTipoDocumento = 11;
+                        objContaReceber.CodigoTipoDocumento = 11;
                         break;
                     case PagamentoModel.TipoDocumento.CartaoDebito:      // Gateway ou Outro
-                        objPedido.CodigoTipoDocumento = 10;
+                        objContaReceber.CodigoTipoDocumento = 10;
                         break;
                     case PagamentoModel.TipoDocumento.Transferencia:
-                        objPedido.CodigoTipoDocumento = 3;
+                        objContaReceber.CodigoTipoDocumento = 3;
                         break;
                     case PagamentoModel.TipoDocumento.Cheque:
-                        objPedido.CodigoTipoDocumento = 7;
+                        objContaReceber.CodigoTipoDocumento = 7;
                         break;
                     case PagamentoModel.TipoDocumento.Dinheiro:
-                        objPedido.CodigoTipoDocumento = 14;
+                        objContaReceber.CodigoTipoDocumento = 14;
                         break;
                     case PagamentoModel.TipoDocumento.Boleto:
-                        objPedido.CodigoTipoDocumento = 6;
+                        objContaReceber.CodigoTipoDocumento = 6;
                         break;
                     case PagamentoModel.TipoDocumento.PagSeguro:
-                        objPedido.CodigoTipoDocumento = 15;
+                        objContaReceber.CodigoTipoDocumento = 15;
                         break;
                     case PagamentoModel.TipoDocumento.PayPal:
-                        objPedido.CodigoTipoDocumento = 17;
+                        objContaReceber.CodigoTipoDocumento = 17;
                         break;
                     case PagamentoModel.TipoDocumento.OutroGateway:
-                        objPedido.CodigoTipoDocumento = 15;
+                        objContaReceber.CodigoTipoDocumento = 15;
                         break;
                 }
 
@@ -1441,12 +1452,12 @@ namespace WebApi.Controllers
             objEndereco.Numero = cliente.NumeroEndereco;
             objEndereco.UF = cliente.Uf;
             objEndereco.TipoEndereco = 2; //Entrega
-            egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
-            egestao.Negocio.clsTelefone objTelefone = new egestao.Negocio.clsTelefone();
             objEndereco.Pessoas = new ArrayList();
-            objPessoa.Telefones = new ArrayList();
             foreach (ContatoModel contatoModel in cliente.DadosPessoa)
             {
+                egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
+                egestao.Negocio.clsTelefone objTelefone = new egestao.Negocio.clsTelefone();
+                objPessoa.Telefones = new ArrayList();
                 objPessoa.Nome = contatoModel.Nome;
                 objPessoa.CPF = contatoModel.Cpf.Replace(".", "").Replace("-", "");
                 objPessoa.email = contatoModel.Email;

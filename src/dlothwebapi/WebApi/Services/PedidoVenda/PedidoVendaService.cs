@@ -442,7 +442,7 @@ namespace WebApi.Services.PedidoVenda
                     var pv = new egestao.Negocio.clsPedidoVenda();
                     pv.Carregar(cdPedidoVenda);
                     pv.StatusPedidoVenda = egestao.Negocio.clsPedidoVenda.eStatusPedidoVenda.Faturado;
-                    pv.Alterar(1);
+                    if (pv.Alterar(1) != 0) throw new Exception("Pedido de venda não encontrado para faturar");
 
                     return new { response.Status, response.Message, cdNota };
                 }
@@ -598,7 +598,7 @@ namespace WebApi.Services.PedidoVenda
                         Ativo = true,
                         PordentagemMarkup = p.NrPercMarkup ?? -1
                     },
-                    Quantidade = (int)p.Quantidade,
+                    Quantidade = (decimal)p.Quantidade,
                     CodigoProdutoKit = (int)p.CdProduto,
                     ValorUnitario = (decimal)p.ValorUnitario,
                     ValorProduto = ((decimal)p.ValorUnitario + bonificacao) * p.Quantidade ?? 0,

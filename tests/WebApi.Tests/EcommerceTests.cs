@@ -12,10 +12,12 @@ namespace WebApi.Tests
     public class EcommerceTests : IClassFixture<Api>
     {
         readonly Api api;
+        readonly string login;
 
         public EcommerceTests(Api api)
         {
             this.api = api;
+            login = api.Login();
         }
 
         (HttpStatusCode Status, JToken Corpo) Post(string url, object corpo = null) => api.Enviar(HttpMethod.Post, url, corpo);
@@ -46,10 +48,13 @@ namespace WebApi.Tests
         [Fact]
         public void CargaImagem_envia_o_arquivo_e_repassa_a_recusa_do_formato()
         {
-            string png = Path.GetTempFileName(), texto = Path.GetTempFileName();
+            Directory.CreateDirectory("/var/tmp/egestao/teste/sistema");
+            string png = "/var/tmp/egestao/teste/sistema/foto.png", texto = "/var/tmp/egestao/teste/sistema/texto.png", fora = Path.GetTempFileName();
             File.WriteAllBytes(png, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 1, 2, 3 });
             File.WriteAllText(texto, "não é imagem");
-            const string url = "api/RetornoMeli?token=t&tokenMELI=APP_USR-exemplo-vendedor&caminhoArquivo=";
+            string url = "api/RetornoMeli?token=" + login + "&tokenMELI=APP_USR-exemplo-vendedor&caminhoArquivo=";
+            Assert.Equal(HttpStatusCode.Unauthorized, Post("api/RetornoMeli?token=t&tokenMELI=APP_USR-exemplo-vendedor&caminhoArquivo=" + png).Status);
+            Assert.Equal("O arquivo deve estar na pasta do sistema.", (string)Post(url + fora).Corpo);
 
             var enviada = Post(url + png);
             Assert.Equal(HttpStatusCode.Created, enviada.Status);
@@ -65,7 +70,8 @@ namespace WebApi.Tests
         [Fact]
         public void AtualizaEstoqueVariacao_envia_o_saldo_a_variacao_do_EAN_e_recusa_composto_e_sem_publicacao()
         {
-            const string url = "api/RetornoMeli?token=t&tokenAPI=APP_USR-exemplo-vendedor&codigoInventario=1&codigoEmpresa=1";
+            string url = "api/RetornoMeli?token=" + login + "&tokenAPI=APP_USR-exemplo-vendedor&codigoInventario=1&codigoEmpresa=1";
+            Assert.Equal(HttpStatusCode.Unauthorized, Post("api/RetornoMeli?token=t&tokenAPI=APP_USR-exemplo-vendedor&codigoInventario=1&codigoEmpresa=1&codigoProduto=1&codigoPlataforma=1").Status);
 
             var enviado = Post(url + "&codigoProduto=1&codigoPlataforma=1");
             Assert.Equal(HttpStatusCode.OK, enviado.Status);
@@ -91,13 +97,13 @@ namespace WebApi.Tests
         [Fact]
         public void ReplicarPublicacao_copia_atributos_e_variacoes_para_a_outra_empresa()
         {
-            const string url = "api/RetornoMeli?token=t&codigoEmpresaAdmin=1&codigoProduto=1&codigoProdutoDadoIntegracaoEcommerce=1&codigoUsuarioLogado=1&codigoEmpresaAdminReplicada=";
+            string url = "api/RetornoMeli?token=" + login + "&codigoEmpresaAdmin=1&codigoProduto=1&codigoProdutoDadoIntegracaoEcommerce=1&codigoUsuarioLogado=1&codigoEmpresaAdminReplicada=";
 
             var copia = Post(url + "438");
             Assert.Equal(HttpStatusCode.OK, copia.Status);
             int nova = int.Parse(((string)copia.Corpo).Split(':').Last());
             Assert.Equal(0L, Api.Escalar("SELECT count(*) FROM atributo_ecommerce WHERE cd_produto_ecommerce = @p0 AND nr_atributo = 'PERMALINK'", nova));
-            Assert.Equal("BRAND,MODEL,NET_WEIGHT", Api.Escalar("SELECT string_agg(DISTINCT nr_atributo, ',') FROM atributo_ecommerce WHERE cd_produto_ecommerce = @p0 AND nr_atributo <> 'SALE_TERMS'", nova));
+            Assert.Equal("BRAND,MODEL,NET_WEIGHT,SALE_TERMS", Api.Escalar("SELECT string_agg(nr_atributo, ',' ORDER BY nr_atributo) FROM atributo_ecommerce WHERE cd_produto_ecommerce = @p0", nova));
             Assert.Equal("NET_WEIGHT", Api.Escalar(@"SELECT a.nr_atributo FROM produto_ecommerce_variacao v JOIN atributo_ecommerce a ON a.cd_atributo_ecommerce = v.cd_atributo_ecommerce
                 WHERE v.cd_produto_ecommerce = @p0 AND a.cd_produto_ecommerce = @p0", nova));
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -36,7 +37,8 @@ namespace WebApi.Tests
         [Fact]
         public void AtualizaEstoqueFilialeCommerce_traz_a_integracao_e_o_saldo_por_filial()
         {
-            var r = api.Get("api/Empresa?token=x&codigoEmpresa=1&codigoProduto=1");
+            Assert.Equal(HttpStatusCode.Unauthorized, api.Enviar(HttpMethod.Get, "api/Empresa?token=x&codigoEmpresa=1&codigoProduto=1").Status);
+            var r = api.Get("api/Empresa?token=" + token + "&codigoEmpresa=1&codigoProduto=1");
             Assert.Equal("APP_USR-exemplo-vendedor", (string)r["Table"].Single()["ds_login_webservice"]);
             Assert.Equal(new[] { 90m, 0m, 0m }, r["Table1"].Select(f => (decimal)f["nr_saldo"]));
         }

@@ -142,6 +142,9 @@ namespace WebApi.Tests
             System.Threading.Thread.Sleep(1100);
             Assert.True((bool)Post("EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = 1, ExtensaoArquivo = 3, EtiquetaBase64 = "ZXRpcXVldGE=" })["Status"]);
             Assert.Equal("etiqueta", File.ReadAllText(Directory.GetFiles(pasta, "1_*.txt").Single()));
+            System.Threading.Thread.Sleep(1100);
+            Assert.False((bool)Post("EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = 1, ExtensaoArquivo = 3, EtiquetaBase64 = "não é base64" })["Status"]);
+            Assert.Equal("etiqueta", File.ReadAllText(Directory.GetFiles(pasta, "1_*").Single()));
         }
     }
 }

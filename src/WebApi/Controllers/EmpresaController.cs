@@ -60,6 +60,9 @@ namespace WebApi.Controllers
 		[AcceptVerbs("GET")]
 		public DataSet AtualizaEstoqueFilialeCommerce(string token,  int codigoEmpresa, int codigoProduto)
 		{
+			if (!clsBase.ValidateLoginToken(token).DeserializedClass.ResponseStatus)
+				throw new HttpResponseException(System.Net.HttpStatusCode.Unauthorized);
+
 			if (codigoEmpresa == int.MinValue)
 				throw new Exception("Código empresa não informado.");
 

@@ -106,6 +106,10 @@ namespace WebApi.Controllers
 
         private void AtualizacaoStatus(RetornoMeliModel r1, string token, int tipo)
         {
+            // O recurso da notificação é "/{tópico}/{id}" da API do Mercado Livre; outro caminho não recebe o token
+            if (!System.Text.RegularExpressions.Regex.IsMatch(r1.Resource ?? string.Empty, "^/[a-z_]+/[A-Za-z0-9]+$"))
+                throw new Exception("Recurso da notificação inválido: " + r1.Resource);
+
             var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["egestao.mercadolivre.url"].TrimEnd('/') + r1.Resource);
 
             client.Timeout = -1;
@@ -213,6 +217,9 @@ namespace WebApi.Controllers
                 if (string.IsNullOrEmpty(token)) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Token Não informado.");
                 if (string.IsNullOrEmpty(tokenMELI)) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Token do Mercado Livre Não informado.");
                 if (string.IsNullOrEmpty(caminhoArquivo)) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Caminho do arquivo não informado.");
+                if (!clsBase.ValidateLoginToken(token).DeserializedClass.ResponseStatus) return this.Request.CreateResponse(HttpStatusCode.Unauthorized, "Token inválido ou expirado.");
+                string pastaSistema = System.IO.Path.GetFullPath(System.Configuration.ConfigurationManager.AppSettings["lormero.sistema.caminho.fisico"]).TrimEnd('/', '\\') + System.IO.Path.DirectorySeparatorChar;
+                if (!System.IO.Path.GetFullPath(caminhoArquivo).StartsWith(pastaSistema)) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "O arquivo deve estar na pasta do sistema.");
 
                 try
                 {
@@ -269,7 +276,7 @@ namespace WebApi.Controllers
             // Saber se o item é composto
             int TipoProduto = 0;
 
-            if (!string.IsNullOrEmpty(token))
+            if (!string.IsNullOrEmpty(token) && clsBase.ValidateLoginToken(token).DeserializedClass.ResponseStatus)
             {
                 try
                 {
@@ -377,6 +384,7 @@ namespace WebApi.Controllers
             Dictionary<string, object> dict = new Dictionary<string, object>();
 
             if (string.IsNullOrEmpty(token)) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Token Não informado.");
+            if (!clsBase.ValidateLoginToken(token).DeserializedClass.ResponseStatus) return this.Request.CreateResponse(HttpStatusCode.Unauthorized, "Token inválido ou expirado.");
             if (codigoEmpresaAdmin == int.MinValue) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Código da Empresa Admin Não informado.");
             if (codigoEmpresaAdminReplicada == int.MinValue) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Código da Empresa Admin que recebera a publicação não informado.");
             if (codigoProduto == int.MinValue) return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Código do Produto não informado.");
@@ -461,7 +469,7 @@ namespace WebApi.Controllers
                 _codigoProdutoEcommerce = objProdutoEcommerce.Gravar(codigoUsuarioLogado);
 
                 #region Atributos de Venda
-                for (int i = 0; i < dtPublicacaoEcommerceVar.Rows.Count; i++)
+                for (int i = 0; i < dtPublicacaoEcommerceVar.Rows.Count - dt_Json.Rows.Count; i++) // os atributos json (tipo 4) são gravados abaixo
                 {
                     objAtributoEcommerce.GravaAtributos(_codigoProdutoEcommerce,
                                                          codigoProduto,
@@ -524,6 +532,7 @@ namespace WebApi.Controllers
                 egestao.Negocio.MercadoLivreAPI.VariationRoot variationRoot = new egestao.Negocio.MercadoLivreAPI.VariationRoot();
                 DataTable dtVariacaoNova = new DataTable();
                 dtVariacaoNova = objAtributoEcommerce.Seleciona(_codigoProdutoEcommerce, int.MinValue, 0); // todas com códido do pai
+                dtVariacaoNova.Merge(objAtributoEcommerce.Seleciona(_codigoProdutoEcommerce, int.MinValue, 4));
 
                 int IdCodigoVariacaoAntiga = int.MinValue;
                 for (int item = 0; item < dtProdutoEcommerceVariacao.Rows.Count; item++)

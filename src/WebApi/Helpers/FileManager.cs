@@ -23,11 +23,8 @@ namespace WebApi.Helpers
                 string fileName = $"{m.CdPedidoVenda}_{Regex.Replace(System.DateTime.Now.ToString(), "[^0-9a-zA-Z ]", "-").Replace(" ", "_H")}.{m.ExtensaoArquivo.ToString()}";
                 string path = Path.Combine(ConfigurationManager.AppSettings["lormero.sistema.caminho.fisico"], "EMPRESAS", pastaEmpresa.ToUpper(), "ETIQUETAS");
                 Response dirTest = CheckDirectory(path, true);
-                if (dirTest.Status)
-                {
-                    DeleteFile(path, $"{m.CdPedidoVenda}_*");
-                }
-                else throw new System.Exception(dirTest.Message);
+                if (!dirTest.Status) throw new System.Exception(dirTest.Message);
+                string[] etiquetasAnteriores = Directory.GetFiles(path, $"{m.CdPedidoVenda}_*", SearchOption.TopDirectoryOnly);
                 //save file
                 if (m.EtiquetaBase64 != null)
                 {
@@ -39,6 +36,11 @@ namespace WebApi.Helpers
                 }
                 else
                     throw new System.Exception("Nenhuma fonte de arquivo foi fornecida (URL de download ou string base64)");
+
+                // as etiquetas anteriores só saem depois que a nova foi salva
+                if (r.Status)
+                    foreach (string etiqueta in etiquetasAnteriores)
+                        if (Path.GetFileName(etiqueta) != fileName) File.Delete(etiqueta);
 
                 return r;
             }
@@ -67,6 +69,16 @@ namespace WebApi.Helpers
             Response r = new Response();
             try
             {
+                if (!System.Uri.TryCreate(downloadURL, System.UriKind.Absolute, out System.Uri uri) || (uri.Scheme != System.Uri.UriSchemeHttp && uri.Scheme != System.Uri.UriSchemeHttps))
+                    throw new System.Exception("a URL deve ser http ou https");
+                foreach (IPAddress endereco in Dns.GetHostAddresses(uri.DnsSafeHost))
+                {
+                    IPAddress ip = endereco.IsIPv4MappedToIPv6 ? endereco.MapToIPv4() : endereco;
+                    byte[] b = ip.GetAddressBytes();
+                    bool interno = b.Length == 4 ? b[0] == 0 || b[0] == 10 || b[0] == 127 || (b[0] == 172 && b[1] >= 16 && b[1] <= 31) || (b[0] == 192 && b[1] == 168) || (b[0] == 169 && b[1] == 254)
+                                                 : IPAddress.IsLoopback(ip) || ip.IsIPv6LinkLocal || ip.IsIPv6SiteLocal || (b[0] & 0xfe) == 0xfc || ip.Equals(IPAddress.IPv6Any);
+                    if (interno) throw new System.Exception("a URL aponta para um endereço interno");
+                }
                 using (WebClient webClient = new WebClient())
                 {
                     webClient.DownloadFile(downloadURL, Path.Combine(path, fileName));

@@ -4,11 +4,11 @@ namespace WebApi.Models
     {
 
         private int v_IDEmpresa;
-        private int v_CPFCNPJEmpresa;
+        private long v_CPFCNPJEmpresa;
         private string v_NomeEmpresa;
 
 
-        public NFSeModel(int idempresa, int cpfcnpjempresa, string nomeempresa)
+        public NFSeModel(int idempresa, long cpfcnpjempresa, string nomeempresa)
         {
             v_IDEmpresa = idempresa;
             v_CPFCNPJEmpresa = cpfcnpjempresa;
@@ -20,7 +20,7 @@ namespace WebApi.Models
         }
 
         public int IDEmpresa { get => v_IDEmpresa; set => v_IDEmpresa = value; }
-        public int CPFCNPJEmpresa { get => v_CPFCNPJEmpresa; set => v_CPFCNPJEmpresa = value; }
+        public long CPFCNPJEmpresa { get => v_CPFCNPJEmpresa; set => v_CPFCNPJEmpresa = value; }
         public string NomeEmpresa { get => v_NomeEmpresa; set => v_NomeEmpresa = value; }
     }
 
@@ -28,11 +28,11 @@ namespace WebApi.Models
     {
 
         private int v_IDEmpresa;
-        private int v_CPFCNPJEmpresa;
+        private long v_CPFCNPJEmpresa;
         private string v_NomeEmpresa;
 
 
-        public EmpresaModel(int idempresa, int cpfcnpjempresa, string nomeempresa)
+        public EmpresaModel(int idempresa, long cpfcnpjempresa, string nomeempresa)
         {
             v_IDEmpresa = idempresa;
             v_CPFCNPJEmpresa = cpfcnpjempresa;
@@ -44,7 +44,7 @@ namespace WebApi.Models
         }
 
         public int IDEmpresa { get => v_IDEmpresa; set => v_IDEmpresa = value; }
-        public int CPFCNPJEmpresa { get => v_CPFCNPJEmpresa; set => v_CPFCNPJEmpresa = value; }
+        public long CPFCNPJEmpresa { get => v_CPFCNPJEmpresa; set => v_CPFCNPJEmpresa = value; }
         public string NomeEmpresa { get => v_NomeEmpresa; set => v_NomeEmpresa = value ; }
     }
 }

@@ -26,6 +26,9 @@ namespace WebApi.Controllers
                 Message = "O corpo da requisição é inválido"
             };
 
+            if (model == null)
+                return Ok(response);
+
             if (ModelState.IsValid)
             {
                 var service = new ToolsService();

@@ -316,7 +316,7 @@ namespace WebApi.Helpers
                         object instance = Activator.CreateInstance(fieldInfoType);
 
                         // SubCampo como primeiro objeto no método
-                        field.SetValue(objectDefault, DataRowToObject(instance, dr, columns, true));
+                        field.SetValue(objectDefault, DataRowToObjectRecursive(instance, dr, columns, true));
                     }
 
                     // Caso seja uma coluna válida
@@ -408,7 +408,7 @@ namespace WebApi.Helpers
                     var bodyAsStr = JsonConvert.SerializeObject(body);
 
                     // Converte o body em bytes
-                    var dataBytes = Encoding.Default.GetBytes(bodyAsStr);
+                    var dataBytes = Encoding.UTF8.GetBytes(bodyAsStr);
 
                     // Prepara o request
                     request.ContentType = "application/json";
@@ -425,7 +425,7 @@ namespace WebApi.Helpers
                 // Pega o response
                 httpResponse = (request.GetResponse() as HttpWebResponse);
             }
-            catch (WebException ex)
+            catch (WebException ex) when (ex.Response != null)
             {
                 // Tratamento para percorrer data quando o envio do propósito HttpWebRequest não retorna response OK(200) no getResponse
                 httpResponse = (HttpWebResponse)ex.Response;
@@ -460,16 +460,16 @@ namespace WebApi.Helpers
                 // Escreve o JSON no corpo da requisição
                 if (body != null)
                 {
+                    // Prepara o request
+                    request.ContentType = "application/json";
+
                     using (Stream requestStream = request.GetRequestStream())
                     {
                         // Cria string do body
                         var bodyAsStr = JsonConvert.SerializeObject(body);
 
                         // Converte o body em bytes
-                        var dataBytes = Encoding.Default.GetBytes(bodyAsStr);
-
-                        // Prepara o request
-                        request.ContentType = "application/json";
+                        var dataBytes = Encoding.UTF8.GetBytes(bodyAsStr);
 
                         requestStream.Write(dataBytes, 0, dataBytes.Length);
                     }

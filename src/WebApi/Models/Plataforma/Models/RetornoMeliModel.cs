@@ -6,7 +6,7 @@ namespace WebApi.Models
     public class RetornoMeliModel
     {
         private string _resource;
-        private int _user_id;
+        private long _user_id;
         private string _topico;
         private long _application_id;
         private int _tentativas;
@@ -29,7 +29,7 @@ namespace WebApi.Models
         }
 
         [JsonProperty("user_id")]
-        public int User_id
+        public long User_id
         {
             get { return _user_id; }
             set { _user_id = value; }

@@ -21,7 +21,7 @@ namespace egestao.Negocio
             Inventario,
             Tiposinventarios = Inventario,
             OrigemMercadoria,
-            CanalMarketPlace
+            Marca
         }
 
         private static readonly Dictionary<Tipodominio, string> Tabelas = new Dictionary<Tipodominio, string>
@@ -38,7 +38,7 @@ namespace egestao.Negocio
             { Tipodominio.Paises, "pais" },
             { Tipodominio.Inventario, "inventario" },
             { Tipodominio.OrigemMercadoria, "icms_origem_mercadoria" },
-            { Tipodominio.CanalMarketPlace, "marca" }
+            { Tipodominio.Marca, "marca" }
         };
 
         private readonly Tipodominio tipo;

@@ -25,7 +25,7 @@ namespace egestao.Negocio
             return Consultar("SELECT " + COLUNAS_ENDERECO + @", e.ds_rua || '.' || e.ds_predio || '.' || e.ds_andar AS ds_endereco_codigo,
                     s.cd_wms_endereco_produto, s.nr_lote, s.nr_quantidade AS nr_quantidade_atual, p.cd_produto, p.nr_codigo_produto, p.ds_codigo_barra, p.ds_produto
                 FROM wms_endereco_produto s JOIN wms_endereco e ON e.cd_wms_endereco = s.cd_wms_endereco JOIN produto p ON p.cd_produto = s.cd_produto
-                WHERE s.cd_wms_endereco = @p0 AND s.nr_quantidade > 0 AND (@p1::int IS NULL OR s.cd_produto = @p1)
+                WHERE (@p0::int IS NULL OR s.cd_wms_endereco = @p0) AND s.nr_quantidade > 0 AND (@p1::int IS NULL OR s.cd_produto = @p1)
                 ORDER BY p.ds_produto, s.nr_lote", cdWmsEndereco, cdProduto).Tables[0];
         }
 

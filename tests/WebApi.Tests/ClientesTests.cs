@@ -84,8 +84,12 @@ namespace WebApi.Tests
             var r = api.Get("Api/Cliente/ConsultaSintegra?cdempresa=1&CNPJ=45723174000110&UF=SP", token)["Data"];
             Assert.Equal("110042490114", (string)r["InscricaoEstadual"]);
             Assert.Equal("CLIENTE EXEMPLO COMERCIO LTDA", (string)r["NomeFantasia"]);
+            Assert.Equal("CLIENTE EXEMPLO COMERCIO LTDA", (string)r["RazaoSocial"]);
             Assert.Equal("AVENIDA PAULISTA", (string)r["Endereco"]["Endereco"]);
             Assert.Equal(0, (int)r["RegimeApuracaoFiscal"]);
+            var naoCadastrado = api.Get("Api/Cliente/ConsultaSintegra?cdempresa=1&CNPJ=11444777000161&UF=SP", token);
+            Assert.False((bool)naoCadastrado["Status"]);
+            Assert.Contains("não cadastrado como contribuinte na UF", (string)naoCadastrado["Message"]);
         }
     }
 }

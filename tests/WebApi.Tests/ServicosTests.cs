@@ -75,7 +75,8 @@ namespace WebApi.Tests
             object Ordem(int inventario) => new
             {
                 ContaContabil = new { CdContaContabil = 2 }, PrazoFaturamento = new { CdCondicaoFaturamento = 2 }, Cliente = new { CdCliente = 1 },
-                Inventario = new { CdInventario = inventario }, CdUsuario = 1, Produtos = new[] { new { CdProduto = 1, Quantidade = 50, ValorUnitario = 18.5 } }
+                Inventario = new { CdInventario = inventario }, CdUsuario = 1, Produtos = new[] { new { CdProduto = 1, Quantidade = 50, ValorUnitario = 18.5 } },
+                MateriasPrimas = (object)null
             };
             int cd = (int)api.Post("api/Recebimento/inserirOrdemEntrada?cdEmpresa=1", Ordem(3), token)["CdRegistro"];
             Assert.Equal(2, (int)Api.Escalar("SELECT cd_operacao_fiscal FROM pedido_compra_produto WHERE cd_pedido_compra = @p0", cd));
@@ -91,6 +92,7 @@ namespace WebApi.Tests
 
             Assert.True((bool)api.Enviar(HttpMethod.Put, "api/Produto/alterar?cdEmpresa=1", new { CdProduto = cd, NrCodigo = "FEIJAO1", Nome = "Feijão carioca 1kg", PrecoVenda = 9.5m, CdUsuario = 1 }, token).Corpo["Status"]);
             Assert.Equal(9.5m, (decimal)api.Get("api/Produto/buscarProduto?cdEmpresa=1&nrCdProduto=FEIJAO1", token)["Produto"]["PrecoVenda"]);
+            Assert.False((bool)api.Get("api/Produto/buscarProduto?cdEmpresa=1&nrCdProduto=NAOEXISTE", token)["Status"]);
             Assert.EndsWith("O código do produto não pode ser nulo", (string)api.Enviar(HttpMethod.Put, "api/Produto/alterar?cdEmpresa=1", new { NrCodigo = "X", CdUsuario = 1 }, token).Corpo["Message"]);
         }
 
@@ -111,6 +113,11 @@ namespace WebApi.Tests
             Assert.True((bool)api.Enviar(HttpMethod.Put, "api/Fornecedor/alterar?cdEmpresa=1", fornecedor, token).Corpo["Status"]);
             Assert.Equal("Embalagens do Sul Ltda", (string)api.Post("api/Fornecedor/selecionarFornecedores?cdEmpresa=1&pageCount=10&pageNumber=1", new { RazaoSocial = "Sul" }, token)["Fornecedores"].Single()["RazaoSocial"]);
             Assert.EndsWith("CPF ou CNPJ informados não contém 11 ou 14 dígitos.", (string)api.Get("api/Fornecedor/selecionar?cdEmpresa=1&documento=123", token)["Message"]);
+
+            fornecedor.Remove("CdFornecedor");
+            fornecedor.Remove("Cnpj");
+            fornecedor["RazaoSocial"] = "Fornecedor sem documento";
+            Assert.Equal(cd + 1, (int)api.Post("api/Fornecedor/inserir?cdEmpresa=1", fornecedor, token)["CdFornecedor"]);
         }
     }
 }

@@ -31,6 +31,7 @@ namespace WebApi.Tests
         {
             Assert.Equal("P.01.1", (string)Post("consultarEndereco?cdEmpresa=1", new { Endereco = "Picking" })["Endereco"]["NrEndereco"]);
             Assert.True((bool)Post("consultarEndereco?cdEmpresa=1", new { NrEndereco = "A.01.1" })["Endereco"]["Fixo"]);
+            Assert.False((bool)Post("consultarEndereco?cdEmpresa=1", new { Endereco = "Picking", Movel = false, Transitorio = false })["Status"]);
             Assert.EndsWith("O nome ou número do endereço deve ser informado", (string)Post("consultarEndereco?cdEmpresa=1", new { })["Message"]);
         }
 

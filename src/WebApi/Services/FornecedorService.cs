@@ -72,7 +72,7 @@ namespace WebApi.Services.Fornecedor
                 returnAPI.Message = returnAPI.Status ? "Fornecedor cadastrado!" : "Não foi possível cadastrar o fornecedor";
 
                 if (returnAPI.Status)
-                    return new { returnAPI.Status, returnAPI.Message, resultFornecedor.Fornecedor.CdFornecedor };
+                    return new { returnAPI.Status, returnAPI.Message, CdFornecedor = resultFornecedor.Fornecedor?.CdFornecedor ?? objFornecedor.Codigo };
             }
             catch (Exception ex)
             {
@@ -103,9 +103,9 @@ namespace WebApi.Services.Fornecedor
                 if (documento != null)
                 {
                     if (documento?.Trim().Length == 14)
-                        CNPJ = documento;
+                        CNPJ = documento.Trim();
                     else if (documento?.Trim().Length == 11)
-                        CPF = documento;
+                        CPF = documento.Trim();
                     else
                         throw new ArgumentException("CPF ou CNPJ informados não contém 11 ou 14 dígitos.");
                 }

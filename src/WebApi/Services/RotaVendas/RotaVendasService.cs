@@ -44,7 +44,7 @@ namespace WebApi.Services.RotaVendas
                     lstRotas.Add(BindRotaVendas(int.Parse(r["cd_rota_vendas"].ToString())));
                 }
 
-                resposta.Status = lstRotas != null;
+                resposta.Status = lstRotas.Count > 0;
                 resposta.Message = resposta.Status ? "Busca realizada" : "Rotas de Vendas não encontrados";
 
                 return new { Status = resposta.Status, Message = resposta.Message, Rotas = lstRotas.Select(x => new RotaVendasModelDto() { CodigoRota = x.CodigoRota, CodigoExecutivoConta = x.CodigoExecutivoConta, Clientes = x.Clientes, Data = x.Data }) };

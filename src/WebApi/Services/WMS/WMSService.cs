@@ -184,7 +184,7 @@ namespace WebApi.Services.WMS
 
                 clsWMSEndereco lc = new clsWMSEndereco();
 
-                var sld = lc.ConsultaSaldoEndereco(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, (int)model?.Endereco?.CdEnderecoWMS);
+                var sld = lc.ConsultaSaldoEndereco(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, model?.Endereco?.CdEnderecoWMS ?? int.MinValue);
 
                 sld.Columns["nr_quantidade_atual"].ColumnName = "nr_quantidade";
 

@@ -26,6 +26,9 @@ namespace WebApi.Controllers
             Response response = new Response();
             response.Message = "O corpo da requisição é inválido";
 
+            if (user == null)
+                return Ok(response);
+
             if (ModelState.IsValid)
             {
                 UsuarioService service = new UsuarioService();
@@ -133,7 +136,9 @@ namespace WebApi.Controllers
         {
             Response response = new Response();
             var userService = new UsuarioService();
-            if (ModelState.IsValid)
+            if (model == null)
+                response.Message = "O corpo da requisição é inválido";
+            else if (ModelState.IsValid)
             {
                 model.SenhaTemporaria = true;
                 response = userService.TrocarSenha(model);

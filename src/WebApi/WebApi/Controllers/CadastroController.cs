@@ -179,7 +179,7 @@ namespace WebApi.Controllers
         [HttpGet]
         public IHttpActionResult ConsultaMarcas([FromUri] int cdempresa)
         {
-            return Ok(new TypeService().ConsultarTipo<MarcaModel>(Tipodominio.CanalMarketPlace, cdempresa));
+            return Ok(new TypeService().ConsultarTipo<MarcaModel>(Tipodominio.Marca, cdempresa));
         }
 
 

@@ -56,33 +56,34 @@ namespace egestao.Negocio.Segmento.Terceirista
         public DataSet Pesquisar(string nrCdProduto, bool buscaApp, string nmProduto, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark, int cdTipoProduto,
             int cdCliente, bool bitAtivo, int nrDiasAntecedenciaEntrega, bool bitMapaNutricional, int cdMarca, int nrQuantidade, int intPage, int cdProduto)
         {
-            return Pesquisar(nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, nrQuantidade, intPage, cdProduto);
+            return Pesquisar(nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, nrQuantidade, intPage, cdProduto, null);
         }
 
         public DataSet Pesquisar(string nrCdProduto, string nmProduto, string dsCodigoBarra, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark,
             int cdTipoProduto, int cdCliente, bool bitAtivo, int nrDiasAntecedenciaEntrega, bool bitMapaNutricional, int nrQuantidade, int intPage,
             string sortExpression, int cdProduto, string nrCodigoFornecedor, bool buscaApp)
         {
-            return Pesquisar(nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, int.MinValue, nrQuantidade, intPage, cdProduto);
+            return Pesquisar(nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, int.MinValue, nrQuantidade, intPage, cdProduto, dsCodigoBarra);
         }
 
         public DataSet Pesquisar(string nrCdProduto, string nmProduto, string dsCodigoBarra, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark,
             int cdTipoProduto, int cdCliente, bool bitAtivo, int nrDiasAntecedenciaEntrega, bool bitMapaNutricional, int nrQuantidade, int intPage,
             string sortExpression, int cdProduto, int cdMarca)
         {
-            return Pesquisar(nrCdProduto, false, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, nrQuantidade, intPage, cdProduto);
+            return Pesquisar(nrCdProduto, false, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, nrQuantidade, intPage, cdProduto, dsCodigoBarra);
         }
 
         private DataSet Pesquisar(string nrCdProduto, bool buscaApp, string nmProduto, decimal nrPrecoVenda, int cdCategoriaProduto, int cdBenchmark, int cdTipoProduto,
-            bool bitAtivo, int cdMarca, int nrQuantidade, int intPage, int cdProduto)
+            bool bitAtivo, int cdMarca, int nrQuantidade, int intPage, int cdProduto, string dsCodigoBarra)
         {
             return Consultar(SELECT_PRODUTO + @"WHERE (coalesce(@p0, '') = '' OR p.nr_codigo_produto = @p0) AND (NOT @p1 OR p.fg_aplicativo)
                   AND (coalesce(@p2, '') = '' OR p.ds_produto ILIKE '%' || @p2 || '%') AND (@p3 < 0 OR p.vlr_preco_venda = @p3)
                   AND (@p4::int IS NULL OR p.cd_categoria_produto = @p4) AND (@p5::int IS NULL OR p.cd_benchmark = @p5)
                   AND (@p6::int IS NULL OR p.cd_tipo_produto = @p6) AND (NOT @p7 OR p.fg_ativo)
                   AND (@p8::int IS NULL OR p.cd_marca = @p8) AND (@p9::int IS NULL OR p.cd_produto = @p9)
+                  AND (coalesce(@p10, '') = '' OR p.ds_codigo_barra = @p10)
                 ORDER BY p.cd_produto" + Paginacao(nrQuantidade, intPage),
-                nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, cdProduto);
+                nrCdProduto, buscaApp, nmProduto, nrPrecoVenda, cdCategoriaProduto, cdBenchmark, cdTipoProduto, bitAtivo, cdMarca, cdProduto, dsCodigoBarra);
         }
 
         public int PesquisarCodigoProduto(string nrCodigoProduto)
@@ -126,6 +127,10 @@ namespace egestao.Negocio.Segmento.Terceirista
             NumeroCubagemComprimento = dr.Field<decimal?>("vlr_cubagem_comprimento") ?? -1;
             PesoEmbalagem = dr.Field<decimal?>("vlr_peso_bruto") ?? -1;
             PesoLiquido = dr.Field<decimal?>("vlr_peso_liquido") ?? -1;
+            PesoEspecifico = dr.Field<decimal?>("vlr_densidade") ?? 1;
+            IndicePerda = dr.Field<decimal?>("vlr_indice_perda") ?? 1;
+            MarkupMinimo = dr.Field<decimal?>("vlr_markup_minimo") ?? 1;
+            EstoqueMinimo = dr.Field<decimal>("nr_estoque_minimo");
         }
 
         private object[] Valores(int cdUsuario)

@@ -88,7 +88,7 @@ namespace WebApi.Services.Cliente
 		{
 			var response = new Response();
 
-			if (UF == null && CNPJ == null)
+			if (UF == null || CNPJ == null)
 				throw new ArgumentException("O CNPJ e a UF para pesquisa devem ser informados");
 
 			HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdempresa);
@@ -160,7 +160,7 @@ namespace WebApi.Services.Cliente
 				nodeSel.MoveNext();
 				strNomeCli = nodeSel.Current.Value;
 
-				objConfig.RazaoSocialEmpresa = cons.NomeFantasia = strNomeCli;
+				cons.RazaoSocial = cons.NomeFantasia = strNomeCli;
 
 				if (nav.Select("/nfe:retConsCad/nfe:infCons/nfe:infCad/nfe:dIniAtiv", xmlNSMgr).Count > 0)
 				{
@@ -206,6 +206,7 @@ namespace WebApi.Services.Cliente
 
 					nodeSel = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:UF", xmlNSMgr);
 					nodeSel.MoveNext();
+					cons.Endereco.UF = (UF)Enum.Parse(typeof(UF), nodeSel.Current.Value);
 
 					nodeSel = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:infCad/nfe:ender/nfe:xMun", xmlNSMgr);
 					nodeSel.MoveNext();
@@ -221,6 +222,7 @@ namespace WebApi.Services.Cliente
 
 			nodeSel = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:xMotivo", xmlNSMgr);
 			nodeSel.MoveNext();
+			throw new Exception(nodeSel.Current.Value);
 
 			return cons;
 		}

@@ -66,13 +66,13 @@ namespace WebApi.Services.Recebimento
                     throw new ArgumentException("O código do cliente deve ser informado");
                 if (!o.Inventario?.CdInventario.HasValue ?? true)
                     throw new ArgumentException("O código do inventário deve ser informado");
-                if (o.Produtos?.Count <= 0 && o.MateriasPrimas?.Count <= 0)
+                if ((o.Produtos?.Count ?? 0) <= 0 && (o.MateriasPrimas?.Count ?? 0) <= 0)
                     throw new ArgumentException("Pelo menos um produto ou matéria prima deve ser informado");
 
                 var cfopPadrao = new clsOperacaoFiscal().Pesquisar().Tables[0].AsEnumerable().Where(c => c.GetValue<string>("ds_codigo_operacao_fiscal") != null).FirstOrDefault()?.GetValue<int?>("cd_operacao_fiscal");
 
-                o.Produtos.ForEach(p => { if (!p.CdCfop.HasValue) p.CdCfop = cfopPadrao; });
-                o.MateriasPrimas.ForEach(mp => { if (!mp.CdCfop.HasValue) mp.CdCfop = cfopPadrao; });
+                o.Produtos?.ForEach(p => { if (!p.CdCfop.HasValue) p.CdCfop = cfopPadrao; });
+                o.MateriasPrimas?.ForEach(mp => { if (!mp.CdCfop.HasValue) mp.CdCfop = cfopPadrao; });
 
                 var dsInventario = new clsDominioBase(clsDominioBase.Tipodominio.Tiposinventarios).PesquisaInventarioEspecifico((int)TipoInventario.PropriedadeTerceiroMinhaPosse);
                 var success = dsInventario?.Tables[0].AsEnumerable().Any(r => r.GetValue<int>("cd_inventario") == o.Inventario?.CdInventario && r.GetValue<int>("cd_cliente") == o.Cliente?.CdCliente) ?? false;

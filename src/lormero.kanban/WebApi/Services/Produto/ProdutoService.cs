@@ -117,8 +117,8 @@ namespace WebApi.Services.Produto
                         i is DBNull ? null : Convert.ToString(i)).Where(arquivo => arquivo != null).ToList()
                 };
 
-                response.Status = true;
-                response.Message = "Busca realizada";
+                response.Status = cdProduto != 0;
+                response.Message = response.Status ? "Busca realizada" : "Produto não encontrado";
 
                 if (cdProduto != 0)
                     return new

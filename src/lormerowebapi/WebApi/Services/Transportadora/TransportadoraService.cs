@@ -33,7 +33,7 @@ namespace WebApi.Services.Transportadora
                     lstTransporte.Add(BindTransportadora(int.Parse(dr["cd_transportadora"].ToString())));
                 }
 
-                response.Status = lstTransporte != null;
+                response.Status = lstTransporte.Count > 0;
                 response.Message = response.Status ? "Busca realizada" : "Transportadoras não encontrados";
                 return new { response.Status, response.Message, Transportadoras = lstTransporte };
             }

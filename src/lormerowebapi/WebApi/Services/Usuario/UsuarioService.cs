@@ -181,7 +181,7 @@ namespace WebApi.Services.Usuario
                     HttpContext.Current.Session["v_connectionstring"] = GetConnectionStringEmpresa((int)cdEmpresa);
 
                 if (HttpContext.Current.Session["v_connectionstring"] == null)
-                    throw new ArgumentNullException("Empresa não encontrada");
+                    throw new ArgumentNullException(null, "Empresa não encontrada");
 
                 var configuracaoSistema = new egestao.Negocio.clsConfiguracaoSistema();
                 configuracaoSistema.Carregar();

@@ -66,7 +66,7 @@ namespace WebApi.Models.WMS
 
         public bool? Fixo
         {
-            get { return fg_fixo ?? ((fg_movel.HasValue || fg_transitorio.HasValue) ? (bool?)(fg_movel == true && fg_transitorio == true) : (bool?)null); }
+            get { return fg_fixo ?? ((fg_movel.HasValue || fg_transitorio.HasValue) ? (bool?)(fg_movel != true && fg_transitorio != true) : (bool?)null); }
             set { fg_fixo = value; }
         }
     }

@@ -274,7 +274,8 @@ CREATE TABLE fornecedor (
 );
 CREATE TABLE conta_pagar (
     cd_conta_pagar serial PRIMARY KEY, cd_fornecedor integer, cd_conta_contabil integer, cd_tipo_documento integer, cd_centro_custo integer,
-    nr_documento text, dt_emissao timestamp, dt_despesa timestamp, vlr_total numeric NOT NULL DEFAULT 0, ds_observacao text, cd_usuario integer
+    nr_documento text, dt_emissao timestamp, dt_despesa timestamp, vlr_total numeric NOT NULL DEFAULT 0, ds_observacao text, cd_usuario integer,
+    cd_pedido_compra integer
 );
 CREATE TABLE conta_pagar_parcela (
     cd_conta_pagar_parcela serial PRIMARY KEY, cd_conta_pagar integer NOT NULL, nr_parcela text, cd_tipo_documento integer, cd_banco integer,

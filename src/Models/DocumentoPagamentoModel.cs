@@ -6,7 +6,7 @@ namespace WebApi.Models
     public class DocumentoPagamentoModel
     {
         private int v_IDPagamento;
-        private int v_CPFCNPJFornecedor;
+        private long v_CPFCNPJFornecedor;
         private string v_NomeFornecedor;
         private DateTime v_DataEmissao;
         private DateTime v_DataDespesa;
@@ -38,7 +38,7 @@ namespace WebApi.Models
             PayPal,
             OutroGateway
         }
-        public DocumentoPagamentoModel(int idpagamento, int cpfcnpjfornecedor, string nomefornecedor, DateTime dataemissao, DateTime datadespesa, eTipoDocumento tipodocumento, string numerodocumento, string caminhoarquivodocumento, string contacontabil, string centrocusto, string funcao, string natureza, string empresafavorecida, decimal valorpagamento, DateTime datavencimento, string observacoes, string codigobarras, string codigoreceita, DateTime datacompetenciadarf, string numeroreferencia)
+        public DocumentoPagamentoModel(int idpagamento, long cpfcnpjfornecedor, string nomefornecedor, DateTime dataemissao, DateTime datadespesa, eTipoDocumento tipodocumento, string numerodocumento, string caminhoarquivodocumento, string contacontabil, string centrocusto, string funcao, string natureza, string empresafavorecida, decimal valorpagamento, DateTime datavencimento, string observacoes, string codigobarras, string codigoreceita, DateTime datacompetenciadarf, string numeroreferencia)
         {
             v_IDPagamento = idpagamento;
             v_CPFCNPJFornecedor = cpfcnpjfornecedor;  
@@ -67,7 +67,7 @@ namespace WebApi.Models
         }
 
         public int IDPagamento { get => v_IDPagamento; set => v_IDPagamento = value; }
-        public int CPFCNPJFornecedor { get => v_CPFCNPJFornecedor; set => v_CPFCNPJFornecedor = value; }
+        public long CPFCNPJFornecedor { get => v_CPFCNPJFornecedor; set => v_CPFCNPJFornecedor = value; }
         public string NomeFornecedor { get => v_NomeFornecedor; set => v_NomeFornecedor = value; }
         public DateTime DataEmissao { get => v_DataEmissao; set => v_DataEmissao = value; }
         public DateTime DataDespesa { get => v_DataDespesa; set => v_DataDespesa = value; }

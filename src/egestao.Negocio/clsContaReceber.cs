@@ -119,7 +119,7 @@ namespace egestao.Negocio
                     uf = pagador.Field<string>("ds_uf")
                 }
             };
-            var (status, resposta) = ChamarBanco("POST", "boletos", JsonConvert.SerializeObject(registro));
+            var (status, resposta) = reimpressao ? ConsultarBanco(nossoNumero) : ChamarBanco("POST", "boletos", JsonConvert.SerializeObject(registro));
             retornoBoleto = resposta;
             if (status != HttpStatusCode.OK && status != HttpStatusCode.Created)
                 return "Boleto não registrado pelo banco: " + (string)JObject.Parse(resposta)["mensagem"];

@@ -71,7 +71,8 @@ namespace egestao.Negocio
                     coalesce(c.vlr_credito, 0) - sum(p.vlr_parcela) AS ""ValorSaldo"",
                     (count(*) FILTER (WHERE p.dt_parcela < current_date))::int AS ""TotalTituloVencido"",
                     coalesce(sum(p.vlr_parcela) FILTER (WHERE p.dt_parcela >= current_date), 0) AS ""ValorTotalTituloAVencer"",
-                    (count(*) FILTER (WHERE p.dt_parcela >= current_date))::int AS ""QuantidadeTotalTituloAVencer""
+                    (count(*) FILTER (WHERE p.dt_parcela >= current_date))::int AS ""QuantidadeTotalTituloAVencer"", c.fg_credito_aprovado AS ""CreditoAprovado"",
+                    coalesce(c.vlr_credito, 0) AS ""ValorCreditoCliente"", coalesce(sum(p.vlr_parcela) FILTER (WHERE p.dt_parcela < current_date), 0) AS ""ValorTotalTituloVencido""
                 FROM conta_receber_parcela p JOIN conta_receber r ON r.cd_conta_receber = p.cd_conta_receber JOIN cliente c ON c.cd_cliente = r.cd_cliente
                 WHERE NOT p.fg_recebido AND NOT p.fg_baixa_solicitada AND @p0 = 1
                 GROUP BY c.cd_cliente ORDER BY c.cd_cliente", tipo);

@@ -111,7 +111,7 @@ namespace egestao.Negocio
                         LEFT JOIN conta_contabil ct ON ct.cd_conta_contabil = r.cd_conta_contabil LEFT JOIN banco ban ON ban.cd_banco = v.cd_banco
                     UNION ALL
                     SELECT @p15, 'P', coalesce(f.nr_cnpj, f.nr_cpf), f.ds_razao_social, f.ds_nome_fantasia, t.ds_tipo_documento, cc.ds_centro_custo, ct.ds_conta_contabil,
-                        ban.ds_banco, CASE WHEN v.fg_paga THEN 'S' ELSE 'N' END, p.nr_documento, 'N', NULL::int, NULL::int, v.vlr_parcela, v.vlr_pago,
+                        ban.ds_banco, CASE WHEN v.fg_paga THEN 'S' ELSE 'N' END, p.nr_documento, 'N', NULL::int, p.cd_pedido_compra, v.vlr_parcela, v.vlr_pago,
                         p.dt_despesa, p.dt_emissao, v.dt_parcela, v.dt_pagamento, f.nr_cpf, f.nr_cnpj, v.cd_tipo_documento
                     FROM conta_pagar p JOIN conta_pagar_parcela v ON v.cd_conta_pagar = p.cd_conta_pagar LEFT JOIN fornecedor f ON f.cd_fornecedor = p.cd_fornecedor
                         LEFT JOIN tipo_documento t ON t.cd_tipo_documento = v.cd_tipo_documento LEFT JOIN centro_custo cc ON cc.cd_centro_custo = p.cd_centro_custo

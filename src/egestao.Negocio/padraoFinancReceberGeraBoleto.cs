@@ -10,9 +10,10 @@ namespace egestao
     public class padraoFinancReceberGeraBoleto : Negocio.clsBase
     {
         /// <summary>
-        /// Gera outra vez o PDF do boleto já registrado da parcela, com a situação que o banco informa, em {caminhoFisico}{pastaEmpresa}/{parcela}.pdf.
+        /// Gera outra vez o PDF do boleto já registrado da parcela, com a situação que o banco informa, em {caminhoFisico}{pastaEmpresa}/{parcela}.pdf;
+        /// devolve o HTML do boleto.
         /// </summary>
-        public void RotinaBoletoAPI(int codigoBanco, int codigoCliente, DateTime dataVencimento, decimal valor, string nossoNumero, string variacaoCarteira,
+        public string RotinaBoletoAPI(int codigoBanco, int codigoCliente, DateTime dataVencimento, decimal valor, string nossoNumero, string variacaoCarteira,
             int cdContaReceberParcela, bool reimpressao, int i9, int cdContaReceber, int codigoEmpresa, bool b12, string pastaEmpresa, string caminhoLogo,
             string urlSistema, int i16, string caminhoFisico)
         {
@@ -35,6 +36,7 @@ namespace egestao
             string pasta = Path.Combine(caminhoFisico, pastaEmpresa);
             Directory.CreateDirectory(pasta);
             new NReco.PdfGenerator.HtmlToPdfConverter().GeneratePdf(html, null, Path.Combine(pasta, cdContaReceberParcela + ".pdf"));
+            return html;
         }
     }
 }

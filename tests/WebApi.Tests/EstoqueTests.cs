@@ -69,6 +69,8 @@ namespace WebApi.Tests
             var parcela = Exportar("Financeiro", new { DataPrevistaDe = "2027-01-01", TipoConta = "R" })["RelatorioFinanceiro"].Single();
             Assert.Equal("N", (string)parcela["Liquidado"]);
             Assert.Equal(73.50m, (decimal)parcela["ValorPrevisto"]);
+            Api.Sql("UPDATE conta_pagar SET cd_pedido_compra = 1");
+            Assert.NotEmpty(Exportar("Financeiro", new { PedidoCompra = 1 })["RelatorioFinanceiro"]);
         }
 
         [Fact]

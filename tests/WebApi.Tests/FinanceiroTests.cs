@@ -24,10 +24,22 @@ namespace WebApi.Tests
         [Fact]
         public void ConsultarDadosFinanceiros_resume_os_titulos_em_aberto()
         {
-            var cliente = api.Get("api/Financeiro?" + Chave).Single();
-            Assert.Equal(73.50m, (decimal)cliente["ValorTitulosAberto"]);
-            Assert.Equal(926.50m, (decimal)cliente["ValorSaldo"]);
-            Assert.Equal(1, (int)cliente["CodigoRetorno"]);
+            Api.Sql(@"WITH c AS (INSERT INTO cliente (cd_cliente, ds_razao_social) VALUES (90, 'Outro Cliente') RETURNING cd_cliente),
+                r AS (INSERT INTO conta_receber (cd_cliente, vlr_total) SELECT cd_cliente, 10 FROM c RETURNING cd_conta_receber)
+                INSERT INTO conta_receber_parcela (cd_conta_receber, dt_parcela, vlr_parcela) SELECT cd_conta_receber, current_date + 5, 10 FROM r");
+            try
+            {
+                var clientes = api.Get("api/Financeiro?" + Chave);
+                var cliente = clientes.First();
+                Assert.Equal(73.50m, (decimal)cliente["ValorTitulosAberto"]);
+                Assert.Equal(926.50m, (decimal)cliente["ValorSaldo"]);
+                Assert.Equal(1000m, (decimal)cliente["ValorCreditoCliente"]);
+                Assert.Equal(new[] { 1, 1 }, clientes.Select(c => (int)c["CodigoRetorno"]));
+            }
+            finally
+            {
+                Api.Sql("DELETE FROM conta_receber_parcela WHERE cd_conta_receber IN (SELECT cd_conta_receber FROM conta_receber WHERE cd_cliente = 90); DELETE FROM conta_receber WHERE cd_cliente = 90; DELETE FROM cliente WHERE cd_cliente = 90");
+            }
         }
 
         [Fact]
@@ -40,6 +52,12 @@ namespace WebApi.Tests
         [Fact]
         public void GerarBoleto_registra_no_banco_grava_o_pdf_e_nao_gera_outro()
         {
+            Api.Sql("UPDATE banco SET nr_convenio = '9999999' WHERE cd_banco = 10");
+            string recusa = (string)api.Get($"api/Financeiro?codigoAluno=1&codigoPedido=1&dataVencimento={Vencimento}&tipoRetorno=0&" + Chave)["MensagemRetorno"];
+            Assert.Equal(recusa, (string)api.Get($"api/Financeiro?codigoAluno=1&codigoPedido=1&dataVencimento={Vencimento}&tipoRetorno=0&" + Chave)["MensagemRetorno"]);
+            Assert.StartsWith("Boleto não registrado pelo banco", recusa);
+            Api.Sql("UPDATE banco SET nr_convenio = '3128557' WHERE cd_banco = 10");
+
             var r = api.Get($"api/Financeiro?codigoAluno=1&codigoPedido=1&dataVencimento={Vencimento}&tipoRetorno=0&" + Chave);
             Assert.Equal(1, (int)r["CodigoRetorno"]);
             string nossoNumero = (string)r["ValorRetornoComplementar"];
@@ -54,12 +72,15 @@ namespace WebApi.Tests
         [Fact]
         public void ConsultaBoleto_gera_de_novo_o_pdf_da_parcela_e_CancelarBoleto_pede_a_baixa()
         {
+            Assert.Equal("Informação do nosso numero não encontrada.", (string)api.Enviar(HttpMethod.Put, "api/Financeiro?codigoPedido=1&" + Chave).Corpo["MensagemRetorno"]);
             string nossoNumero = (string)api.Get($"api/Financeiro?codigoAluno=1&codigoPedido=1&dataVencimento={Vencimento}&tipoRetorno=1&" + Chave)["ValorRetornoComplementar"];
             int parcela = (int)Api.Escalar("SELECT cd_conta_receber_parcela FROM conta_receber_parcela WHERE nr_nosso_numero = @p0", nossoNumero);
 
             var consulta = api.Get($"api/Financeiro?codigoAluno=1&nossoNumero={nossoNumero}&tipoRetorno=0&" + Chave);
             Assert.EndsWith("/arquivo/EXEMPLO/" + parcela + ".pdf", (string)consulta["ValorRetorno"]);
             Assert.True(File.Exists(Pasta + parcela + ".pdf"));
+            api.Get($"api/Financeiro?codigoAluno=1&nossoNumero={nossoNumero}&tipoRetorno=1&" + Chave);
+            Assert.Contains(nossoNumero, File.ReadAllText(Pasta + nossoNumero + ".html"));
 
             Assert.Equal(1, (int)api.Enviar(HttpMethod.Put, "api/Financeiro?codigoPedido=1&" + Chave).Corpo["CodigoRetorno"]);
             Assert.True((bool)Api.Escalar("SELECT fg_baixa_solicitada FROM conta_receber_parcela WHERE cd_conta_receber_parcela = @p0", parcela));
@@ -79,6 +100,7 @@ namespace WebApi.Tests
             var primeiro = lancamentos.First();
             Assert.Equal("15/12/2026", (string)primeiro["data_vencimento"]);
             Assert.Equal("nf-778.pdf", (string)primeiro["Anexos"].Single()["Nome"]);
+            Assert.EndsWith("/empresas/exemplo/conta_pagar/nf-778.pdf", (string)primeiro["Anexos"].Single()["CaminhoArquivo"]);
             Assert.Equal(1, (int)lancamentos.Last()["CodigoRetorno"]);
         }
 

@@ -162,9 +162,9 @@ namespace WebApi.Controllers
                     {
                         string dt = JsonConvert.SerializeObject(dsFinanceiro.Tables[i]);
 
-                        dataSource = JsonConvert.DeserializeObject<List<FinanceiroModel>>(dt);
-                        dataSource[i].CodigoRetorno = 1;
-                        dataSource[i].MensagemRetorno = "Requisição executada com sucesso";
+                        List<FinanceiroModel> linhas = JsonConvert.DeserializeObject<List<FinanceiroModel>>(dt);
+                        linhas.ForEach(linha => { linha.CodigoRetorno = 1; linha.MensagemRetorno = "Requisição executada com sucesso"; });
+                        dataSource.AddRange(linhas);
                     }
                 }
 
@@ -470,6 +470,8 @@ namespace WebApi.Controllers
                         }
                         catch (Exception ex)
                         {
+                            //o boleto não saiu: a parcela volta a ficar sem nosso número
+                            contaReceber.AtualizaBoletoIndividual(Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]), Convert.ToDateTime(dataVencimento), 10, null, codigoEndereco, variacaoCarteira, -1);
                             objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Geração de Boleto - Visualização.", string.Empty, ex.Message, string.Empty, "Aluno: " + codigoAluno + " Pedido: " + codigoPedido);
                             dadosRetorno.CodigoRetorno = 0;
                             dadosRetorno.MensagemRetorno = "Problema ao gerar boleto.";
@@ -481,6 +483,7 @@ namespace WebApi.Controllers
 
                         if (MensagemErro != string.Empty)
                         {
+                            contaReceber.AtualizaBoletoIndividual(Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]), Convert.ToDateTime(dataVencimento), 10, null, codigoEndereco, variacaoCarteira, -1);
                             objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Consulta de Boleto.", string.Empty, MensagemErro, string.Empty, "Aluno: " + codigoAluno + " Pedido: " + codigoPedido);
                             dadosRetorno.CodigoRetorno = 0;
                             dadosRetorno.MensagemRetorno = MensagemErro + ".";
@@ -775,7 +778,7 @@ namespace WebApi.Controllers
                     {
                         egestao.padraoFinancReceberGeraBoleto geraBaixa = new egestao.padraoFinancReceberGeraBoleto();
 
-                        geraBaixa.RotinaBoletoAPI(int.MinValue, int.MinValue, DateTime.MinValue, -1, string.Empty, string.Empty, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]),
+                        html = geraBaixa.RotinaBoletoAPI(int.MinValue, int.MinValue, DateTime.MinValue, -1, string.Empty, string.Empty, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]),
                             true, -1, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, EmpresaCNPJ.PastaEmpresa,
                             @"C:\Inetpub\wwwroot\e-Gestao\egestao.Paginas\empresas\" + EmpresaCNPJ.PastaEmpresa + @"\images\LogoDanf.gif",
                             "https://www.sistema.example/sistema/", -1, endFisico);
@@ -833,6 +836,7 @@ namespace WebApi.Controllers
                     {
                         Path_Arquivo = endApp_PATH + @"/arquivo/" + EmpresaCNPJ.PastaEmpresa + "/" + NomeArquivoPDF;
                     }
+                    else throw new Exception("Pasta da empresa não encontrada: " + endFisico + EmpresaCNPJ.PastaEmpresa);
                 }
                 catch (Exception ex)
                 {
@@ -1015,17 +1019,15 @@ namespace WebApi.Controllers
                 {
                     if (dsFinanceiro.Tables[0].Rows.Count > 0)
                     {
-                        if (dsFinanceiro.Tables[0].Rows[0]["nr_nosso_numero"] != DBNull.Value)
+                        //DBNull.ToString() é "": a parcela sem nosso número também cai aqui
+                        if (string.IsNullOrEmpty(dsFinanceiro.Tables[0].Rows[0]["nr_nosso_numero"].ToString()))
                         {
-                            if (string.IsNullOrEmpty(dsFinanceiro.Tables[0].Rows[0]["nr_nosso_numero"].ToString()))
-                            {
-                                objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Cancelamento de Boleto.", "0", "Informação do nosso numero não encontrada.", string.Empty, "Pedido: " + codigoPedido);
-                                dadosRetorno.CodigoRetorno = 0;
-                                dadosRetorno.MensagemRetorno = "Informação do nosso numero não encontrada.";
-                                dadosRetorno.ValorRetorno = string.Empty;
-                                dadosRetorno.ValorRetornoComplementar = string.Empty;
-                                return dadosRetorno;
-                            }
+                            objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Cancelamento de Boleto.", "0", "Informação do nosso numero não encontrada.", string.Empty, "Pedido: " + codigoPedido);
+                            dadosRetorno.CodigoRetorno = 0;
+                            dadosRetorno.MensagemRetorno = "Informação do nosso numero não encontrada.";
+                            dadosRetorno.ValorRetorno = string.Empty;
+                            dadosRetorno.ValorRetornoComplementar = string.Empty;
+                            return dadosRetorno;
                         }
 
                         try
@@ -1415,6 +1417,7 @@ namespace WebApi.Controllers
                 List<AnexoModel> lstAnexo = new List<AnexoModel>();
                 lstAnexo = JsonConvert.DeserializeObject<List<AnexoModel>>(dt2);
 
+                string pastaEmpresa = clsStaticConfiguracaoSistema.objConfig.PastaEmpresa.ToLower();
                 foreach (FinanceiroDetalhadoModel item in dataSource)
                 {
                     for (int i = lstAnexo.Count - 1; i >= 0; i--)
@@ -1424,7 +1427,7 @@ namespace WebApi.Controllers
                             if (item.Anexos == null)
                                 item.Anexos = new List<AnexoModel>();
 
-                            lstAnexo[i].CaminhoArquivo = "https://www.sistema.example/dados/sistema/empresas/cliente-exemplo/conta_pagar/" + lstAnexo[i].Nome;
+                            lstAnexo[i].CaminhoArquivo = "https://www.sistema.example/dados/sistema/empresas/" + pastaEmpresa + "/conta_pagar/" + lstAnexo[i].Nome;
                             item.Anexos.Add(lstAnexo[i]);
 
                             lstAnexo.RemoveAt(i);
@@ -1533,7 +1536,7 @@ namespace WebApi.Controllers
 
                 DataTable dtFinanceiro = objCliente.VerificaFinanceiro(codigoCliente);
 
-                decimal saldoCliente = objCliente.ValorCredito == decimal.MinValue ? decimal.Zero : objCliente.ValorCredito - (decimal)dtFinanceiro.Rows[0]["vlr_aberto"];
+                decimal saldoCliente = objCliente.ValorCredito == decimal.MinValue ? decimal.Zero : objCliente.ValorCredito - (dtFinanceiro.Rows[0]["vlr_aberto"] as decimal? ?? decimal.Zero);
                 var objRetorno = new FinanceiroInformacoesClienteModel()
                 {
                     DataVerificaoCredito = objCliente.DataVerificaoCredito,

@@ -52,11 +52,13 @@ namespace WebApi.Models
         public string InformacoesAVencer { get => informacoesAVencer; set => informacoesAVencer = value; }
         public string Informacoes12Meses { get => informacoes12Meses; set => informacoes12Meses = value; }
         public string Documento { get => documento; set => documento = value; }
-
+        public bool CreditoAprovado { get => creditoAprovado; set => creditoAprovado = value; }
         public int TotalDiasAtraso { get => totalDiasAtraso; set => totalDiasAtraso = value; }
         public decimal ValorTitulosAberto { get => valorTitulosAberto; set => valorTitulosAberto = value; }
         public int QuantidadeTitulosAberto { get => quantidadeTitulosAberto; set => quantidadeTitulosAberto = value; }
         public decimal ValorSaldo { get => valorSaldo; set => valorSaldo = value; }
+        public decimal ValorCreditoCliente { get => valorCreditoCliente; set => valorCreditoCliente = value; }
+        public decimal ValorTotalTituloVencido { get => valorTotalTituloVencido; set => valorTotalTituloVencido = value; }
         public int TotalTituloVencido { get => totalTituloVencido; set => totalTituloVencido = value; }
         public decimal ValorTotalTituloAVencer { get => valorTotalTituloAVencer; set => valorTotalTituloAVencer = value; }
         public int QuantidadeTotalTituloAVencer { get => quantidadeTotalTituloAVencer; set => quantidadeTotalTituloAVencer = value; }

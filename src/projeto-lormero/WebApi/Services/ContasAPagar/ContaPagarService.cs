@@ -236,9 +236,7 @@ namespace WebApi.Services.ContasAPagar
                 response.Status = true;
                 response.Message = response.Status ? "Conta a pagar cadastrada!" : "Não foi possível cadastrar a conta a pagar";
 
-                var cdContaPagarRetorno = oclsContacontabil.Pesquisar(
-                        Int32.MinValue, Int32.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, false, Int32.MinValue, conta.NrDocumento, Int32.MinValue)
-                    .AsEnumerable().FirstOrDefault()?.GetValue<int>("cd_conta_pagar");
+                var cdContaPagarRetorno = oclsContacontabil.CodigoContaPagar;
                 return new { response.Status, response.Message, cdContaPagarRetorno };
             }
             catch (System.Exception ex)
@@ -348,8 +346,8 @@ namespace WebApi.Services.ContasAPagar
             {
                 CodigoContaPagar = conta.CdContaPagar ?? Int32.MinValue,
                 CodigoFornecedor = conta.Fornecedor?.CdFornecedor ?? Int32.MinValue,
-                CodigoContaContabil = conta.ContaContabil.CdContaContabil ?? Int32.MinValue,
-                CodigoTipoDocumento = conta.TipoDocumento.CdTipoDocumento ?? Int32.MinValue,
+                CodigoContaContabil = conta.ContaContabil?.CdContaContabil ?? Int32.MinValue,
+                CodigoTipoDocumento = conta.TipoDocumento?.CdTipoDocumento ?? Int32.MinValue,
                 NumeroDocumento = conta.NrDocumento ?? string.Empty,
                 CentroCusto = conta.CentroCusto?.CdCentroCusto ?? Int32.MinValue,
                 DataEmissao = conta.DataEmissao ?? DateTime.MinValue,

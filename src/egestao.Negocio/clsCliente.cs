@@ -90,7 +90,8 @@ namespace egestao.Negocio
             if (Executar(@"UPDATE cliente SET ds_razao_social = @p1, ds_nome_fantasia = coalesce(@p2, ds_nome_fantasia), nr_cnpj = @p3, nr_cpf = @p4, nr_inscricao_estadual = @p5,
                     cd_regiao = @p6, cd_tipo_cliente = @p7, ind_tipo = @p8, cd_usuario = @p9, ds_observacoes = @p10, cd_conta_contabil = @p11, cd_centro_custo = @p12,
                     cd_condicao_faturamento = @p13, ind_tipo_dolar = @p14, fg_venda_consumo = @p15, fg_nao_contribuinte_icms = @p16, ind_apuracao_fiscal = @p17,
-                    cd_transportadora = @p18, fg_frete = @p19 WHERE cd_cliente = @p0", Valores()) == 0)
+                    cd_transportadora = @p18, fg_frete = @p19, nr_inscricao_municipal = coalesce(@p21, nr_inscricao_municipal), cd_pais = coalesce(@p22, cd_pais)
+                WHERE cd_cliente = @p0", Valores()) == 0)
                 throw new Exception("Cliente não encontrado");
             GravarDependentes();
         }

@@ -64,7 +64,7 @@ namespace WebApi.Controllers
             var model = new PedidoVendaModel()
             {
                 Liberado = true,
-                IndStatus = (egestao.Negocio.clsPedidoVenda.eStatusPedidoVenda)16,
+                IndStatus = egestao.Negocio.clsPedidoVenda.eStatusPedidoVenda.AguardandoExpedicao,
                 CdPedidoVenda = cdPedidoVenda
             };
             var service = new PedidoVendaService();
@@ -332,7 +332,7 @@ namespace WebApi.Controllers
 
                 System.Configuration.AppSettingsReader objPath = new System.Configuration.AppSettingsReader();
 
-                string caminho = string.Empty; ;
+                string caminho = string.Empty;
 
                 egestao.Ipadraopagina objEmail = new egestao.Ipadraopagina();
 
@@ -1130,37 +1130,37 @@ namespace WebApi.Controllers
 
         private void DescarregarParametros(VendaModel pedido)
         {
-            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCondicaoFaturamento = pedido.CodigoCondicacaoFaturamento == int.MinValue ? 15 : pedido.CodigoCondicacaoFaturamento; // Padrão "a vista"
-            ((egestao.Negocio.clsBase)objPedido).CodigoUsuario = pedido.CodigoUsuario == int.MinValue ? 1 : pedido.CodigoUsuario; // Máster do sistema
-            ((egestao.Negocio.clsPedidoVenda)objPedido).DolarFaturamento = clsPedidoVenda.eDolar.naoConvertido;
-            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCentroCustoPdv = pedido.CentroCusto == int.MinValue ? 41 : pedido.CentroCusto; // Ecommerce
+            objPedido.CodigoCondicaoFaturamento = pedido.CodigoCondicacaoFaturamento == int.MinValue ? 15 : pedido.CodigoCondicacaoFaturamento; // Padrão "a vista"
+            objPedido.CodigoUsuario = pedido.CodigoUsuario == int.MinValue ? 1 : pedido.CodigoUsuario; // Máster do sistema
+            objPedido.DolarFaturamento = clsPedidoVenda.eDolar.naoConvertido;
+            objPedido.CodigoCentroCustoPdv = pedido.CentroCusto == int.MinValue ? 41 : pedido.CentroCusto; // Ecommerce
             objPedido.CodigoTipoDocumento = pedido.CodigoFormaPagamento;
-            ((egestao.Negocio.clsPedidoVenda)objPedido).Ecommerce =  0;
+            objPedido.Ecommerce =  0;
             objPedido.LiberadoFinanceiro = false;
             objPedido.LiberadoComercial = false;
-            ((egestao.Negocio.clsPedidoVenda)objPedido).Liberado = false;
-            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCliente = pedido.DadosCliente.CodigoCliente;
-            ((egestao.Negocio.clsPedidoVenda)objPedido).RazaoSocialCliente = pedido.DadosCliente.Nome;
-            ((egestao.Negocio.clsPedidoVenda)objPedido).NomeFantasiaCliente = pedido.DadosCliente.Nome;
-            ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoExecutivoConta = pedido.CodigoExecutivoConta == int.MinValue ? 15 : pedido.CodigoExecutivoConta; // Vendas-Ecommerce
-            ((egestao.Negocio.clsPedidoVenda)objPedido).StatusPedidoVenda = clsPedidoVenda.eStatusPedidoVenda.inativo;
+            objPedido.Liberado = false;
+            objPedido.CodigoCliente = pedido.DadosCliente.CodigoCliente;
+            objPedido.RazaoSocialCliente = pedido.DadosCliente.Nome;
+            objPedido.NomeFantasiaCliente = pedido.DadosCliente.Nome;
+            objPedido.CodigoExecutivoConta = pedido.CodigoExecutivoConta == int.MinValue ? 15 : pedido.CodigoExecutivoConta; // Vendas-Ecommerce
+            objPedido.StatusPedidoVenda = clsPedidoVenda.eStatusPedidoVenda.inativo;
             
-            ((egestao.Negocio.clsPedidoVenda)objPedido).DataEntrega = pedido.DataPrevistaEntrega;
+            objPedido.DataEntrega = pedido.DataPrevistaEntrega;
             objPedido.Feira = pedido.Feira;
 
 
             //Carregar endereço do cliente            
             egestao.Negocio.clsEndereco objCliente = new egestao.Negocio.clsEndereco();
-            DataTable tblEnderecoDoCliente = objCliente.Pesquisar(((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCliente);
+            DataTable tblEnderecoDoCliente = objCliente.Pesquisar(objPedido.CodigoCliente);
 
             if(tblEnderecoDoCliente.Rows.Count > 0)
-                ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoEnderecoCliente = System.Convert.ToInt32(tblEnderecoDoCliente.Rows[0]["cd_endereco"]);
+                objPedido.CodigoEnderecoCliente = System.Convert.ToInt32(tblEnderecoDoCliente.Rows[0]["cd_endereco"]);
             else
                 throw new Exception("Endereço do cliente não encontrado, por favor, verifique o cadastro, CPF: " + pedido.DadosCliente.Cpf); 
 
             //Carregar contato e telefone do cliente
             egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
-            DataTable tblContatoDoCliente = objPessoa.PesquisarPorCargo(int.MinValue, ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoCliente, int.MinValue);
+            DataTable tblContatoDoCliente = objPessoa.PesquisarPorCargo(int.MinValue, objPedido.CodigoCliente, int.MinValue);
 
             if(tblContatoDoCliente.Rows.Count > 0)
                 objPedido.CodigoPessoa = System.Convert.ToInt32(tblContatoDoCliente.Rows[0]["cd_pessoa"]);
@@ -1176,12 +1176,12 @@ namespace WebApi.Controllers
                 throw new Exception("Telefone da pessoa/contato do cliente não encontrado, por favor, verifique o cadastro, CPF: " + pedido.DadosCliente.Cpf);
 
             //Inserir os produtos no pedido para gerar o total
-            ((egestao.Negocio.clsPedidoVenda)objPedido).PedidoVendaProduto = new ArrayList();
+            objPedido.PedidoVendaProduto = new ArrayList();
 
             foreach (WebApi.Models.ProdutosModel li in pedido.DadosProduto)
             {
                 egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto po = new egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto();
-                po.CodigoPedidoVenda = ((egestao.Negocio.clsPedidoVenda)objPedido).CodigoPedidoVenda;
+                po.CodigoPedidoVenda = objPedido.CodigoPedidoVenda;
 
                 egestao.Negocio.Segmento.Terceirista.clsProduto prod = new egestao.Negocio.Segmento.Terceirista.clsProduto();
                 DataTable tblProdutos = prod.Pesquisar(li.CodigoProduto.ToString(), null, null, decimal.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, true, 0, false, 10, 1, string.Empty, int.MinValue, string.Empty, false).Tables[0];
@@ -1196,7 +1196,7 @@ namespace WebApi.Controllers
                 po.ValorUnitario = li.PrecoUnitario;
                 po.ValorProduto = (li.PrecoUnitario * li.Quantidade);
                 po.Brinde = li.ProdutoBonificado;
-                ((egestao.Negocio.clsPedidoVenda)objPedido).PedidoVendaProduto.Add(po);
+                objPedido.PedidoVendaProduto.Add(po);
             }
 
             //Setar a forma de pagamento no pedido
@@ -1204,10 +1204,10 @@ namespace WebApi.Controllers
             {
                 foreach (WebApi.Models.PagamentoModel li in pedido.DadosPagamento)
                 {
-                    ((egestao.Negocio.clsPedidoVenda)objPedido).ValorTotal = li.ValorTotal; // Irá ratear o valor dos itens
+                    objPedido.ValorTotal = li.ValorTotal; // Irá ratear o valor dos itens
                     
-                    if(((egestao.Negocio.clsPedidoVenda)objPedido).DataEntrega == DateTime.MinValue)
-                        ((egestao.Negocio.clsPedidoVenda)objPedido).DataEntrega = li.DataVencimento;
+                    if(objPedido.DataEntrega == DateTime.MinValue)
+                        objPedido.DataEntrega = li.DataVencimento;
 
                     switch (li.TipoDeDocumento)
                     {

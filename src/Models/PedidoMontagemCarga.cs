@@ -1,6 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
 
 namespace WebApi.Models
 {

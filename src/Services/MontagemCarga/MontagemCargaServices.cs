@@ -15,7 +15,6 @@ using WebApi.Models.ResponseAPI;
 using clsPedidoVenda = egestao.Negocio.Segmento.Terceirista.clsPedidoVenda;
 using clsPedidoVendaProduto = egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto;
 using clsProduto = egestao.Negocio.Segmento.Terceirista.clsProduto;
-using enMotagemCargaSituacao = WebApi.Models.MontagemCargaPesquisa.eSituacaoMontagemCarga;
 
 namespace WebApi.Services.MontagemCarga
 {
@@ -96,9 +95,9 @@ namespace WebApi.Services.MontagemCarga
                     clsTransportadora objTransportadora = new clsTransportadora();
                     objTransportadora.Carregar(objMontagemCarga.Transportadora);
 
-                    if (objTransportadora.NumeroCubagemAltura == Convert.ToDecimal(-1) ||
-                        objTransportadora.NumeroCubagemComprimento == Convert.ToDecimal(-1) ||
-                        objTransportadora.NumeroCubagemLargura == Convert.ToDecimal(-1))
+                    if (objTransportadora.NumeroCubagemAltura == -1 ||
+                        objTransportadora.NumeroCubagemComprimento == -1 ||
+                        objTransportadora.NumeroCubagemLargura == -1)
                     {
                         oResponse.Status = false;
                         oResponse.Message = "A cubagem precisa estar preenchida no cadastro da transportadora.";
@@ -209,9 +208,9 @@ namespace WebApi.Services.MontagemCarga
                     clsTransportadora objTransportadora = new clsTransportadora();
                     objTransportadora.Carregar(objMontagemCarga.Transportadora);
 
-                    if (objTransportadora.NumeroCubagemAltura == Convert.ToDecimal(-1) ||
-                        objTransportadora.NumeroCubagemComprimento == Convert.ToDecimal(-1) ||
-                        objTransportadora.NumeroCubagemLargura == Convert.ToDecimal(-1))
+                    if (objTransportadora.NumeroCubagemAltura == -1 ||
+                        objTransportadora.NumeroCubagemComprimento == -1 ||
+                        objTransportadora.NumeroCubagemLargura == -1)
                     {
                         oResponse.Status = false;
                         oResponse.Message = "A cubagem precisa estar preenchida no cadastro da transportadora.";
@@ -458,7 +457,7 @@ namespace WebApi.Services.MontagemCarga
 
 
 
-                DataSet _dst = montagemCarga.Pesquisar(codMontagemCarga: mc?.CdMontagemCarga ?? int.MinValue,
+                DataSet dsMontagens = montagemCarga.Pesquisar(codMontagemCarga: mc?.CdMontagemCarga ?? int.MinValue,
                                                        motorista: mc?.Motorista ?? string.Empty,
                                                        placa: mc?.Placa ?? string.Empty,
                                                        dataEntregaDe: mc?.DataEntregaDe ?? DateTime.MinValue,
@@ -470,10 +469,10 @@ namespace WebApi.Services.MontagemCarga
                                                        codigoPv: mc?.CodigoPV ?? int.MinValue,
                                                        pageCount: pageCount, pageNumber: pageNumber, null);
 
-                if (_dst.Tables.Count == 0)
+                if (dsMontagens.Tables.Count == 0)
                     throw new Exception("Nenhuma tabela foi retornada na seleção de Montagem de Carga");
 
-                DataTable dt = _dst.Tables[0];
+                DataTable dt = dsMontagens.Tables[0];
                 List<MontagemCargaModel> montagemCargaDB = Methods.DataTableToList<MontagemCargaModel>(dt, true);
                 List<MontagemCargaModel> montagemCargaModel = new List<MontagemCargaModel>();
                 foreach (var montagem in montagemCargaDB)
@@ -640,11 +639,11 @@ namespace WebApi.Services.MontagemCarga
             clsTransportadora objTransportadora = new clsTransportadora();
             objTransportadora.Carregar(montagemModel.Transportadora?.CodigoTransportadora ?? 0);
 
-            decimal numeroCubagemAltura = objTransportadora.NumeroCubagemAltura == Convert.ToDecimal(-1) ? 1 : objTransportadora.NumeroCubagemAltura;
-            decimal numeroCubagemLargura = objTransportadora.NumeroCubagemLargura == Convert.ToDecimal(-1) ? 1 : objTransportadora.NumeroCubagemLargura;
-            decimal numeroCubagemComprimento = objTransportadora.NumeroCubagemComprimento == Convert.ToDecimal(-1) ? 1 : objTransportadora.NumeroCubagemComprimento;
+            decimal numeroCubagemAltura = objTransportadora.NumeroCubagemAltura == -1 ? 1 : objTransportadora.NumeroCubagemAltura;
+            decimal numeroCubagemLargura = objTransportadora.NumeroCubagemLargura == -1 ? 1 : objTransportadora.NumeroCubagemLargura;
+            decimal numeroCubagemComprimento = objTransportadora.NumeroCubagemComprimento == -1 ? 1 : objTransportadora.NumeroCubagemComprimento;
 
-            montagemModel.CargaMaxima = objTransportadora.CargaMaxima == Convert.ToDecimal(-1) ? 0 : objTransportadora.CargaMaxima;
+            montagemModel.CargaMaxima = objTransportadora.CargaMaxima == -1 ? 0 : objTransportadora.CargaMaxima;
             montagemModel.CubagemMaxima = ((numeroCubagemAltura * numeroCubagemLargura * numeroCubagemComprimento));
 
             foreach (var pedido in montagemModel.PedidosVenda)
@@ -724,11 +723,11 @@ namespace WebApi.Services.MontagemCarga
 
             foreach (clsPedidoVendaProduto produto in objPedido.PedidoVendaProduto)
             {
-                clsProduto objProduto = (clsProduto)produto.Produto;
+                clsProduto objProduto = produto.Produto;
 
-                if (objProduto.NumeroCubagemAltura == Convert.ToDecimal(-1) ||
-                    objProduto.NumeroCubagemComprimento == Convert.ToDecimal(-1) ||
-                    objProduto.NumeroCubagemLargura == Convert.ToDecimal(-1))
+                if (objProduto.NumeroCubagemAltura == -1 ||
+                    objProduto.NumeroCubagemComprimento == -1 ||
+                    objProduto.NumeroCubagemLargura == -1)
                 {
                     produtosSemCubagem.Add(new { codigo = objProduto.NumeroCodigoProduto, descricao = objProduto.NomeProduto });
                     continue;

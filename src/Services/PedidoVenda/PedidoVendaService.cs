@@ -34,8 +34,6 @@ namespace WebApi.Services.PedidoVenda
             {
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
 
-                bool utilizaLiberacaoAutomaticaPedidoVenda = clsStaticConfiguracaoSistema.objConfig.UtilizaLiberacaoAutomaticaPedidoVenda;
-
                 if (!pv.Cliente.CdCliente.HasValue)
                     throw new ArgumentException("É necessário informar o código do cliente");
 
@@ -43,9 +41,7 @@ namespace WebApi.Services.PedidoVenda
 
                 var clsPedidoVenda = BindClsPedidoVenda(pv);
 
-                int? cdPedidoVenda = null;
-
-                cdPedidoVenda = clsPedidoVenda.Inserir(pv.Usuario.Value);
+                int? cdPedidoVenda = clsPedidoVenda.Inserir(pv.Usuario.Value);
 
                 response.Status = true;
                 response.Message = "Pedido inserido com sucesso";
@@ -271,7 +267,7 @@ namespace WebApi.Services.PedidoVenda
                     DescontoCliente = pv.PedidoVendaProduto.Count > 0 ? ((clsPedidoVendaProduto)pv.PedidoVendaProduto[0]).PercentualDescontoCliente : -1,
                     Produtos = pv.PedidoVendaProduto.Cast<clsPedidoVendaProduto>().Select((clsPedidoVendaProduto prodVenda) =>
                     {
-                        clsProduto produtoBase = (clsProduto)prodVenda.Produto;
+                        clsProduto produtoBase = prodVenda.Produto;
                         ProdutoPedidoVenda prodPv = new ProdutoPedidoVenda
                         {
                             CdProduto = produtoBase.CodigoProduto,
@@ -471,7 +467,7 @@ namespace WebApi.Services.PedidoVenda
                 var configSistema = new clsConfiguracaoSistema();
                 configSistema.Carregar();
 
-                return response = FileManager.SalvarEtiquetaPedidoVenda(model, configSistema.PastaEmpresa);
+                return FileManager.SalvarEtiquetaPedidoVenda(model, configSistema.PastaEmpresa);
             }
             catch (IndexOutOfRangeException ex)
             {
@@ -618,7 +614,7 @@ namespace WebApi.Services.PedidoVenda
                 Liberado = utilizaLiberacaoAutomaticaPedidoVenda,
                 LiberadoComercial = utilizaLiberacaoAutomaticaPedidoVenda,
                 LiberadoFinanceiro = utilizaLiberacaoAutomaticaPedidoVenda,
-                StatusPedidoVenda = ((int)pv.IndStatus != int.MinValue ? pv.IndStatus : (clsStaticConfiguracaoSistema.objConfig.UtilizaLiberacaoAutomaticaPedidoVenda ? (clsPedidoVenda.eStatusPedidoVenda)16 : clsPedidoVenda.eStatusPedidoVenda.AguardandoAnalise)),
+                StatusPedidoVenda = ((int)pv.IndStatus != int.MinValue ? pv.IndStatus : (clsStaticConfiguracaoSistema.objConfig.UtilizaLiberacaoAutomaticaPedidoVenda ? clsPedidoVenda.eStatusPedidoVenda.AguardandoExpedicao : clsPedidoVenda.eStatusPedidoVenda.AguardandoAnalise)),
                 CodigoCondicaoFaturamento = pv.CondicaoFaturamento.CdCondicaoFaturamento.Value,
                 CodigoTipoDocumento = pv.FormaPagamento?.CdTipoDocumento ?? int.MinValue,
                 CodigoCliente = pv.Cliente.CdCliente.Value,

@@ -71,9 +71,7 @@ namespace WebApi.Controllers
 			//Conecta na empresa
 			try
 			{
-				DataTable dt = new DataTable();
-
-				dt = objEcommerce.PesquisarStringConexao(codigoEmpresa);
+				DataTable dt = objEcommerce.PesquisarStringConexao(codigoEmpresa);
 
 				if (dt.Rows.Count == 0)
 					throw new Exception("Não existe empresa para o código");
@@ -107,9 +105,7 @@ namespace WebApi.Controllers
 			{
 				dtDadosFilial = objEcommerce.SelecionaPublicacoes(codigoProduto, objPlataformaEcommerce.plataformaEcommerce, int.MinValue);
 
-				DataTable dt = new DataTable();
-
-				dt = dtDadosFilial.Copy();
+				DataTable dt = dtDadosFilial.Copy();
 
 				dt.TableName = "Table1";
 

@@ -14,7 +14,6 @@ using egestao.Negocio;
 using egestao.Negocio.MercadoLivreAPI;
 using egestao.Paginas.Externo;
 using egestao.Negocio.Segmento.Terceirista;
-using egestao.Negocio;
 
 using WebApi.Models;
 using clsPedidoVenda = egestao.Negocio.Segmento.Terceirista.clsPedidoVenda;
@@ -24,7 +23,6 @@ using RestSharp;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using System.Web.UI;
 
 namespace WebApi.Controllers
 {
@@ -68,25 +66,25 @@ namespace WebApi.Controllers
                     objParametros.Carregar(1);
                     objEcommerce.CarregaDadosWebService(objParametros.plataformaEcommerce);
 
-                    int _tipo = int.MinValue;
+                    int tipo = int.MinValue;
                     switch (r.Topico.ToString().ToUpper())
                     {
                         case "ORDERS":
-                            _tipo = 1;
+                            tipo = 1;
                             break;
                         case "ORDERS_V2":
-                            _tipo = 1;
+                            tipo = 1;
                             break;
                         case "ITEMS":
-                            _tipo = 2;
+                            tipo = 2;
                             break;
                         case "PAYMENTS":
-                            _tipo = 3;
+                            tipo = 3;
                             break;
                         default:
                             return this.Request.CreateResponse(HttpStatusCode.BadRequest, "Notificação Não Cadastrada.");
                     }
-                    AtualizacaoStatus(r, objEcommerce.DadosWebService.Rows[0]["ds_login_webservice"].ToString(), _tipo);
+                    AtualizacaoStatus(r, objEcommerce.DadosWebService.Rows[0]["ds_login_webservice"].ToString(), tipo);
                     objParametros = null;
                 }
                 catch (Exception e)
@@ -104,13 +102,13 @@ namespace WebApi.Controllers
             }
         }
 
-        private void AtualizacaoStatus(RetornoMeliModel r1, string token, int tipo)
+        private void AtualizacaoStatus(RetornoMeliModel retornoMeli, string token, int tipo)
         {
             // O recurso da notificação é "/{tópico}/{id}" da API do Mercado Livre; outro caminho não recebe o token
-            if (!System.Text.RegularExpressions.Regex.IsMatch(r1.Resource ?? string.Empty, "^/[a-z_]+/[A-Za-z0-9]+$"))
-                throw new Exception("Recurso da notificação inválido: " + r1.Resource);
+            if (!System.Text.RegularExpressions.Regex.IsMatch(retornoMeli.Resource ?? string.Empty, "^/[a-z_]+/[A-Za-z0-9]+$"))
+                throw new Exception("Recurso da notificação inválido: " + retornoMeli.Resource);
 
-            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["egestao.mercadolivre.url"].TrimEnd('/') + r1.Resource);
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["egestao.mercadolivre.url"].TrimEnd('/') + retornoMeli.Resource);
 
             client.Timeout = -1;
 
@@ -123,8 +121,7 @@ namespace WebApi.Controllers
             // PEDIDO
             if (tipo == 1)
             {
-                egestao.Negocio.MercadoLivreAPI.Order order = new egestao.Negocio.MercadoLivreAPI.Order();
-                order = JsonConvert.DeserializeObject<egestao.Negocio.MercadoLivreAPI.Order>(response.Content.ToString());
+                egestao.Negocio.MercadoLivreAPI.Order order = JsonConvert.DeserializeObject<egestao.Negocio.MercadoLivreAPI.Order>(response.Content.ToString());
 
                 if (order.status == "403")
                 {
@@ -137,16 +134,14 @@ namespace WebApi.Controllers
                 {
                     DataTable dtPedido = new DataTable();
 
-                    Shipment objShipment = new Shipment();
+                    Shipment objShipment = order.CarregaInformacoesEntrega(token, order.shipping.id.ToString());
 
-                    objShipment = order.CarregaInformacoesEntrega(token, order.shipping.id.ToString());
+                    string[] partesRecurso = retornoMeli.Resource.Split('/');
 
-                    string[] _retorno = r1.Resource.Split('/');
-
-                    dtPedido = objPedidoVenda.Pesquisar(int.MinValue, string.Empty, string.Empty, int.MinValue, (clsPedidoVenda.eStatusPedidoVenda)(-2), int.MinValue, int.MinValue, _retorno[_retorno.Length - 1].ToString(), DateTime.MinValue, DateTime.MinValue, int.MinValue, false, clsPedidoVenda.eEcommerce.Todos, false, int.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, -1, 10, 1, string.Empty, int.MinValue, false, int.MinValue, DateTime.MinValue, DateTime.MinValue, int.MinValue, int.MinValue, false, int.MinValue, false, string.Empty, int.MinValue).Tables[0];
+                    dtPedido = objPedidoVenda.Pesquisar(int.MinValue, string.Empty, string.Empty, int.MinValue, (clsPedidoVenda.eStatusPedidoVenda)(-2), int.MinValue, int.MinValue, partesRecurso[partesRecurso.Length - 1].ToString(), DateTime.MinValue, DateTime.MinValue, int.MinValue, false, clsPedidoVenda.eEcommerce.Todos, false, int.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, int.MinValue, -1, 10, 1, string.Empty, int.MinValue, false, int.MinValue, DateTime.MinValue, DateTime.MinValue, int.MinValue, int.MinValue, false, int.MinValue, false, string.Empty, int.MinValue).Tables[0];
                     if (dtPedido.Rows.Count > 0)
                     {
-                        ((egestao.Negocio.clsPedidoVenda)objPedidoVenda).Carregar(Convert.ToInt32(dtPedido.Rows[0]["cd_pedido_venda"]));
+                        objPedidoVenda.Carregar(Convert.ToInt32(dtPedido.Rows[0]["cd_pedido_venda"]));
                     }
                     else
                     {
@@ -191,7 +186,7 @@ namespace WebApi.Controllers
                             default:
                                 break;
                         }
-                        objPedidoVenda.AlterarStatusMeli(_retorno[_retorno.Length - 1].ToString(), objPedidoVenda.StatusPedidoMELI, 1);
+                        objPedidoVenda.AlterarStatusMeli(partesRecurso[partesRecurso.Length - 1].ToString(), objPedidoVenda.StatusPedidoMELI, 1);
                     }
 
 
@@ -234,7 +229,6 @@ namespace WebApi.Controllers
 
                     if (response.StatusCode == System.Net.HttpStatusCode.Created)
                     {
-                        string r = response.Content.ToString();
                         return this.Request.CreateResponse(HttpStatusCode.Created, response.Content.ToString());
                     }
                     else
@@ -261,7 +255,7 @@ namespace WebApi.Controllers
         {
             DataTable dtProdutoEcommercePlataforma;
             egestao.Negocio.MercadoLivreAPI.VariationRoot objVariacao;
-            string _StringRetornoMercadoLivre;
+            string retornoMercadoLivre;
 
             clsRelatorios objRelatorios;
             DataTable dtUsuarioDados;
@@ -270,7 +264,6 @@ namespace WebApi.Controllers
             DataTable dt;
             Exception error;
 
-            clsSystax objSystax;
             clsECommerce objECommercer;
 
             // Saber se o item é composto
@@ -280,7 +273,7 @@ namespace WebApi.Controllers
             {
                 try
                 {
-                        #region varaiveis de Empresa
+                        #region variaveis de Empresa
 
                         if (codigoEmpresa > 0)
                         {
@@ -304,7 +297,7 @@ namespace WebApi.Controllers
                             }
 
                         }
-                        #endregion varaiveis de Empresa
+                        #endregion variaveis de Empresa
                     clsProduto objProdutoRetornoTipo;
                     objProdutoRetornoTipo = new clsProduto();
                     objProdutoRetornoTipo.Carregar(codigoProduto);
@@ -321,12 +314,10 @@ namespace WebApi.Controllers
                         objProduto = new clsProduto();
                         objRelatorios = new clsRelatorios();
                         objEcommerce = new clsECommerce();
-                        dtProdutoEcommercePlataforma = new DataTable();
                         dtProdutoEcommercePlataforma = objEcommerce.PesquisarDadosIntegracaoEcommercePlataforma(null, eConsultaPlataformaEcommerce.codigo, null, codigoPlataforma, false);
 
                         if (dtProdutoEcommercePlataforma.Rows.Count > 0)
                         {
-                            dtUsuarioDados = new DataTable();
                             dtUsuarioDados = objRelatorios.PesquisarSaldo("1371", "CR", codigoProduto, -1, int.MinValue, null, codigoInventario, null, "1");
 
                             int vlr_estoque = 0;
@@ -345,9 +336,9 @@ namespace WebApi.Controllers
                             string IDPlataforma = dtProdutoEcommercePlataforma.Rows[0]["ds_codigo_plataforma"].ToString();
                             IDPlataforma = IDPlataforma.Replace("\n", "");
 
-                            _StringRetornoMercadoLivre = "Retorno Mercado Livre: " + vlr_estoque + " " + objVariacao.PutStatuesStock(tokenAPI, IDPlataforma, objProdutoRetornoTipo.CodigoEAN.ToString(), vlr_estoque, codigoProduto, codigoPlataforma);
+                            retornoMercadoLivre = "Retorno Mercado Livre: " + vlr_estoque + " " + objVariacao.PutStatuesStock(tokenAPI, IDPlataforma, objProdutoRetornoTipo.CodigoEAN.ToString(), vlr_estoque, codigoProduto, codigoPlataforma);
 
-                            return Request.CreateResponse(HttpStatusCode.OK, _StringRetornoMercadoLivre);
+                            return Request.CreateResponse(HttpStatusCode.OK, retornoMercadoLivre);
                         }
                         else
                         {
@@ -392,13 +383,13 @@ namespace WebApi.Controllers
 
             try
             {
-                int _codigoProdutoEcommerce = int.MinValue;
+                int codigoProdutoEcommerce = int.MinValue;
                 clsAtributoEcommerce objAtributoEcommerce = new clsAtributoEcommerce();
 
                 egestao.Negocio.MercadoLivreAPI.Product objAtualizaCotas = new egestao.Negocio.MercadoLivreAPI.Product();
                 egestao.Negocio.MercadoLivreAPI.VariationRoot objAtualizaVariacao = new egestao.Negocio.MercadoLivreAPI.VariationRoot();
 
-                #region varaiveis de Empresa
+                #region variaveis de Empresa
                 Exception error;
                 // Empresa de origem
                 try
@@ -418,18 +409,16 @@ namespace WebApi.Controllers
                     objLog.RegistroLogServico("YOUR_LOG_SERVICE_TOKEN", codigoEmpresaAdmin, "REPLICA PUBLICACAO", 2, System.DateTime.Now, "Erro consulta ao banco.", "", "", error.Message, "");
                     throw new Exception("Erro a Procurar a Empresa");
                 }
-                #endregion varaiveis de Empresa
+                #endregion variaveis de Empresa
 
                 DataTable dtPublicacaoEcommerce = objAtributoEcommerce.Seleciona(codigoProdutoDadoIntegracaoEcommerce, Convert.ToInt32(codigoProduto), 1);
                 DataTable dtPublicacaoEcommerce_Comuns = objAtributoEcommerce.Seleciona(codigoProdutoDadoIntegracaoEcommerce, int.MinValue, 5);
 
                 DataTable dtPublicacaoEcommerceVar = objAtributoEcommerce.Seleciona(codigoProdutoDadoIntegracaoEcommerce, Convert.ToInt32(codigoProduto), 0);
 
-                DataTable dtProdutoEcommerceVariacao = new DataTable();
-                dtProdutoEcommerceVariacao = objAtualizaVariacao.Seleciona(int.MinValue, codigoProdutoDadoIntegracaoEcommerce); //Busca todas as variações do produto
+                DataTable dtProdutoEcommerceVariacao = objAtualizaVariacao.Seleciona(int.MinValue, codigoProdutoDadoIntegracaoEcommerce); //Busca todas as variações do produto
 
-                DataTable dt_Json = new DataTable();
-                dt_Json = objAtributoEcommerce.Seleciona(codigoProdutoDadoIntegracaoEcommerce, int.MinValue, 4);
+                DataTable dt_Json = objAtributoEcommerce.Seleciona(codigoProdutoDadoIntegracaoEcommerce, int.MinValue, 4);
 
                 for (int Item_json = 0; Item_json < dt_Json.Rows.Count; Item_json++)
                 {
@@ -437,7 +426,7 @@ namespace WebApi.Controllers
                 }
 
 
-                #region varaiveis de Empresa Destino
+                #region variaveis de Empresa Destino
                 // Empresa de destino
                 try
                 {
@@ -457,7 +446,7 @@ namespace WebApi.Controllers
                     objLog.RegistroLogServico("YOUR_LOG_SERVICE_TOKEN", codigoEmpresaAdminReplicada, "REPLICA PUBLICACAO", 2, System.DateTime.Now, "Erro consulta ao banco.", "", "", error.Message, "");
                     throw new Exception("Erro a Procurar a Empresa");
                 }
-                #endregion varaiveis de Empresa
+                #endregion variaveis de Empresa
 
 
                 objEcommerce.CarregaDadosWebService(int.MinValue);
@@ -466,12 +455,12 @@ namespace WebApi.Controllers
                 objProdutoEcommerce.codigoProduto = Convert.ToInt32(codigoProduto);
                 objProdutoEcommerce.codigoDadosIntegracaoEcommerce = Convert.ToInt32(this.objEcommerce.DadosWebService.Rows[0]["cd_dados_integracao_ecommerce"]);
                 objProdutoEcommerce.flagHabilitado = true;
-                _codigoProdutoEcommerce = objProdutoEcommerce.Gravar(codigoUsuarioLogado);
+                codigoProdutoEcommerce = objProdutoEcommerce.Gravar(codigoUsuarioLogado);
 
                 #region Atributos de Venda
                 for (int i = 0; i < dtPublicacaoEcommerceVar.Rows.Count - dt_Json.Rows.Count; i++) // os atributos json (tipo 4) são gravados abaixo
                 {
-                    objAtributoEcommerce.GravaAtributos(_codigoProdutoEcommerce,
+                    objAtributoEcommerce.GravaAtributos(codigoProdutoEcommerce,
                                                          codigoProduto,
                                                          dtPublicacaoEcommerceVar.Rows[i]["nr_atributo"].ToString(),
                                                          dtPublicacaoEcommerceVar.Rows[i]["ds_atributo"].ToString(),
@@ -483,7 +472,7 @@ namespace WebApi.Controllers
 
                 for (int i = 0; i < dt_Json.Rows.Count; i++)
                 {
-                    objAtributoEcommerce.GravaAtributos(_codigoProdutoEcommerce,
+                    objAtributoEcommerce.GravaAtributos(codigoProdutoEcommerce,
                                                          codigoProduto,
                                                          dt_Json.Rows[i]["nr_atributo"].ToString(),
                                                          dt_Json.Rows[i]["ds_atributo"].ToString(),
@@ -497,7 +486,7 @@ namespace WebApi.Controllers
                 #region Atributos não Obrigatorios
                 for (int i = 0; i < dtPublicacaoEcommerce_Comuns.Rows.Count; i++)
                 {
-                    objAtributoEcommerce.GravaAtributos(_codigoProdutoEcommerce,
+                    objAtributoEcommerce.GravaAtributos(codigoProdutoEcommerce,
                                                          Convert.ToInt32(dtPublicacaoEcommerce_Comuns.Rows[i]["cd_produto"]),
                                                          dtPublicacaoEcommerce_Comuns.Rows[i]["nr_atributo"].ToString(),
                                                          dtPublicacaoEcommerce_Comuns.Rows[i]["ds_atributo"].ToString(),
@@ -514,7 +503,7 @@ namespace WebApi.Controllers
                     // Alterado para ignorar a informação em PERMALINK
                     if (dtPublicacaoEcommerce.Rows[i]["nr_atributo"].ToString() != "PERMALINK")
                     {
-                        objAtributoEcommerce.GravaAtributos(_codigoProdutoEcommerce,
+                        objAtributoEcommerce.GravaAtributos(codigoProdutoEcommerce,
                                                              Convert.ToInt32(dtPublicacaoEcommerce.Rows[i]["cd_produto"]),
                                                              dtPublicacaoEcommerce.Rows[i]["nr_atributo"].ToString(),
                                                              dtPublicacaoEcommerce.Rows[i]["ds_atributo"].ToString(),
@@ -530,17 +519,14 @@ namespace WebApi.Controllers
                 #region Variações
 
                 egestao.Negocio.MercadoLivreAPI.VariationRoot variationRoot = new egestao.Negocio.MercadoLivreAPI.VariationRoot();
-                DataTable dtVariacaoNova = new DataTable();
-                dtVariacaoNova = objAtributoEcommerce.Seleciona(_codigoProdutoEcommerce, int.MinValue, 0); // todas com códido do pai
-                dtVariacaoNova.Merge(objAtributoEcommerce.Seleciona(_codigoProdutoEcommerce, int.MinValue, 4));
+                DataTable dtVariacaoNova = objAtributoEcommerce.Seleciona(codigoProdutoEcommerce, int.MinValue, 0); // todas com códido do pai
+                dtVariacaoNova.Merge(objAtributoEcommerce.Seleciona(codigoProdutoEcommerce, int.MinValue, 4));
 
-                int IdCodigoVariacaoAntiga = int.MinValue;
                 for (int item = 0; item < dtProdutoEcommerceVariacao.Rows.Count; item++)
                 {
-                    IdCodigoVariacaoAntiga = int.MinValue;
 
                     DataRow[] dr = new DataRow[0];
-                    DataRow[] indro = new DataRow[0];
+                    DataRow[] drVariacaoNova = new DataRow[0];
                     bool verifica = false; // verifica se existem paramentro para são OBRIGATORIOS (momentaneo)
                     try
                     {
@@ -548,9 +534,9 @@ namespace WebApi.Controllers
 
                         if (dr.Length > 0)
                         {
-                            indro = dtVariacaoNova.Select("nr_atributo='" + dr[0]["nr_atributo"].ToString() + "'"); // retonrna todas as que contem esses parametros
+                            drVariacaoNova = dtVariacaoNova.Select("nr_atributo='" + dr[0]["nr_atributo"].ToString() + "'"); // retonrna todas as que contem esses parametros
                             verifica = false;
-                            if (indro.Length > 0)
+                            if (drVariacaoNova.Length > 0)
                             {
                                 verifica = true;
                             }
@@ -567,10 +553,10 @@ namespace WebApi.Controllers
 
                     if (verifica)
                     {
-                        variationRoot.CodigoProdutoDadoIntegracaoEcommerce = _codigoProdutoEcommerce;
+                        variationRoot.CodigoProdutoDadoIntegracaoEcommerce = codigoProdutoEcommerce;
                         variationRoot.CodigoProduto = Convert.ToInt32(dtProdutoEcommerceVariacao.Rows[item]["cd_produto"]);
                         variationRoot.Quantidade = Convert.ToDouble(dtProdutoEcommerceVariacao.Rows[item]["nr_quantidade"]);
-                        variationRoot.CodigoAtributoEcommerce = Convert.ToInt32(indro[0]["cd_atributo_ecommerce"]);
+                        variationRoot.CodigoAtributoEcommerce = Convert.ToInt32(drVariacaoNova[0]["cd_atributo_ecommerce"]);
                         variationRoot.Preco = Convert.ToDouble(dtProdutoEcommerceVariacao.Rows[item]["vlr_preco"]);
                         variationRoot.Valor = Convert.ToString(dtProdutoEcommerceVariacao.Rows[item]["ds_valor"]);
                         variationRoot.Gravar(codigoUsuarioLogado);
@@ -578,7 +564,7 @@ namespace WebApi.Controllers
                 }
                 #endregion Variações
 
-                return this.Request.CreateResponse(HttpStatusCode.OK, "Replicação Criada com Sucesso, id:" + _codigoProdutoEcommerce.ToString());
+                return this.Request.CreateResponse(HttpStatusCode.OK, "Replicação Criada com Sucesso, id:" + codigoProdutoEcommerce.ToString());
             }
             catch (Exception e)
             {

@@ -61,17 +61,15 @@ namespace WebApi.Controllers
         [Route("code/{id}")]
         public IHttpActionResult AutenticacaoCode(int id, string code, int? shop_id)
         {
-            int xid = id;
-
             clsECommerce daoECommerce = new clsECommerce();
 
             try
             {
                 String connectionString = "";
 
-                if (xid != -1)
+                if (id != -1)
                 {
-                    DataTable configConnectionString = daoECommerce.PesquisarStringConexao(xid);
+                    DataTable configConnectionString = daoECommerce.PesquisarStringConexao(id);
                     if (configConnectionString.Rows.Count == 0)
                         throw new Exception("Não existe empresa para o código");
 
@@ -117,18 +115,18 @@ namespace WebApi.Controllers
 
 
             AuthorizationService authorizationService = new AuthorizationService(credenciaisShopee);
-            ResponseHelperShopee<TokenShopee> a = authorizationService.GerarTokens(code, shop_id.Value);
+            ResponseHelperShopee<TokenShopee> retornoTokens = authorizationService.GerarTokens(code, shop_id.Value);
 
-            if (a.Status)
+            if (retornoTokens.Status)
             {
                 //########### INCLUI TOKENS NO SISTEA 
                 try
                 {
                     daoECommerce.CarregaDadosWebService((int)Plataformas.Shopee);
-                    string dr = a.Response.AccessToken;
-                    string dt = a.Response.RefreshToken;
+                    string accessToken = retornoTokens.Response.AccessToken;
+                    string refreshToken = retornoTokens.Response.RefreshToken;
 
-                    int xcd_dados_integracao_eccomerce = 0;
+                    int codigoDadosIntegracaoEcommerce = 0;
                     int cd_centro_custo = 0;
 
                     if (daoECommerce.DadosWebService.Rows.Count > 0)
@@ -137,7 +135,7 @@ namespace WebApi.Controllers
                         {
                             if (shop_id.ToString() == dr2.Field<string>("ds_indentificador_webservice"))
                             {
-                                xcd_dados_integracao_eccomerce = dr2.Field<int>("cd_dados_integracao_ecommerce");
+                                codigoDadosIntegracaoEcommerce = dr2.Field<int>("cd_dados_integracao_ecommerce");
                                 cd_centro_custo = dr2.Field<int>("cd_centro_custo");
                                 break;
                             }
@@ -154,14 +152,14 @@ namespace WebApi.Controllers
                     dadosWeb.Columns.Add("cd_plataforma_ecommerce", typeof(int));
                     dadosWeb.Columns.Add("cd_centro_custo", typeof(int));
 
-                    int ccCentroCusto = 0;
-                    if (xcd_dados_integracao_eccomerce != 0)
+                    int codigoCentroCusto = 0;
+                    if (codigoDadosIntegracaoEcommerce != 0)
                     {
-                        ccCentroCusto = cd_centro_custo;
+                        codigoCentroCusto = cd_centro_custo;
                     }else
-                        ccCentroCusto = 1;
+                        codigoCentroCusto = 1;
 
-                    dadosWeb.Rows.Add(xcd_dados_integracao_eccomerce, String.Empty, dr, String.Empty, shop_id, dt, (int)Plataformas.Shopee, ccCentroCusto);
+                    dadosWeb.Rows.Add(codigoDadosIntegracaoEcommerce, String.Empty, accessToken, String.Empty, shop_id, refreshToken, (int)Plataformas.Shopee, codigoCentroCusto);
 
 
 
@@ -183,14 +181,14 @@ namespace WebApi.Controllers
             {
                 Status = true,
                 Response = "Conta cadastrada com sucesso",
-                AccessToken = a.Response.AccessToken,
-                RefreshToken = a.Response.RefreshToken
+                AccessToken = retornoTokens.Response.AccessToken,
+                RefreshToken = retornoTokens.Response.RefreshToken
             });
         }
 
         [HttpGet]
         [Route("code/{id}")]
-        public IHttpActionResult AutenticacaoCodeA(int id, string code, int? main_account_id)
+        public IHttpActionResult AutenticacaoCodeContaPrincipal(int id, string code, int? main_account_id)
         {
             Response response = new Response
             {

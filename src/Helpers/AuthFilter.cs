@@ -37,12 +37,12 @@ namespace WebApi.Helpers
             }
 
         }
-        private bool ValidateToken(string token, string authType, out string razaoFalhaValidcao)
+        private bool ValidateToken(string token, string authType, out string razaoFalhaValidacao)
         {
-            razaoFalhaValidcao = null;
+            razaoFalhaValidacao = null;
             if (string.IsNullOrEmpty(authType))
             {
-                razaoFalhaValidcao = "Token inválido";
+                razaoFalhaValidacao = "Token inválido";
                 return false;
             }
 
@@ -51,12 +51,12 @@ namespace WebApi.Helpers
                 clsRequestResponse<clsValidacao> request = clsBase.ValidateLoginToken(token);
                 if (!request.DeserializedClass.ResponseStatus || request.ResponseCode != HttpStatusCode.OK)
                 {
-                    razaoFalhaValidcao = request.DeserializedClass.ResponseMessage;
+                    razaoFalhaValidacao = request.DeserializedClass.ResponseMessage;
                     return false;
                 }
                 return true;
             }
-            razaoFalhaValidcao = "Token inválido";
+            razaoFalhaValidacao = "Token inválido";
             return false;
         }
         /// <summary>

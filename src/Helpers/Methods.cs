@@ -52,7 +52,7 @@ namespace WebApi.Helpers
             {
                 try
                 {
-                    egestao.Negocio.clsSystax objCompraEstoqueLoteRotina = new egestao.Negocio.clsSystax();
+                    egestao.Negocio.clsSystax objSystax = new egestao.Negocio.clsSystax();
                     egestao.Negocio.clsECommerce objECommerce = new egestao.Negocio.clsECommerce();
 
                     var dtString = objECommerce.PesquisarStringConexao(CodigoEmpresaAdmin);
@@ -62,7 +62,7 @@ namespace WebApi.Helpers
 
                     HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtString.Rows[0]["ds_banco"]);
 
-                    objCompraEstoqueLoteRotina.RegistraLog(NomeServico, Tipo, DataRegistro, TituloLog, CodigoRetorno, DescricaoRetorno, DescricaoDetalhadaLog, CodigoItem);
+                    objSystax.RegistraLog(NomeServico, Tipo, DataRegistro, TituloLog, CodigoRetorno, DescricaoRetorno, DescricaoDetalhadaLog, CodigoItem);
                 }
                 catch (Exception ex)
                 {
@@ -613,12 +613,12 @@ namespace WebApi.Helpers
             // Obter o primeiro nó <nfe:CNPJ> encontrado
             iterator.MoveNext();
 
-            var testeSubject = objConfiguracaoSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") == iterator.Current.InnerXml;
+            var emitenteDaEmpresa = objConfiguracaoSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") == iterator.Current.InnerXml;
 
             objNotaFiscalEletronica.NFEntrada = entrada;
 
             // Para nota de saída, o CNPJ do emitente deve ser o mesmo CNPJ da configuração da empresa consultada
-            if (testeSubject is false && entrada is false)
+            if (emitenteDaEmpresa is false && entrada is false)
                 throw new Exception("O CNPJ do emitente deve ser igual para a nota fiscal do pedido de venda");
 
             #endregion

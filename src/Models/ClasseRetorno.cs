@@ -43,16 +43,16 @@ namespace WebApi.Models
             }
         }
 
-        private string ValorRetorno2;
+        private string valorRetornoComplementar;
         public string ValorRetornoComplementar
         {
             get
             {
-                return ValorRetorno2;
+                return valorRetornoComplementar;
             }
             set
             {
-                ValorRetorno2 = value;
+                valorRetornoComplementar = value;
             }
         }
 

@@ -108,7 +108,7 @@ namespace WebApi.Controllers
         [AllowAnonymous]
         [Route("consultaLembrete")]
         [HttpPost]
-        public IHttpActionResult LogServico(EsqueciSenhaValidation model)
+        public IHttpActionResult ConsultarLembreteSenha(EsqueciSenhaValidation model)
         {
             Response response = new Response();
             var userService = new UsuarioService();

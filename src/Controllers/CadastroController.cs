@@ -156,14 +156,14 @@ namespace WebApi.Controllers
 
         [Route("consultaIventarios")]
         [HttpGet]
-        public IHttpActionResult ConsultaIventarios([FromUri] int cdempresa)
+        public IHttpActionResult ConsultaInventarios([FromUri] int cdempresa)
         {
             return Ok(new TypeService().ConsultarTipo<Models.Estoque.InventarioModel>(Tipodominio.Inventario, cdempresa));
         }
 
         [Route("consultaCEP")]
         [HttpGet]
-        public IHttpActionResult ConsultarCidades(string cep)
+        public IHttpActionResult ConsultarCEP(string cep)
         {
             return Ok(new EnderecoService().ConsultarCEP(cep));
         }

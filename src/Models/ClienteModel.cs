@@ -31,23 +31,23 @@ namespace WebApi.Models
                 //Pessoas
                 foreach (egestao.Negocio.clsPessoa clsPessoa in clsEndereco.Pessoas)
                 {
-                    ContatoModel objConstato = new ContatoModel();
-                    objConstato.Nome = clsPessoa.Nome;
-                    objConstato.Cpf = clsPessoa.CPF;
-                    objConstato.Email = clsPessoa.email;
-                    objConstato.Cnpj = string.Empty;
+                    ContatoModel objContato = new ContatoModel();
+                    objContato.Nome = clsPessoa.Nome;
+                    objContato.Cpf = clsPessoa.CPF;
+                    objContato.Email = clsPessoa.email;
+                    objContato.Cnpj = string.Empty;
 
                     //Telefones
                     foreach (egestao.Negocio.clsTelefone clsTelefone in clsPessoa.Telefones)
                     {
-                        objConstato.Telefone = clsTelefone.Telefone;
-                        objConstato.DDD = clsTelefone.DDD;
+                        objContato.Telefone = clsTelefone.Telefone;
+                        objContato.DDD = clsTelefone.DDD;
                     }
 
                     objModel.Email = clsPessoa.email;
                     objModel.EmailDeContato = clsPessoa.email;
 
-                    objModel.DadosPessoa.Add(objConstato);
+                    objModel.DadosPessoa.Add(objContato);
                 }
             }
 

@@ -58,8 +58,8 @@ namespace WebApi.Models.Endereco
 
         public clsEndereco BindClsEndereco()
         {
-            ArrayList Contatos = new ArrayList();
-            Contatos.AddRange(
+            ArrayList pessoas = new ArrayList();
+            pessoas.AddRange(
                 Pessoas.Select(p => 
                 new clsPessoa
                 {
@@ -95,7 +95,7 @@ namespace WebApi.Models.Endereco
                 CEP = Cep,
                 UF = UF.ToString(),
                 Cidade = Cidade,
-                Pessoas = Contatos
+                Pessoas = pessoas
             };
 
             return endereco;

@@ -33,7 +33,7 @@ namespace WebApi.Services.Cliente
 
 				var cd = clienteNegocio.InserirBack();
 
-				response.Status = cd == 0 ? false : true;
+				response.Status = cd != 0;
 				response.Message = response.Status ? "Cliente cadastrado com sucesso!" : "Não foi possível cadastrar o cliente";
 
 				if (response.Status) return new { response.Status, response.Message, cd };
@@ -66,10 +66,10 @@ namespace WebApi.Services.Cliente
 
 				HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
 
-				var cliaux = BindclsCliente(cliente);
-				cliaux.Codigo = cliente.CdCliente.Value;
+				var clienteNegocio = BindclsCliente(cliente);
+				clienteNegocio.Codigo = cliente.CdCliente.Value;
 
-				cliaux.Alterar();
+				clienteNegocio.Alterar();
 
 				response.Status = true;
 				response.Message = "Alteração realizada com sucesso";
@@ -134,7 +134,6 @@ namespace WebApi.Services.Cliente
 			var xmlDoc = new XmlDocument { XmlResolver = null };
 			var strNomeCli = string.Empty;
 
-			egestao.Negocio.clsConfiguracaoSistema objConfig = egestao.Negocio.clsStaticConfiguracaoSistema.objConfig;
 			xmlDoc.LoadXml(strRetornoConsCad);
 
 			var nav = xmlDoc.CreateNavigator();
@@ -173,8 +172,7 @@ namespace WebApi.Services.Cliente
 				nodeSel.MoveNext();
 				cons.RegimeApuracaoFiscal = nodeSel.Current.Value.ToUpper().IndexOf("NORMAL") == 0 ? 0 : 2;
 
-				var ende = new EnderecoModel();
-				cons.Endereco = ende;
+				cons.Endereco = new EnderecoModel();
 
 				if (nav.Select("/nfe:retConsCad/nfe:infCons/nfe:infCad/nfe:ender/nfe:xLgr", xmlNSMgr).Count > 0)
 				{
@@ -223,8 +221,6 @@ namespace WebApi.Services.Cliente
 			nodeSel = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:xMotivo", xmlNSMgr);
 			nodeSel.MoveNext();
 			throw new Exception(nodeSel.Current.Value);
-
-			return cons;
 		}
 
 		public object BuscarCliente(int cdEmpresa, int? cdCliente, string documento)
@@ -351,9 +347,9 @@ namespace WebApi.Services.Cliente
 			{
 				HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
 
-				var dt = new egestao.Negocio.clsCliente();
+				var objCliente = new egestao.Negocio.clsCliente();
 
-				var ds = dt.Pesquisar(
+				var ds = objCliente.Pesquisar(
 					cliente?.RazaoSocial,
 					cliente?.NomeFantasia,
 					null,

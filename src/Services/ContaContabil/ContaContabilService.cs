@@ -19,8 +19,7 @@ namespace WebApi.Services.ContaContabil
             var response = new Response();
             try
             {
-                var cds = Methods.GetConnectionStringEmpresa(cdEmpresa);
-                HttpContext.Current.Session["v_connectionstring"] = cds;
+                HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
 
 
                 var oclsContaContabil = new clsContaContabil();
@@ -55,8 +54,7 @@ namespace WebApi.Services.ContaContabil
             var response = new Response();
             try
             {
-                var cds = Methods.GetConnectionStringEmpresa(cdEmpresa);
-                HttpContext.Current.Session["v_connectionstring"] = cds;
+                HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
 
                 var oclsContaContabil = new clsContaContabil();
                 var tipoContaContabil = Methods.DataTableToList<TipoContaContabilModel>(oclsContaContabil.CarregarTipoContaContabil(), false);

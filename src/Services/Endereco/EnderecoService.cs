@@ -33,11 +33,11 @@ namespace WebApi.Services.Endereco
             }
             catch (Exception ex)
             {
-                string messageExecption = "Erro ao consultar Cidades";
+                string mensagem = "Erro ao consultar Cidades";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;
@@ -63,11 +63,11 @@ namespace WebApi.Services.Endereco
             }
             catch (Exception ex)
             {
-                string messageExecption = "Erro ao consultar UF's";
+                string mensagem = "Erro ao consultar UF's";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;
@@ -96,11 +96,11 @@ namespace WebApi.Services.Endereco
             }
             catch (Exception ex)
             {
-                string messageExecption = "Erro ao consultar informações sobre o CEP";
+                string mensagem = "Erro ao consultar informações sobre o CEP";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;

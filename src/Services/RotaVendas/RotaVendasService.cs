@@ -33,8 +33,8 @@ namespace WebApi.Services.RotaVendas
                 }
 
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
-                clsRotaVendas rv = new clsRotaVendas();
-                var ds = rv.Pesquisar(rotas?.CodigoCliente ?? int.MinValue, rotas?.CodigoExecutivoConta ?? int.MinValue, rotas?.DataDe ?? DateTime.MinValue, rotas?.DataAte ?? DateTime.MinValue, pageCount, pageNumber, string.Empty);
+                clsRotaVendas objRotaVendas = new clsRotaVendas();
+                var ds = objRotaVendas.Pesquisar(rotas?.CodigoCliente ?? int.MinValue, rotas?.CodigoExecutivoConta ?? int.MinValue, rotas?.DataDe ?? DateTime.MinValue, rotas?.DataAte ?? DateTime.MinValue, pageCount, pageNumber, string.Empty);
                 if (ds.Tables.Count == 0)
                     throw new Exception("Nenhuma tabela foi retornada na seleção de Rotas de Vendas");
 
@@ -77,7 +77,7 @@ namespace WebApi.Services.RotaVendas
                 var objetosRetorno = new List<object>();
 
                 clsRotaVendas.Clientes.Select().ToList().ForEach(x =>
-                objetosRetorno.Add(new { CodigoCliente = int.Parse(x["cd_cliente"].ToString()), NomeCliente = x["ds_razao_social"].ToString(), Enderecos = new clsCliente().Pesquisar(int.Parse(x["cd_cliente"].ToString()), null, null, null, string.Empty, string.Empty, int.MinValue, false).Tables.Count >= 3 ? ((DataSet)new clsCliente().Pesquisar(int.Parse(x["cd_cliente"].ToString()), null, null, null, string.Empty, string.Empty, int.MinValue, false)).Tables[2].AsEnumerable().Select(row =>
+                objetosRetorno.Add(new { CodigoCliente = int.Parse(x["cd_cliente"].ToString()), NomeCliente = x["ds_razao_social"].ToString(), Enderecos = new clsCliente().Pesquisar(int.Parse(x["cd_cliente"].ToString()), null, null, null, string.Empty, string.Empty, int.MinValue, false).Tables.Count >= 3 ? new clsCliente().Pesquisar(int.Parse(x["cd_cliente"].ToString()), null, null, null, string.Empty, string.Empty, int.MinValue, false).Tables[2].AsEnumerable().Select(row =>
                              {
                                  int codigoEndereco = row.GetValue<int>("cd_endereco");
                                  EnderecoModel enderecoModel = null;

@@ -36,11 +36,11 @@ namespace WebApi.Services.Estoque
             }
             catch (Exception ex)
             {
-                string messageExecption = "Erro ao gerar relatório de estoque";
+                string mensagem = "Erro ao gerar relatório de estoque";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;

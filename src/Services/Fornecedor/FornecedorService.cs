@@ -37,11 +37,11 @@ namespace WebApi.Services.Fornecedor
             }
             catch (Exception ex)
             {
-                string messageExecption = "Um erro ocorreu durante a alteração do fornecedor";
+                string mensagem = "Um erro ocorreu durante a alteração do fornecedor";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;
@@ -76,11 +76,11 @@ namespace WebApi.Services.Fornecedor
             }
             catch (Exception ex)
             {
-                string messageExecption = "Um erro ocorreu durante o cadastro do fornecedor";
+                string mensagem = "Um erro ocorreu durante o cadastro do fornecedor";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;
@@ -146,11 +146,11 @@ namespace WebApi.Services.Fornecedor
             }
             catch (Exception ex)
             {
-                string messageExecption = "Um erro ocorreu durante a busca do fornecedor";
+                string mensagem = "Um erro ocorreu durante a busca do fornecedor";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;
@@ -182,11 +182,11 @@ namespace WebApi.Services.Fornecedor
             }
             catch (Exception ex)
             {
-                string messageExecption = "Um erro ocorreu durante a busca de fornecedores";
+                string mensagem = "Um erro ocorreu durante a busca de fornecedores";
 
-                Helpers.Methods.RegistraExecption(SERVICO, messageExecption, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, ex, cdEmpresa);
 
-                returnAPI.Message = $"{messageExecption} - {ex.Message}";
+                returnAPI.Message = $"{mensagem} - {ex.Message}";
             }
 
             return returnAPI;
@@ -195,7 +195,7 @@ namespace WebApi.Services.Fornecedor
         private egestao.Negocio.clsFornecedor BindclsFornecedor(Models.Fornecedor.Fornecedor f)
         {
             ArrayList listEnderecos = new ArrayList();
-            listEnderecos.AddRange((ICollection)f.Enderecos.Select(e => e.BindClsEndereco()).ToList());
+            listEnderecos.AddRange(f.Enderecos.Select(e => e.BindClsEndereco()).ToList());
 
             return new egestao.Negocio.clsFornecedor
             {

@@ -27,11 +27,11 @@ namespace WebApi.Services.Produto
             {
                 HttpContext.Current.Session["v_connectionstring"] =
                     Helpers.Methods.GetConnectionStringEmpresa(cdEmpresa);
-                var cPesquisa = new clsProduto();
-                ds = cPesquisa.Pesquisar(
-                    nrCdProduto: p?.NrCodigo ?? null,
+                var objProduto = new clsProduto();
+                ds = objProduto.Pesquisar(
+                    nrCdProduto: p?.NrCodigo,
                     buscaApp: BuscaApp != null && BuscaApp.Value,
-                    nmProduto: p?.Nome ?? null,
+                    nmProduto: p?.Nome,
                     nrPrecoVenda: -1m,
                     cdCategoriaProduto: p?.Categoria?.CdCategoriaProduto ?? int.MinValue,
                     cdBenchmark: p?.Subcategoria?.CdSubcategoria ?? int.MinValue,
@@ -72,10 +72,10 @@ namespace WebApi.Services.Produto
             }
             catch (Exception e)
             {
-                string mediumMsg = "Erro durante a busca de produtos";
-                Helpers.Methods.RegistraExecption(SERVICO, mediumMsg, MethodBase.GetCurrentMethod().Name, e,
+                string mensagem = "Erro durante a busca de produtos";
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, e,
                     cdEmpresa);
-                response.Message = mediumMsg + " - " + e.Message;
+                response.Message = mensagem + " - " + e.Message;
             }
 
             return response;
@@ -93,8 +93,7 @@ namespace WebApi.Services.Produto
                 int cdProduto = objProduto.PesquisarCodigoProduto(nrCdProduto);
                 objProduto.Carregar(cdProduto);
 
-                DataTable image_list = new clsAtributoEcommerce().SelecionaImagemProduto(objProduto.NumeroCodigoProduto);
-                var lancamento = new clsWmsLancamento();
+                DataTable dtImagens = new clsAtributoEcommerce().SelecionaImagemProduto(objProduto.NumeroCodigoProduto);
 
                 ProdutoModel produto = new ProdutoModel
                 {
@@ -113,7 +112,7 @@ namespace WebApi.Services.Produto
                     IndTipo = objProduto.Ind_Tipo,
                     NrPercMarkup = objProduto.PordentagemMarkup,
                     Categoria = null,
-                    Imagens = image_list.AsEnumerable().FirstOrDefault()?.ItemArray?.Select(i =>
+                    Imagens = dtImagens.AsEnumerable().FirstOrDefault()?.ItemArray?.Select(i =>
                         i is DBNull ? null : Convert.ToString(i)).Where(arquivo => arquivo != null).ToList()
                 };
 
@@ -130,10 +129,10 @@ namespace WebApi.Services.Produto
             }
             catch (Exception e)
             {
-                string mediumMsg = "Erro durante a busca de produtos";
-                Helpers.Methods.RegistraExecption(SERVICO, mediumMsg, MethodBase.GetCurrentMethod().Name, e,
+                string mensagem = "Erro durante a busca de produtos";
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, e,
                     cdEmpresa);
-                response.Message = mediumMsg + " - " + e.Message;
+                response.Message = mensagem + " - " + e.Message;
             }
 
             return response;
@@ -169,10 +168,10 @@ namespace WebApi.Services.Produto
             }
             catch (Exception e)
             {
-                string mediumMsg = "Erro durante a consutla das categorias dos produtos";
-                Helpers.Methods.RegistraExecption(SERVICO, mediumMsg, MethodBase.GetCurrentMethod().Name, e,
+                string mensagem = "Erro durante a consutla das categorias dos produtos";
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, e,
                     cdEmpresa);
-                response.Message = mediumMsg + " - " + e.Message;
+                response.Message = mensagem + " - " + e.Message;
             }
 
             return response;
@@ -209,10 +208,10 @@ namespace WebApi.Services.Produto
             }
             catch (Exception e)
             {
-                string mediumMsg = "Erro durante a consulta de subcategorias dos produtos ";
-                Helpers.Methods.RegistraExecption(SERVICO, mediumMsg, MethodBase.GetCurrentMethod().Name, e,
+                string mensagem = "Erro durante a consulta de subcategorias dos produtos ";
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, e,
                     cdEmpresa);
-                response.Message = mediumMsg + " - " + e.Message;
+                response.Message = mensagem + " - " + e.Message;
             }
 
             return response;
@@ -236,10 +235,10 @@ namespace WebApi.Services.Produto
             }
             catch (Exception e)
             {
-                string mediumMsg = "Erro durante o cadastro do produto";
-                Helpers.Methods.RegistraExecption(SERVICO, mediumMsg, MethodBase.GetCurrentMethod().Name, e,
+                string mensagem = "Erro durante o cadastro do produto";
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, e,
                     cdEmpresa);
-                response.Message = mediumMsg + " - " + e.Message;
+                response.Message = mensagem + " - " + e.Message;
             }
 
             return response;
@@ -268,10 +267,10 @@ namespace WebApi.Services.Produto
             }
             catch (Exception e)
             {
-                string mediumMsg = "Erro durante a alteração do produto";
-                Helpers.Methods.RegistraExecption(SERVICO, mediumMsg, MethodBase.GetCurrentMethod().Name, e,
+                string mensagem = "Erro durante a alteração do produto";
+                Helpers.Methods.RegistraExecption(SERVICO, mensagem, MethodBase.GetCurrentMethod().Name, e,
                     cdEmpresa);
-                response.Message = mediumMsg + " - " + e.Message;
+                response.Message = mensagem + " - " + e.Message;
             }
 
             return response;

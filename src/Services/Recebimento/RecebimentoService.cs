@@ -79,8 +79,8 @@ namespace WebApi.Services.Recebimento
                 if (!success)
                     throw new ArgumentException("O inventário informado deve ser do tipo 'Propriedade de terceiros em minha posse' e deve estar vinculado ao cliente. Favor, verifique.");
 
-                var b = BindOrdemEntrada(o);
-                var cd = b.Inserir(o.CdUsuario.Value);
+                var pedidoCompra = BindOrdemEntrada(o);
+                var cd = pedidoCompra.Inserir(o.CdUsuario.Value);
                 response.Status = cd != int.MinValue;
                 response.Message = response.Status ? "Ordem de entrada cadastrada" : "Não foi possível cadastrar a ordem de entrada";
                 if (cd != int.MinValue)

@@ -36,11 +36,11 @@ namespace WebApi.Services.WMS
                     en?.Fixo == true ? 1 :
                     (int?)null;
 
-                var rt = lc.Pesquisar(en?.Endereco, nr_endereco?.ElementAtOrDefault(0), nr_endereco?.ElementAtOrDefault(1), nr_endereco?.ElementAtOrDefault(2), cd_tipo_endereco ?? int.MinValue, int.MinValue, pageNumber, 50);
+                var dsEnderecos = lc.Pesquisar(en?.Endereco, nr_endereco?.ElementAtOrDefault(0), nr_endereco?.ElementAtOrDefault(1), nr_endereco?.ElementAtOrDefault(2), cd_tipo_endereco ?? int.MinValue, int.MinValue, pageNumber, 50);
 
-                if (rt.Tables.Count == 0) throw new Exception("Falha na seleção dos endereços");
+                if (dsEnderecos.Tables.Count == 0) throw new Exception("Falha na seleção dos endereços");
 
-                EnderecoWMS end = Helpers.Methods.DataTableToSingleObject<EnderecoWMS>(rt.Tables[0]);
+                EnderecoWMS end = Helpers.Methods.DataTableToSingleObject<EnderecoWMS>(dsEnderecos.Tables[0]);
 
                 if (end != null)
                 {
@@ -64,7 +64,6 @@ namespace WebApi.Services.WMS
         public object BuscarEnderecosDisponiveis(int cdEmpresa, int pageCount, int pageNumber, EnderecoProdutoWMS model)
         {
             Response r = new Response();
-            object ret;
             try
             {
                 HttpContext.Current.Session["v_connectionstring"] = Helpers.Methods.GetConnectionStringEmpresa(cdEmpresa);
@@ -89,7 +88,7 @@ namespace WebApi.Services.WMS
 
                 var enderecos = Helpers.Methods.DataTableToList<EnderecoProdutoWMS>(dt, true);
 
-                var psc = enderecos.GroupBy(local => new
+                var enderecosAgrupados = enderecos.GroupBy(local => new
                 {
                     NrEndereco = local.Endereco.NrEndereco,
                     CdEnderecoWMS = local.Endereco.CdEnderecoWMS,
@@ -119,15 +118,13 @@ namespace WebApi.Services.WMS
 
                 if (r.Status)
                 {
-                    ret = new
+                    return new
                     {
                         Status = r.Status,
                         Message = r.Message,
                         Enderecos = enderecos,
-                        Teste = psc?.Count > 0 ? psc : null
+                        Teste = enderecosAgrupados?.Count > 0 ? enderecosAgrupados : null
                     };
-
-                    return ret;
                 }
             }
             catch (Exception ex)
@@ -148,9 +145,9 @@ namespace WebApi.Services.WMS
 
                 var endereco = model?.Endereco;
 
-                var mv = lc.ConsultaMovimentacoes(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, endereco?.CdEnderecoWMS ?? int.MinValue, model?.DataMovimentacao ?? DateTime.MinValue, DateTime.MinValue, pageNumber, pageCount, " dt_inclusao desc");
+                var dsMovimentacoes = lc.ConsultaMovimentacoes(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, endereco?.CdEnderecoWMS ?? int.MinValue, model?.DataMovimentacao ?? DateTime.MinValue, DateTime.MinValue, pageNumber, pageCount, " dt_inclusao desc");
 
-                var movimentos = Helpers.Methods.DataTableToList<LancamentoWMS>(mv.Tables[0], true);
+                var movimentos = Helpers.Methods.DataTableToList<LancamentoWMS>(dsMovimentacoes.Tables[0], true);
 
 
                 r.Status = movimentos.Count > 0;
@@ -184,11 +181,11 @@ namespace WebApi.Services.WMS
 
                 clsWMSEndereco lc = new clsWMSEndereco();
 
-                var sld = lc.ConsultaSaldoEndereco(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, model?.Endereco?.CdEnderecoWMS ?? int.MinValue);
+                var dtSaldo = lc.ConsultaSaldoEndereco(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, model?.Endereco?.CdEnderecoWMS ?? int.MinValue);
 
-                sld.Columns["nr_quantidade_atual"].ColumnName = "nr_quantidade";
+                dtSaldo.Columns["nr_quantidade_atual"].ColumnName = "nr_quantidade";
 
-                var saldo = Helpers.Methods.DataTableToList<EnderecoProdutoWMS>(sld, true);
+                var saldo = Helpers.Methods.DataTableToList<EnderecoProdutoWMS>(dtSaldo, true);
 
                 r.Status = saldo != null;
                 r.Message = r.Status ? "Consulta realizada" : "Não foi possível realizar a consulta";
@@ -283,9 +280,9 @@ namespace WebApi.Services.WMS
 
                     clsWMSEndereco clsWMSEndereco = new clsWMSEndereco();
 
-                    bool permiteTransfeir = clsWMSEndereco.ValidaEnderecosLancamento(oEnderecoOrigemWms.NrEndereco, oEnderecoDestinoWms.NrEndereco);
+                    bool permiteTransferir = clsWMSEndereco.ValidaEnderecosLancamento(oEnderecoOrigemWms.NrEndereco, oEnderecoDestinoWms.NrEndereco);
 
-                    if (!permiteTransfeir)
+                    if (!permiteTransferir)
                         throw new ArgumentException("A transferência não é permitida entre os endereços informados, verifique as regras de movimentações!");
 
                     clsPedidoVenda clsPedidoVenda = new clsPedidoVenda();
@@ -345,7 +342,6 @@ namespace WebApi.Services.WMS
 
                 HttpContext.Current.Session["v_connectionstring"] = Helpers.Methods.GetConnectionStringEmpresa(cdEmpresa);
 
-                clsWmsLancamento clsWmsLancamento_ = new clsWmsLancamento();
 
                 clsPedidoVenda clsPedidoVenda = new clsPedidoVenda();
 
@@ -404,13 +400,6 @@ namespace WebApi.Services.WMS
 
                     clsPedidoVenda.Carregar(codigoPedidoVenda);
 
-                    clsWmsLancamento clsWmsLancamento = new clsWmsLancamento
-                    {
-                        Quantidade = (decimal)(int)t.Quantidade,
-                        CodigoProduto = (int)t.CdProduto,
-                        NrCodigoProduto = t.NrProduto,
-                        Lote = t.Lote
-                    };
 
                     clsPedidoVenda.StatusPedidoVenda = clsPedidoVenda.eStatusPedidoVenda.PIC;
                     clsPedidoVenda.IncluiReservaPickingWMSSemEndereco(codigoPedidoVenda, (int)t.CdProduto, (decimal)t.Quantidade, t.Lote, (int)t.Usuario, codigoProdutoKit);

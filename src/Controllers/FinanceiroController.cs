@@ -1145,11 +1145,11 @@ namespace WebApi.Controllers
 
         private bool IsNull(object obj)
         {
-            bool intRetorno = false;
+            bool response = false;
 
             if (obj == DBNull.Value)
             {
-                intRetorno = true;
+                response = true;
             }
             else
             {
@@ -1159,40 +1159,40 @@ namespace WebApi.Controllers
                         break;
 
                     case "Double":
-                        double dbl1 = Convert.ToDouble(obj);
-                        intRetorno = (dbl1 == double.MinValue);
+                        double dblAux = Convert.ToDouble(obj);
+                        response = (dblAux == double.MinValue);
                         break;
 
                     case "Decimal":
-                        decimal dcm = Convert.ToDecimal(obj);
-                        intRetorno = (dcm == decimal.MinValue);
+                        decimal decAux = Convert.ToDecimal(obj);
+                        response = (decAux == decimal.MinValue);
                         break;
 
                     case "int":
                     case "Int32":
-                        int int1 = (int)obj;
-                        intRetorno = (int1 == int.MinValue);
+                        int intAux = (int)obj;
+                        response = (intAux == int.MinValue);
                         break;
 
                     case "long":
                     case "Int64":
-                        long lng1 = Convert.ToInt64(obj);
-                        intRetorno = (lng1 == long.MinValue);
+                        long lngAux = Convert.ToInt64(obj);
+                        response = (lngAux == long.MinValue);
                         break;
 
                     case "DateTime":
-                        DateTime tim1 = (DateTime)obj;
-                        intRetorno = (tim1 == DateTime.MinValue);
+                        DateTime datAux = (DateTime)obj;
+                        response = (datAux == DateTime.MinValue);
                         break;
 
                     case "string":
                     default:
-                        intRetorno = (obj.ToString() == string.Empty);
+                        response = (obj.ToString() == string.Empty);
                         break;
                 }
             }
 
-            return intRetorno;
+            return response;
         }
 
         [System.Web.Http.AcceptVerbs("GET")]
@@ -1414,8 +1414,7 @@ namespace WebApi.Controllers
                 dataSource = JsonConvert.DeserializeObject<List<FinanceiroDetalhadoModel>>(dt);
 
                 string dt2 = JsonConvert.SerializeObject(ds.Tables[1]);
-                List<AnexoModel> lstAnexo = new List<AnexoModel>();
-                lstAnexo = JsonConvert.DeserializeObject<List<AnexoModel>>(dt2);
+                List<AnexoModel> lstAnexo = JsonConvert.DeserializeObject<List<AnexoModel>>(dt2);
 
                 string pastaEmpresa = clsStaticConfiguracaoSistema.objConfig.PastaEmpresa.ToLower();
                 foreach (FinanceiroDetalhadoModel item in dataSource)

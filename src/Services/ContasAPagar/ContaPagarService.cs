@@ -27,7 +27,7 @@ namespace WebApi.Services.ContasAPagar
                 var cds = Methods.GetConnectionStringEmpresa(cdEmpresa);
                 HttpContext.Current.Session["v_connectionstring"] = cds;
 
-                clsContaPagar oclsContacontabil = new clsContaPagar();
+                clsContaPagar objContaPagar = new clsContaPagar();
 
                 //valores padrão para campos que não serão utilizados. Atribuir campos de filtro aqui
                 #region valores padrão
@@ -61,7 +61,7 @@ namespace WebApi.Services.ContasAPagar
                 var DataDespesa = DateTime.MinValue;
                 #endregion
 
-                var Result = oclsContacontabil.Pesquisar(cdContaPagar, cdFornecedor, cdContaContabil, dataPagamentoDe, dataPagamentoAte, dataVencimentoDe, dataVencimentoAte,
+                var Result = objContaPagar.Pesquisar(cdContaPagar, cdFornecedor, cdContaContabil, dataPagamentoDe, dataPagamentoAte, dataVencimentoDe, dataVencimentoAte,
                     isContaPaga, documento, cdContasBancaria,
                     buscaByValor, credor, busca, filter, pageSize, page, dataMovimentacao, movimentacaBancariaJaLancada, banco,
                     situacaoContasBancaria, observacao, CdTipoDocumento, isContaAntecipada,
@@ -103,7 +103,7 @@ namespace WebApi.Services.ContasAPagar
 
                 var cds = Methods.GetConnectionStringEmpresa(cdEmpresa);
                 HttpContext.Current.Session["v_connectionstring"] = cds;
-                clsContaPagar oclsContacontabil = new clsContaPagar();
+                clsContaPagar objContaPagar = new clsContaPagar();
                     //valores padrão para campos que não serão utilizados. Atribuir campos de filtro aqui
                     #region valores padrão
                 var exibirParcelaPaga = contaPaga;
@@ -117,7 +117,7 @@ namespace WebApi.Services.ContasAPagar
                 var cdContaContabil = Int32.MinValue;
                 #endregion
 
-                var Result = oclsContacontabil.Pesquisar(cdFornecedor, cdContaContabil,
+                var Result = objContaPagar.Pesquisar(cdFornecedor, cdContaContabil,
                         data_inicio, data_fim, data_inicioVencimento, data_fimVencimento, exibirParcelaPaga, cdContaPagar, documento, Int32.MinValue);
 
                 var dt = Result;
@@ -148,7 +148,7 @@ namespace WebApi.Services.ContasAPagar
             {
                 var cds = Methods.GetConnectionStringEmpresa(cdEmpresa);
                 HttpContext.Current.Session["v_connectionstring"] = cds;
-                clsContaPagar oclsContacontabil = new clsContaPagar();
+                clsContaPagar objContaPagar = new clsContaPagar();
                 //valores padrão para campos que não serão utilizados. Atribuir campos de filtro aqui
                 #region valores padrão
                 var data_inicio = DateTime.MinValue;
@@ -160,7 +160,7 @@ namespace WebApi.Services.ContasAPagar
                 var cdContaContabil = Int32.MinValue;
                 #endregion
 
-                var Result = oclsContacontabil.Pesquisar(cdFornecedor, cdContaContabil,
+                var Result = objContaPagar.Pesquisar(cdFornecedor, cdContaContabil,
                         data_inicio, data_fim, data_inicioVencimento, data_fimVencimento, contaPaga, cdContaPagar ?? Int32.MinValue, documento, Int32.MinValue);
 
                 var dt = Result;
@@ -229,14 +229,14 @@ namespace WebApi.Services.ContasAPagar
                 if (somaParcelas != conta.ValorTotal)
                     throw new ArgumentException($"A soma das parcelas não condiz com o valor total da conta - Total Parcelas: {somaParcelas} | Total conta: {conta.ValorTotal}");
 
-                var oclsContacontabil = BindclsContaPagar(conta);
+                var objContaPagar = BindclsContaPagar(conta);
 
-                oclsContacontabil.Inserir(conta.CdUsuario.Value);
+                objContaPagar.Inserir(conta.CdUsuario.Value);
 
                 response.Status = true;
                 response.Message = response.Status ? "Conta a pagar cadastrada!" : "Não foi possível cadastrar a conta a pagar";
 
-                var cdContaPagarRetorno = oclsContacontabil.CodigoContaPagar;
+                var cdContaPagarRetorno = objContaPagar.CodigoContaPagar;
                 return new { response.Status, response.Message, cdContaPagarRetorno };
             }
             catch (System.Exception ex)
@@ -273,9 +273,9 @@ namespace WebApi.Services.ContasAPagar
                 if (somaParcelas != conta.ValorTotal)
                     throw new ArgumentException($"A soma das parcelas não condiz com o valor total da conta - Total Parcelas: {somaParcelas} | Total conta: {conta.ValorTotal}");
 
-                var oclsContacontabil = BindclsContaPagar(conta);
+                var objContaPagar = BindclsContaPagar(conta);
 
-                oclsContacontabil.Alterar(conta.CdUsuario.Value);
+                objContaPagar.Alterar(conta.CdUsuario.Value);
 
                 response.Status = true;
                 response.Message = response.Status ? "Conta a pagar alterada!" : "Não foi possível alterar a conta a pagar";
@@ -298,8 +298,8 @@ namespace WebApi.Services.ContasAPagar
             {
                 var cds = Methods.GetConnectionStringEmpresa(cdEmpresa);
                 HttpContext.Current.Session["v_connectionstring"] = cds;
-                clsContaPagar oclsContacontabil = new clsContaPagar();
-                oclsContacontabil.Excluir(cdContaPagar, cdParcela, cdUsuario);
+                clsContaPagar objContaPagar = new clsContaPagar();
+                objContaPagar.Excluir(cdContaPagar, cdParcela, cdUsuario);
                 response.Status = true;
                 response.Message = "Parcela apagada!";
             }

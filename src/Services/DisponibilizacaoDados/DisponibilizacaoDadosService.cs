@@ -108,17 +108,13 @@ namespace WebApi.Services.DisponibilizacaoDados
                     egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
                     string cnpj = dadosRelatorio?.Cnpj ?? string.Empty;
-                    DateTime? nullable1 = dadosRelatorio?.DataPedidoVendaDe;
-                    DateTime? dataVendaDe = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataPedidoVendaAte;
-                    DateTime? dataVendaAte = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
+                    DateTime? dataVendaDe = dadosRelatorio?.DataPedidoVendaDe;
+                    DateTime? dataVendaAte = dadosRelatorio?.DataPedidoVendaAte;
                     string codigoProduto = dadosRelatorio?.CodigoProduto ?? string.Empty;
                     string codigoPvSite = dadosRelatorio?.CodigoPVSite;
                     string statusPvSite = dadosRelatorio?.StatusPV ?? string.Empty;
-                    int? nullable2 = dadosRelatorio?.PageNumber;
-                    int pageNumber = nullable2.HasValue ? nullable2.GetValueOrDefault() : Int32.MinValue;
-                    nullable2 = dadosRelatorio?.PageCount;
-                    int pageCount = nullable2.HasValue ? nullable2.GetValueOrDefault() : Int32.MinValue;
+                    int pageNumber = dadosRelatorio?.PageNumber ?? Int32.MinValue;
+                    int pageCount = dadosRelatorio?.PageCount ?? Int32.MinValue;
 
                     System.Data.DataTable dtRelatorio = clsRelatorios.RelatorioDisponibilizacaoDadosVendasBI(
                         cpf,
@@ -246,32 +242,20 @@ namespace WebApi.Services.DisponibilizacaoDados
                     egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
                     string cnpj = dadosRelatorio?.Cnpj ?? string.Empty;
-                    DateTime? nullable1 = dadosRelatorio?.DataEmissaoDe;
-                    DateTime? dataEmissaoDe = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataEmissaoAte;
-                    DateTime? dataEmissaoAte = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataPrevistaDe;
-                    DateTime? dataPrevistaDe = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataPrevistaAte;
-                    DateTime? dataPrevistaAte = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataRealizadaDe;
-                    DateTime? dataRealizadaDe = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataRealizadaAte;
-                    DateTime? dataRealizadaAte = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataDespesaDe;
-                    DateTime? despesaDe = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataDespesaAte;
-                    DateTime? despesaAte = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
+                    DateTime? dataEmissaoDe = dadosRelatorio?.DataEmissaoDe;
+                    DateTime? dataEmissaoAte = dadosRelatorio?.DataEmissaoAte;
+                    DateTime? dataPrevistaDe = dadosRelatorio?.DataPrevistaDe;
+                    DateTime? dataPrevistaAte = dadosRelatorio?.DataPrevistaAte;
+                    DateTime? dataRealizadaDe = dadosRelatorio?.DataRealizadaDe;
+                    DateTime? dataRealizadaAte = dadosRelatorio?.DataRealizadaAte;
+                    DateTime? despesaDe = dadosRelatorio?.DataDespesaDe;
+                    DateTime? despesaAte = dadosRelatorio?.DataDespesaAte;
                     string formaPagamento = dadosRelatorio?.FormaPagamento ?? string.Empty;
-                    int? nullable2 = dadosRelatorio?.PedidoVenda;
-                    int? cdVenda = nullable2.HasValue ? new int?(nullable2.GetValueOrDefault()) : new int?();
-                    nullable2 = dadosRelatorio?.PedidoCompra;
-                    int? cdCompra = nullable2.HasValue ? new int?(nullable2.GetValueOrDefault()) : new int?();
+                    int? cdVenda = dadosRelatorio?.PedidoVenda;
+                    int? cdCompra = dadosRelatorio?.PedidoCompra;
                     string tipoConta = dadosRelatorio?.TipoConta ?? string.Empty;
-                    nullable2 = dadosRelatorio?.PageNumber;
-                    int pageNumber = nullable2.HasValue ? nullable2.GetValueOrDefault() : Int32.MinValue;
-                    nullable2 = dadosRelatorio?.PageCount;
-                    int pageCount = nullable2.HasValue ? nullable2.GetValueOrDefault() : Int32.MinValue;
+                    int pageNumber = dadosRelatorio?.PageNumber ?? Int32.MinValue;
+                    int pageCount = dadosRelatorio?.PageCount ?? Int32.MinValue;
 
                     System.Data.DataTable dtRelatorio = clsRelatorios.RelatorioDisponibilizacaoDadosFinanceiroBI(
                         cpf,
@@ -406,17 +390,13 @@ namespace WebApi.Services.DisponibilizacaoDados
                     egestao.Negocio.clsRelatorios clsRelatorios = new egestao.Negocio.clsRelatorios();
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
                     string cnpj = dadosRelatorio?.Cnpj ?? string.Empty;
-                    DateTime? nullable1 = dadosRelatorio?.DataEmissaoDe;
-                    DateTime? dataEmissaoDe = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataEmissaoAte;
-                    DateTime? dataEmissaoAte = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
+                    DateTime? dataEmissaoDe = dadosRelatorio?.DataEmissaoDe;
+                    DateTime? dataEmissaoAte = dadosRelatorio?.DataEmissaoAte;
                     string codigoProduto = dadosRelatorio?.CodigoProduto ?? string.Empty;
                     string codigoPvSite = dadosRelatorio?.CodigoPVSite;
                     string tipoMovimentacao = dadosRelatorio?.TipoMovimentacao ?? string.Empty;
-                    int? nullable2 = dadosRelatorio?.PageNumber;
-                    int pageNumber = nullable2.HasValue ? nullable2.GetValueOrDefault() : Int32.MinValue;
-                    nullable2 = dadosRelatorio?.PageCount;
-                    int pageCount = nullable2.HasValue ? nullable2.GetValueOrDefault() : Int32.MinValue;
+                    int pageNumber = dadosRelatorio?.PageNumber ?? Int32.MinValue;
+                    int pageCount = dadosRelatorio?.PageCount ?? Int32.MinValue;
 
                     System.Data.DataTable dtRelatorio = clsRelatorios.RelatorioDisponibilizacaoDadosFaturamentoBI(
                         cpf,
@@ -546,21 +526,17 @@ namespace WebApi.Services.DisponibilizacaoDados
                     string apelidoNome = dadosRelatorio?.NomeFantasia ?? string.Empty;
                     string cpf = dadosRelatorio?.Cpf ?? string.Empty;
                     string cnpj = dadosRelatorio?.Cnpj ?? string.Empty;
-                    DateTime? nullable1 = dadosRelatorio?.DataCadastroDe;
-                    DateTime? dataCadastroDe = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
-                    nullable1 = dadosRelatorio?.DataCadastroAte;
-                    DateTime? dataCadastroAte = nullable1.HasValue ? new DateTime?(nullable1.GetValueOrDefault()) : new DateTime?();
+                    DateTime? dataCadastroDe = dadosRelatorio?.DataCadastroDe;
+                    DateTime? dataCadastroAte = dadosRelatorio?.DataCadastroAte;
                     string tipoCliente = dadosRelatorio?.TipoCliente ?? string.Empty;
                     string grupoCliente = dadosRelatorio?.GrupoCliente ?? string.Empty;
                     string pais = dadosRelatorio?.Pais ?? string.Empty;
-                    bool? nullable2 = dadosRelatorio?.Ativo;
+                    bool? ativo = dadosRelatorio?.Ativo;
                     int? cdCliente = dadosRelatorio?.CodigoCliente;
                     string apuracaoFiscal = dadosRelatorio?.ApuracaoFiscal;
                     string regiaoCliente = dadosRelatorio?.RegiaoCliente;
-                    int? nullable3 = dadosRelatorio?.PageNumber;
-                    int pageNumber = nullable3.HasValue ? nullable3.GetValueOrDefault() : Int32.MinValue;
-                    nullable3 = dadosRelatorio?.PageCount;
-                    int pageCount = nullable3.HasValue ? nullable3.GetValueOrDefault() : Int32.MinValue;
+                    int pageNumber = dadosRelatorio?.PageNumber ?? Int32.MinValue;
+                    int pageCount = dadosRelatorio?.PageCount ?? Int32.MinValue;
                     System.Data.DataSet dsRelatorio = clsRelatorios.RelatorioDisponibilizacaoDadosClientesBI(
                         nmRazaoSocial,
                         apelidoNome,
@@ -571,7 +547,7 @@ namespace WebApi.Services.DisponibilizacaoDados
                         tipoCliente,
                         grupoCliente,
                         pais,
-                        nullable2,
+                        ativo,
                         cdCliente,
                         apuracaoFiscal,
                         regiaoCliente,
@@ -736,10 +712,8 @@ namespace WebApi.Services.DisponibilizacaoDados
                     string categoriaProduto = dadosRelatorio?.CategoriaProduto ?? string.Empty;
                     string produtoServico = dadosRelatorio?.TipoRegistro ?? string.Empty;
                     string inventario = dadosRelatorio?.Inventario ?? string.Empty;
-                    int? nullable1 = dadosRelatorio?.PageNumber;
-                    int pageNumber = nullable1.HasValue ? nullable1.GetValueOrDefault() : Int32.MinValue;
-                    nullable1 = dadosRelatorio?.PageCount;
-                    int pageCount = nullable1.HasValue ? nullable1.GetValueOrDefault() : Int32.MinValue;
+                    int pageNumber = dadosRelatorio?.PageNumber ?? Int32.MinValue;
+                    int pageCount = dadosRelatorio?.PageCount ?? Int32.MinValue;
                     System.Data.DataTable dtRelatorio = clsRelatorios.RelatorioDisponibilizacaoDadosEstoqueBI(
                         codigoProduto,
                         tipoProduto,

@@ -62,8 +62,8 @@ namespace WebApi.Controllers
             #region DEFINIÇÃO CONEXÃO
             try
             {
-                clsECommerce oClienteID = new clsECommerce();
-                DataTable dtRetorno = oClienteID.PesquisarStringConexao(codigoEmpresa);
+                clsECommerce objECommerce = new clsECommerce();
+                DataTable dtRetorno = objECommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (dtRetorno.Rows.Count == 0) { throw new Exception("Não existe empresa para o código"); }
 
@@ -271,8 +271,8 @@ namespace WebApi.Controllers
             #region DEFINIÇÃO CONEXÃO
             try
             {
-                clsECommerce oClienteID = new clsECommerce();
-                DataTable dtRetorno = oClienteID.PesquisarStringConexao(codigoEmpresa);
+                clsECommerce objECommerce = new clsECommerce();
+                DataTable dtRetorno = objECommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (dtRetorno.Rows.Count == 0) { throw new Exception("Não existe empresa para o código"); }
 
@@ -313,12 +313,12 @@ namespace WebApi.Controllers
             #endregion
 
             #region VALIDAÇÃO TOKEN
-            clsConfiguracaoSistema EmpresaCNPJ = new clsConfiguracaoSistema();
+            clsConfiguracaoSistema objConfiguracaoSistema = new clsConfiguracaoSistema();
             try
             {
-                EmpresaCNPJ.Carregar();
+                objConfiguracaoSistema.Carregar();
 
-                if (EmpresaCNPJ.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || EmpresaCNPJ.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
+                if (objConfiguracaoSistema.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || objConfiguracaoSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
                     objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Geração de Boleto.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", "Aluno: " + codigoAluno + " Pedido: " + codigoPedido);
 
@@ -466,7 +466,7 @@ namespace WebApi.Controllers
                         //Processamento do boleto.
                         try
                         {
-                            MensagemErro = contaReceber.VisualizarBoleto(10, codigoAluno, Convert.ToDateTime(dataVencimento), vlrTarifa, nossoNumero, variacaoCarteira.ToString(), Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]), false, -1, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, EmpresaCNPJ.PastaEmpresa, "empresas/" + EmpresaCNPJ.PastaEmpresa + "/images/logo.jpg", endApp_PATH, -1, @"C:\inetpub\wwwroot\e-Gestao\Dados\Sistema\Empresas\", int.MinValue, string.Empty, ref html, ref retornoBoleto);
+                            MensagemErro = contaReceber.VisualizarBoleto(10, codigoAluno, Convert.ToDateTime(dataVencimento), vlrTarifa, nossoNumero, variacaoCarteira.ToString(), Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]), false, -1, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, objConfiguracaoSistema.PastaEmpresa, "empresas/" + objConfiguracaoSistema.PastaEmpresa + "/images/logo.jpg", endApp_PATH, -1, @"C:\inetpub\wwwroot\e-Gestao\Dados\Sistema\Empresas\", int.MinValue, string.Empty, ref html, ref retornoBoleto);
                         }
                         catch (Exception ex)
                         {
@@ -533,14 +533,14 @@ namespace WebApi.Controllers
                 //PDF
                 try
                 {
-                    if (!Directory.Exists(endFisico + EmpresaCNPJ.PastaEmpresa))
+                    if (!Directory.Exists(endFisico + objConfiguracaoSistema.PastaEmpresa))
                     {
-                        Directory.CreateDirectory(endFisico + EmpresaCNPJ.PastaEmpresa);
+                        Directory.CreateDirectory(endFisico + objConfiguracaoSistema.PastaEmpresa);
                     }
 
                     HtmlToPdfConverter pdf = new HtmlToPdfConverter();
                     var pdfBytes = pdf.GeneratePdf(html);
-                    pdf.GeneratePdf(html, null, endFisico + EmpresaCNPJ.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".pdf");
+                    pdf.GeneratePdf(html, null, endFisico + objConfiguracaoSistema.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".pdf");
                 }
                 catch (Exception ex)
                 {
@@ -552,23 +552,23 @@ namespace WebApi.Controllers
 
                     return dadosRetorno;
                 }
-                Path_Arquivo = endApp_PATH + @"/arquivo/" + EmpresaCNPJ.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".pdf";
+                Path_Arquivo = endApp_PATH + @"/arquivo/" + objConfiguracaoSistema.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".pdf";
             }
             else
             {
-                if (!Directory.Exists(endFisico + EmpresaCNPJ.PastaEmpresa))
+                if (!Directory.Exists(endFisico + objConfiguracaoSistema.PastaEmpresa))
                 {
-                    Directory.CreateDirectory(endFisico + EmpresaCNPJ.PastaEmpresa);
+                    Directory.CreateDirectory(endFisico + objConfiguracaoSistema.PastaEmpresa);
                 }
 
                 StreamWriter tw;
-                using (tw = new StreamWriter(endFisico + EmpresaCNPJ.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".html"))
+                using (tw = new StreamWriter(endFisico + objConfiguracaoSistema.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".html"))
                 {
                     tw.WriteLine(html);
                 }
                 tw.Close();
 
-                Path_Arquivo = endApp_PATH + @"/arquivo/" + EmpresaCNPJ.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".html";
+                Path_Arquivo = endApp_PATH + @"/arquivo/" + objConfiguracaoSistema.PastaEmpresa + "/" + Convert.ToInt64(nossoNumero).ToString() + ".html";
             }
             #endregion
 
@@ -660,9 +660,9 @@ namespace WebApi.Controllers
             #region DEFINIÇÃO CONEXÃO
             try
             {
-                clsECommerce oClienteID = new clsECommerce();
+                clsECommerce objECommerce = new clsECommerce();
 
-                DataTable dtRetorno = oClienteID.PesquisarStringConexao(codigoEmpresa);
+                DataTable dtRetorno = objECommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (dtRetorno.Rows.Count == 0) { throw new Exception("Não existe empresa para o código"); }
 
@@ -680,14 +680,14 @@ namespace WebApi.Controllers
             #endregion
 
             #region VALIDAÇÃO TOKEN
-            clsConfiguracaoSistema EmpresaCNPJ = new clsConfiguracaoSistema();
+            clsConfiguracaoSistema objConfiguracaoSistema = new clsConfiguracaoSistema();
             clsCliente objCliente = new clsCliente();
 
             try
             {
-                EmpresaCNPJ.Carregar();
+                objConfiguracaoSistema.Carregar();
 
-                if (EmpresaCNPJ.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || EmpresaCNPJ.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
+                if (objConfiguracaoSistema.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || objConfiguracaoSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
                     objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Consulta de Boleto.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", nossoNumero);
 
@@ -779,8 +779,8 @@ namespace WebApi.Controllers
                         egestao.padraoFinancReceberGeraBoleto geraBaixa = new egestao.padraoFinancReceberGeraBoleto();
 
                         html = geraBaixa.RotinaBoletoAPI(int.MinValue, int.MinValue, DateTime.MinValue, -1, string.Empty, string.Empty, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]),
-                            true, -1, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, EmpresaCNPJ.PastaEmpresa,
-                            @"C:\Inetpub\wwwroot\e-Gestao\egestao.Paginas\empresas\" + EmpresaCNPJ.PastaEmpresa + @"\images\LogoDanf.gif",
+                            true, -1, Convert.ToInt32(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, objConfiguracaoSistema.PastaEmpresa,
+                            @"C:\Inetpub\wwwroot\e-Gestao\egestao.Paginas\empresas\" + objConfiguracaoSistema.PastaEmpresa + @"\images\LogoDanf.gif",
                             "https://www.sistema.example/sistema/", -1, endFisico);
 
                         if (retornoBoleto != string.Empty)
@@ -832,11 +832,11 @@ namespace WebApi.Controllers
                 {
                     string NomeArquivoPDF = Convert.ToString(dsFinanceiro.Tables[0].Rows[0]["cd_conta_receber_parcela"]) + ".pdf";
 
-                    if (Directory.Exists(endFisico + EmpresaCNPJ.PastaEmpresa))
+                    if (Directory.Exists(endFisico + objConfiguracaoSistema.PastaEmpresa))
                     {
-                        Path_Arquivo = endApp_PATH + @"/arquivo/" + EmpresaCNPJ.PastaEmpresa + "/" + NomeArquivoPDF;
+                        Path_Arquivo = endApp_PATH + @"/arquivo/" + objConfiguracaoSistema.PastaEmpresa + "/" + NomeArquivoPDF;
                     }
-                    else throw new Exception("Pasta da empresa não encontrada: " + endFisico + EmpresaCNPJ.PastaEmpresa);
+                    else throw new Exception("Pasta da empresa não encontrada: " + endFisico + objConfiguracaoSistema.PastaEmpresa);
                 }
                 catch (Exception ex)
                 {
@@ -851,13 +851,13 @@ namespace WebApi.Controllers
             }
             else
             {
-                if (!Directory.Exists(endFisico + EmpresaCNPJ.PastaEmpresa))
+                if (!Directory.Exists(endFisico + objConfiguracaoSistema.PastaEmpresa))
                 {
-                    Directory.CreateDirectory(endFisico + EmpresaCNPJ.PastaEmpresa);
+                    Directory.CreateDirectory(endFisico + objConfiguracaoSistema.PastaEmpresa);
                 }
 
-                string caminhoHtml = endFisico + EmpresaCNPJ.PastaEmpresa + "/" + nossoNumero + ".html";
-                if (!CaminhoDentroDaPasta(endFisico + EmpresaCNPJ.PastaEmpresa, caminhoHtml))
+                string caminhoHtml = endFisico + objConfiguracaoSistema.PastaEmpresa + "/" + nossoNumero + ".html";
+                if (!CaminhoDentroDaPasta(endFisico + objConfiguracaoSistema.PastaEmpresa, caminhoHtml))
                 {
                     objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Consulta de Boleto.", string.Empty, "Nosso Número inválido.", string.Empty, nossoNumero);
                     dadosRetorno.CodigoRetorno = 0;
@@ -875,7 +875,7 @@ namespace WebApi.Controllers
                 }
                 tw.Close();
 
-                Path_Arquivo = endApp_PATH + @"/arquivo/" + EmpresaCNPJ.PastaEmpresa + "/" + nossoNumero + ".html";
+                Path_Arquivo = endApp_PATH + @"/arquivo/" + objConfiguracaoSistema.PastaEmpresa + "/" + nossoNumero + ".html";
             }
             #endregion
 
@@ -944,8 +944,8 @@ namespace WebApi.Controllers
             #region DEFINIÇÃO CONEXÃO
             try
             {
-                clsECommerce oClienteID = new clsECommerce();
-                DataTable dtRetorno = oClienteID.PesquisarStringConexao(codigoEmpresa);
+                clsECommerce objECommerce = new clsECommerce();
+                DataTable dtRetorno = objECommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (dtRetorno.Rows.Count == 0) { throw new Exception("Não existe empresa para o código"); }
 
@@ -963,12 +963,12 @@ namespace WebApi.Controllers
             #endregion
 
             #region VALIDAÇÃO TOKEN
-            clsConfiguracaoSistema EmpresaCNPJ = new clsConfiguracaoSistema();
+            clsConfiguracaoSistema objConfiguracaoSistema = new clsConfiguracaoSistema();
             try
             {
-                EmpresaCNPJ.Carregar();
+                objConfiguracaoSistema.Carregar();
 
-                if (EmpresaCNPJ.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || EmpresaCNPJ.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
+                if (objConfiguracaoSistema.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || objConfiguracaoSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
                     objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Cancelamento de Boleto.", "0", "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty, "Pedido: " + codigoPedido);
 
@@ -1262,9 +1262,9 @@ namespace WebApi.Controllers
             #region DEFINIÇÃO CONEXÃO
             try
             {
-                clsECommerce oClienteID = new clsECommerce();
+                clsECommerce objECommerce = new clsECommerce();
 
-                DataTable dtRetorno = oClienteID.PesquisarStringConexao(codigoEmpresa);
+                DataTable dtRetorno = objECommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (dtRetorno.Rows.Count == 0) { throw new Exception("Não existe empresa para o código"); }
 
@@ -1282,13 +1282,13 @@ namespace WebApi.Controllers
             #endregion
 
             #region VALIDAÇÃO TOKEN
-            clsConfiguracaoSistema EmpresaCNPJ = new clsConfiguracaoSistema();
+            clsConfiguracaoSistema objConfiguracaoSistema = new clsConfiguracaoSistema();
 
             try
             {
-                EmpresaCNPJ.Carregar();
+                objConfiguracaoSistema.Carregar();
 
-                if (EmpresaCNPJ.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || EmpresaCNPJ.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
+                if (objConfiguracaoSistema.TokenIntegracaoAPIeGestao != token.Replace("\"", "") || objConfiguracaoSistema.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
                     objLog.RegistroLogServico("LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Consulta de Boleto.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", nossoNumero);
 
@@ -1358,8 +1358,8 @@ namespace WebApi.Controllers
             #region DEFINIÇÃO CONEXÃO
             try
             {
-                clsECommerce oClienteID = new clsECommerce();
-                DataTable dtRetorno = oClienteID.PesquisarStringConexao(codigoEmpresa);
+                clsECommerce objECommerce = new clsECommerce();
+                DataTable dtRetorno = objECommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (dtRetorno.Rows.Count == 0) { throw new Exception("Não existe empresa para o código"); }
 
@@ -1484,8 +1484,8 @@ namespace WebApi.Controllers
             #region DEFINIÇÃO CONEXÃO E VALIDAÇÕES
             try
             {
-                clsECommerce oClienteID = new clsECommerce();
-                DataTable dtRetorno = oClienteID.PesquisarStringConexao(codigoEmpresa);
+                clsECommerce objECommerce = new clsECommerce();
+                DataTable dtRetorno = objECommerce.PesquisarStringConexao(codigoEmpresa);
 
                 if (dtRetorno.Rows.Count == 0) { throw new Exception("Não existe empresa para o código"); }
 
